@@ -66,7 +66,7 @@ public sealed partial class TimedBattleService : IGameTicker
         foreach (var p in picked)
         {
             if (ItemRow(p.ItemEntry) is { } row
-                && new EatChickenItemConfig(row).Type == 3)
+                && new EatChickenItemConfig(row).Type == ItemTypeEquip)
             {
                 var quality = (int)new EatChickenItemConfig(row).Quality;
                 // This counts pickups of type 3 items per quality. For example, two picked items
@@ -108,21 +108,21 @@ public sealed partial class TimedBattleService : IGameTicker
                 // Type picks the bar: 1 is the item bar keyed by entry, and 2 and 3 are the skill
                 // and equip bars keyed by guid. Slots run from 1 to 10 inclusive.
                 var type = (int)req.Type;
-                if (type is not (1 or 2 or 3) || req.Index is < 1 or > 10)
+                if (type is not (ItemTypeItem or ItemTypeSkill or ItemTypeEquip) || req.Index is < 1 or > 10)
                 { result = Romsg.ItemProcessResult.QirInvalidCmd; return; }
-                var equip = type == 3;
+                var equip = type == ItemTypeEquip;
                 // An item guid of 0 clears the slot instead of filling it.
                 if (req.ItemGuid == 0)
                 {
-                    if (type == 1) me.ItemBar.Remove(req.Index);
-                    else if (type == 2) me.SkillBar.Remove(req.Index);
+                    if (type == ItemTypeItem) me.ItemBar.Remove(req.Index);
+                    else if (type == ItemTypeSkill) me.SkillBar.Remove(req.Index);
                     else me.EquipBar.Remove(req.Index);
                 }
                 else
                 {
                     if (!me.Pack.TryGetValue(req.ItemGuid, out var item) || ItemType(item.Entry) != type)
                     { result = Romsg.ItemProcessResult.QirNotExitItem; return; }
-                    if (type == 1)
+                    if (type == ItemTypeItem)
                     {
                         // An entry may sit in only one item-bar slot. Other slots holding it are
                         // cleared before the new slot is set.
@@ -130,13 +130,13 @@ public sealed partial class TimedBattleService : IGameTicker
                             me.ItemBar.Remove(slot);
                         me.ItemBar[req.Index] = item.Entry;
                     }
-                    else if (type == 2)
+                    else if (type == ItemTypeSkill)
                     {
                         foreach (var slot in me.SkillBar.Where(s => s.Value == item.Guid).Select(s => s.Key).ToArray())
                             me.SkillBar.Remove(slot);
                         me.SkillBar[req.Index] = item.Guid;
                         // Placing a skill always starts its five-second cooldown.
-                        me.ItemCd[item.Entry] = Math.Max(me.ItemCd.GetValueOrDefault(item.Entry), NowMs() + 5000);
+                        me.ItemCd[item.Entry] = Math.Max(me.ItemCd.GetValueOrDefault(item.Entry), NowMs() + ChickenRules.AssemblySkillCdMs);
                     }
                     else
                     {
@@ -315,7 +315,7 @@ public sealed partial class TimedBattleService : IGameTicker
         // Only type 2 items can upgrade, and only into an existing row with a positive required
         // count. Otherwise the result stays InvalidCmd, which the upgrade-all loop treats as "not
         // upgradable".
-        if (ItemRow(entry) is not { } row || new EatChickenItemConfig(row).Type != 2) return 0;
+        if (ItemRow(entry) is not { } row || new EatChickenItemConfig(row).Type != ItemTypeSkill) return 0;
         var source = (int)new EatChickenItemConfig(row).UpgradeItem;
         var count = (int)new EatChickenItemConfig(row).UpdateCount;
         if (source <= 0 || count <= 0 || ItemRow(source) is null) return 0;
@@ -380,7 +380,7 @@ public sealed partial class TimedBattleService : IGameTicker
     }
 
     private Task CountersAsync(Match match, IEnumerable<GameSession> players) => RoleFanout.EachAsync(
-        players.Where(p => match.Loaded.Contains(p) && !match.Absent.Contains(p)), p => p.SendGameAsync(30123,
+        players.Where(p => match.Loaded.Contains(p) && !match.Absent.Contains(p)), p => p.SendGameAsync(DungeonService.PlayerStatistics,
             DungeonService.PlayerCounters(match.Participants[p].Id, match.Kills.GetValueOrDefault(p),
                 match.Chicken?.Players.GetValueOrDefault(p)?.Assists ?? 0)));
 
@@ -510,7 +510,7 @@ public sealed partial class TimedBattleService : IGameTicker
                 { result = Romsg.ItemProcessResult.QirNotRelifeTime; return; }
                 // Positions must lie between 20 and 830 inclusive on both axes. Otherwise the
                 // request fails as InvalidCmd.
-                if (req.PositionX is < 20 or > 830 || req.PositionY is < 20 or > 830) return;
+                if (req.PositionX is < ChickenRules.MapMin or > ChickenRules.MapMax || req.PositionY is < ChickenRules.MapMin or > ChickenRules.MapMax) return;
                 result = Romsg.ItemProcessResult.QirSucceeded;
                 me.RelifeX = req.PositionX; me.RelifeZ = req.PositionY;
                 // On success the response is sent before the revive, inside the transition. The

@@ -37,9 +37,9 @@ public sealed partial class TimedBattleService : IGameTicker
         }
         // The progress entry is written only once an event has triggered.
         if (me.EventTriggers > 0)
-            cards.ProgressInfo[10001] = new AdventureProgress
+            cards.ProgressInfo[AdventureEvent] = new AdventureProgress
             {
-                AdventureId = 10001, TriggerTimes = me.EventTriggers,
+                AdventureId = AdventureEvent, TriggerTimes = me.EventTriggers,
             };
         var functions = new AdventureFunctionInfo();
         functions.Deck[match.Room.Id] = cards;
@@ -60,7 +60,7 @@ public sealed partial class TimedBattleService : IGameTicker
         var cursor = role;
         // At most 10 hops, so a cycle in Follow cannot spin forever; the cursor reached at the cap
         // is returned as is.
-        for (var hop = 0; hop < 10 && run.Follow.TryGetValue(cursor, out var next); hop++)
+        for (var hop = 0; hop < FollowChainLimit && run.Follow.TryGetValue(cursor, out var next); hop++)
             cursor = next;
         return cursor;
     }
@@ -250,7 +250,7 @@ public sealed partial class TimedBattleService : IGameTicker
 
     private static int CanAct(ChickenRun run, ChickenPlayer me, GameSession session)
     {
-        if (run.Stage != 3) return 28;
+        if (run.Stage != ChickenStage.Fight) return 28;
         // Dead players and players whose state is not 0 cannot act, even during stage 3.
         return session.Dead || me.State != 0 ? 181 : 0;
     }
@@ -262,7 +262,7 @@ public sealed partial class TimedBattleService : IGameTicker
         var chest = run.Chests.FirstOrDefault(c => c.Uid == uid);
         // Reach is measured on X and Z only, so height is ignored; the limit is 10 units.
         error = chest is null ? 801
-            : MonsterService.Distance(session.Position.X, session.Position.Z, chest.X, chest.Z) > 10f ? 804 : 0;
+            : MonsterService.Distance(session.Position.X, session.Position.Z, chest.X, chest.Z) > ChickenRules.PickupReach ? 804 : 0;
         return error == 0 ? chest : null;
     }
 
@@ -298,7 +298,7 @@ public sealed partial class TimedBattleService : IGameTicker
                     // the first row leaves 1 and the second leaves -4, so the second row is
                     // chosen. Since pick < total, some row always matches.
                     var row = rows.First(c => (pick -= c.Weight) < 0).Row;
-                    var item = row.TryGetProperty("_iDropItem", out _) ? (int)GameData.Int(row, "_iDropItem") : 10006;
+                    var item = row.TryGetProperty("_iDropItem", out _) ? (int)GameData.Int(row, "_iDropItem") : ChickenRules.CurrencyItem;
                     var min = row.TryGetProperty("_iMinNumber", out _) ? (int)GameData.Int(row, "_iMinNumber") : 1;
                     var max = row.TryGetProperty("_iMaxNumber", out _) ? (int)GameData.Int(row, "_iMaxNumber") : 1;
                     // The multiplier scales the rolled count. With min 2, max 4 and multiplier 3,
@@ -410,7 +410,7 @@ public sealed partial class TimedBattleService : IGameTicker
         if (amount <= 0) return 0;
         var changed = AddToPack(run, me, item.Entry, amount, item.OwnerId, item.OwnerName);
         // Maps the card's owner to the newest pack stack that received it.
-        if (item.Entry == 50001 && item.OwnerId > 0 && changed.Count > 0)
+        if (item.Entry == ChickenRules.IdentityCardItem && item.OwnerId > 0 && changed.Count > 0)
             me.IdentityCards[item.OwnerId] = changed[^1].Guid;
         item.Stack -= amount;
         if (item.Stack <= 0) chest.Items.Remove(item.Guid);
@@ -428,7 +428,7 @@ public sealed partial class TimedBattleService : IGameTicker
             var (match, run, me) = live;
             await RunMatchTransitionAsync(match, "chicken pickup", () =>
             {
-                if (run.Stage != 3)
+                if (run.Stage != ChickenStage.Fight)
                 {
                     result = 28;
                     return Task.CompletedTask;

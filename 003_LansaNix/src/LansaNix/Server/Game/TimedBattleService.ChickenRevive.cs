@@ -91,7 +91,7 @@ public sealed partial class TimedBattleService : IGameTicker
             Reviver = match.Participants[channel.Reviver].Id,
             ReviveStartTime = channel.StartMs,
             Interrupted = interrupted,
-            ReviveDuration = 20_000,
+            ReviveDuration = ChickenRules.ReliveChantMs,
             BeReviveIds = { channel.Targets.Select(t => match.Participants[t].Id) },
         };
         return RoleFanout.EachAsync(Team(match, match.Faction[channel.Reviver]).Where(p => InRoom(match).Contains(p)),
@@ -111,11 +111,11 @@ public sealed partial class TimedBattleService : IGameTicker
     {
         // A reviver who died, left, or moved away from the channel spot breaks the channel.
         await InterruptChannelsAsync(match, run, c => c.Reviver.Dead || Chicken(c.Reviver) is null
-            || MonsterService.Distance(c.Reviver.Position.X, c.Reviver.Position.Z, c.X, c.Z) > 2);
+            || MonsterService.Distance(c.Reviver.Position.X, c.Reviver.Position.Z, c.X, c.Z) > ChickenRules.ReliveChannelMoveLimit);
 
         // A channel completes exactly 20 seconds after it starts, which matches the duration sent
         // in the progress notify.
-        foreach (var channel in run.Channels.Where(c => now >= c.StartMs + 20_000).ToArray())
+        foreach (var channel in run.Channels.Where(c => now >= c.StartMs + ChickenRules.ReliveChantMs).ToArray())
         {
             run.Channels.Remove(channel);
             var reviver = run.Players[channel.Reviver];
@@ -172,13 +172,13 @@ public sealed partial class TimedBattleService : IGameTicker
     public async Task<bool> TryRefuseReliveAsync(GameSession session)
     {
         if (Chicken(session) is null && !InRiftFight(session)) return false;
-        await session.SendGameAsync(31013u,
+        await session.SendGameAsync(CombatService.Relive,
             new Romsg.EntityReliveAck { Result = 566, EntityID = (ulong)(session.Role?.Id ?? 0) });
         return true;
     }
 
     private bool OwnsRevive(GameSession session)
-        => Chicken(session) is (_, var run, _) && run.Stage == 3;
+        => Chicken(session) is (_, var run, _) && run.Stage == ChickenStage.Fight;
 
     private void PostEndCheck(Match match)
     {
@@ -188,7 +188,7 @@ public sealed partial class TimedBattleService : IGameTicker
             var run = match.Chicken;
             // This runs later on the runtime loop and rechecks for settlement, so repeated posts
             // settle a match at most once. Only stage 3 can end by elimination.
-            if (run is { Stage: 3 } && RemainingFactions(match).Count <= 1)
+            if (run is { Stage: ChickenStage.Fight } && RemainingFactions(match).Count <= 1)
                 await SettleMatchAsync(match);
         }, nameof(PostEndCheck));
     }
@@ -272,13 +272,13 @@ public sealed partial class TimedBattleService : IGameTicker
     {
         if (!run.Players.TryGetValue(player, out var me) || me.Career == 0) return;
         await SetMatchCustomAsync(match, player, LongCustom(CustomCareer, me.Career));
-        if (run.Stage < 3) return;
+        if (run.Stage < ChickenStage.Fight) return;
         var quality = 0L;
         // If more than one equipped item is cloth (sub type 303), the last one found sets the
         // quality. With no cloth, quality is 0.
         foreach (var itemId in me.EquipBar.Values)
             if (me.Pack.TryGetValue(itemId, out var item) && ItemRow(item.Entry) is { } row
-                && new EatChickenItemConfig(row).SubType == 303) quality = new EatChickenItemConfig(row).Quality;
+                && new EatChickenItemConfig(row).SubType == ClothesSubType) quality = new EatChickenItemConfig(row).Quality;
         await SetMatchCustomAsync(match, player, LongCustom(CustomClothQuality, quality));
     }
 
@@ -303,12 +303,12 @@ public sealed partial class TimedBattleService : IGameTicker
                 var interval = PublicValue("BubbleTime"); // unset rows fall back to 3s
                 // The interval is in seconds. With the default of 3, an emote at second 100 blocks
                 // the next until second 103.
-                if (now < me.EmojiAtSec + (interval > 0 ? interval : 3)) { result = ErrTooFrequent; return; }
+                if (now < me.EmojiAtSec + (interval > 0 ? interval : DefaultBubbleSeconds)) { result = ErrTooFrequent; return; }
                 me.EmojiAtSec = now;
                 // [emoji id, second] in the role's custom data, fanned out to the room.
                 var custom = new Romsg.CustomData
                 {
-                    Id = 4_000_003,
+                    Id = CustomEmoji,
                     CustomParam = new Romsg.CustomParam
                     {
                         Tp = Romsg.CustomParam.Types.ParamType.ListLong,

@@ -25,17 +25,17 @@ public sealed partial class TimedBattleService
                 long now = NowMs();
                 // A stage advances at most once per tick, so a long stall moves the match forward
                 // one stage at a time.
-                if (run.Stage < 3 && now >= run.StageEndMs)
+                if (run.Stage < ChickenStage.Fight && now >= run.StageEndMs)
                     await AdvanceStageAsync(match, run, now);
                 // Zone, life, adventure and poison work happens only in the battle stage, and
                 // stops once an advance has settled the match.
-                if (run.Stage != 3 || match.Settled) return;
+                if (run.Stage != ChickenStage.Fight || match.Settled) return;
                 await PublishZoneAsync(match, run, now);
                 await TickLifeAsync(match, run, now);
                 await TickAdventureAsync(match, run, now);
                 // Poison and heals fire at most once per 1000 ms of wall time, however often the
                 // tick itself runs; LastTickMs is reset only when a pulse fires.
-                if (now - run.LastTickMs >= 1000)
+                if (now - run.LastTickMs >= ChickenRules.PoisonTickMs)
                 {
                     run.LastTickMs = now;
                     damage.AddRange(PoisonVictims(match, run, now));
@@ -108,7 +108,7 @@ public sealed partial class TimedBattleService
             run.BattleStartMs = now;
             run.BattleEndMs = now + ChickenRules.StageMs[3];
             run.LastTickMs = now;
-            SetStage(run, 3, now, run.BattleEndMs);
+            SetStage(run, ChickenStage.Fight, now, run.BattleEndMs);
             // Deadline is in whole seconds, rounded up: a BattleEndMs of 120500 gives 121.
             match.Deadline = (run.BattleEndMs + 999) / 1000;
             // The zone plan is built before landing and spawning, with the same battle start time.
@@ -123,7 +123,7 @@ public sealed partial class TimedBattleService
         // Base info is broadcast after every advance; the team sync for stage 3 runs after
         // landing, so the new positions are included.
         await BroadcastBaseInfoAsync(match, run);
-        if (run.Stage == 3)
+        if (run.Stage == ChickenStage.Fight)
             foreach (var f in match.Players.Select(p => match.Faction[p]).Distinct())
                 await SyncTeamAsync(match, f);
     }
@@ -194,7 +194,7 @@ public sealed partial class TimedBattleService
         }
         else
         {
-            (tx, tz) = RandomPoint(run, 430f, 402f, 320f);
+            (tx, tz) = RandomPoint(run, ChickenRules.IslandX, ChickenRules.IslandZ, 320f);
         }
         // If no walkable point is found, the player is not teleported and stays where they are.
         if (WalkablePoint(tx, tz) is { } point) await _scene.TeleportInMapAsync(player, point);
@@ -235,14 +235,14 @@ public sealed partial class TimedBattleService
     {
         long buff = PublicValue("EatChickenPoisonBuffId");
         // A missing or non-positive public value falls back to the built-in default.
-        return buff > 0 ? (int)buff : 15999999;
+        return buff > 0 ? (int)buff : ChickenRules.DefaultPoisonBuff;
     }
 
     private int BagLimit()
     {
         long n = PublicValue("ChickenBagLimit");
         // A missing or non-positive public value falls back to the limit of 200.
-        return n > 0 ? (int)n : 200;
+        return n > 0 ? (int)n : ChickenRules.DefaultBagLimit;
     }
 
     // ---- test aids -------------------------------------------------------
@@ -252,7 +252,7 @@ public sealed partial class TimedBattleService
     {
         if (Chicken(session) is not var (match, run, _)) return "Not in a Survivor Battle match.";
         // Only stages 0 to 2 can be skipped; the skip runs the same advance as the tick.
-        if (run.Stage >= 3) return "The battle stage runs until the match ends.";
+        if (run.Stage >= ChickenStage.Fight) return "The battle stage runs until the match ends.";
         await RunMatchTransitionAsync(match, "chicken skip", () => AdvanceStageAsync(match, run, NowMs()));
         return $"Stage {run.Stage} (test aid).";
     }
@@ -276,9 +276,9 @@ public sealed partial class TimedBattleService
 
     private async Task SpawnDiceAsync(Match match, ChickenRun run)
     {
-        if (_data.Row("NPCConfig", MagicDie) is not { } row || _data.Row("AdventureEventConfig", 10001) == null) return;
+        if (_data.Row("NPCConfig", MagicDie) is not { } row || _data.Row("AdventureEventConfig", AdventureEvent) == null) return;
         // One die per ten players on the field, at least two
-        int count = Math.Max(2, match.Players.Length / 10);
+        int count = Math.Max(MinDice, match.Players.Length / DiePerPlayers);
         for (int i = 0; i < count && !match.Settled; i++)
         {
             var (x, z) = RandomPoint(run, DieX, DieZ, 320f);
@@ -302,7 +302,7 @@ public sealed partial class TimedBattleService
     // the draw limit, the auto-selection and the auction prize.
     private (int Pool, int Personal, int Auction, int Limit, int Auto, long[] Prize)? Deck()
     {
-        if (_data.Row("AdventureEventConfig", 10001) is not { } evt) return null;
+        if (_data.Row("AdventureEventConfig", AdventureEvent) is not { } evt) return null;
         var pool = new AdventureEventConfig(evt).FunctionId;
         if (_data.Table("AdventureDeckConfig").Values.FirstOrDefault(
                 r => r.ValueKind == System.Text.Json.JsonValueKind.Object
@@ -460,14 +460,14 @@ public sealed partial class TimedBattleService
                 if (op.Length == 0) continue;
                 switch (op[0])
                 {
-                case 203:   // ADD_BUFF, 0 seconds
+                case CardGiveBuff:   // ADD_BUFF, 0 seconds
                     if (op.Length > 1) await _buffs.AddAsync(session, (int)op[1], 0, session.Role.Id);
                     break;
-                case 326:   // ADD_ITEM: item id and count
+                case CardGainItem:   // ADD_ITEM: item id and count
                     if (op.Length > 2 && ItemRow((int)op[1]) != null)
                         AddToPack(run, me, (int)op[1], (int)Math.Min(op[2], int.MaxValue), 0, "");
                     break;
-                case 338:   // UPGRADE_EQUIPMENT: worn gear
+                case CardUpgradeAll:   // UPGRADE_EQUIPMENT: worn gear
                     UpgradeWornGear(run, me);
                     break;
                 }
@@ -503,7 +503,7 @@ public sealed partial class TimedBattleService
     // Pays coins from the pack, drawn down by stack, smallest first.
     private void PayCoins(ChickenPlayer me, long amount)
     {
-        foreach (var item in me.Pack.Values.Where(i => i.Entry == 10006).OrderBy(i => i.Stack).ToArray())
+        foreach (var item in me.Pack.Values.Where(i => i.Entry == ChickenRules.CurrencyItem).OrderBy(i => i.Stack).ToArray())
         {
             int take = (int)Math.Min(amount, item.Stack);
             RemoveFromPack(me, item.Guid, take);

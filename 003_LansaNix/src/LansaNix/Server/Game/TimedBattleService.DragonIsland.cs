@@ -64,7 +64,7 @@ public sealed partial class TimedBattleService : IGameTicker
             await DropFollowAsync(match, c, session);
             // Before stage 3, fewer than two factions among the players still present aborts the
             // match. From stage 3 on, one or no remaining faction settles it instead.
-            if (c.Stage < 3)
+            if (c.Stage < ChickenStage.Fight)
             {
                 var present = match.Players.Where(p => !match.Absent.Contains(p)).ToArray();
                 if (present.Select(p => match.Faction[p]).Distinct().Count() < 2) await AbortMatchAsync(match, session);
@@ -98,7 +98,7 @@ public sealed partial class TimedBattleService : IGameTicker
         foreach (var player in match.Players) { _active.Remove(player); player.EventFaction = 0; }
         await RoleFanout.EachAsync(match.Players.Where(player => player != departed), async player =>
         {
-            if (match.Entry == 2) { await player.SendGameAsync(ChickenResult, ChickenSnapshot(match, player, false)); ClearChickenCustom(player); await ChickenDetachAsync(match, player); }
+            if (match.Entry == ChickenEntry) { await player.SendGameAsync(ChickenResult, ChickenSnapshot(match, player, false)); ClearChickenCustom(player); await ChickenDetachAsync(match, player); }
             else await player.SendGameAsync(DragonSettle, new DragonIslandSettleNtf { ResultType = 0 });
             // A player who is not in the room, or whose leave fails, is abandoned from the room
             // instead.
@@ -124,7 +124,7 @@ public sealed partial class TimedBattleService : IGameTicker
         if (now == _lastSecond) return;
         _lastSecond = now;
         foreach (var match in _preparing.Values.Distinct().ToArray())
-            if (!_schedule.IsOpen(match.Entry == 2 ? 114 : 126) || match.Players.Any(p => p.Role is null))
+            if (!_schedule.IsOpen(match.Entry == ChickenEntry ? 114 : 126) || match.Players.Any(p => p.Role is null))
                 _loop.PostRuntime(() => RunMatchTransitionAsync(match, "timed match ready timeout", () => CancelReadyAsync(match, manual: false)), nameof(Tick));
             else if (now >= match.Open + DragonPrepareSeconds)
                 _loop.PostRuntime(() => RunMatchTransitionAsync(match, "timed match ready timeout", () => { var failed = match.Players.FirstOrDefault(p => !match.Ready.Contains(p)); return failed is null ? CancelReadyAsync(match, manual: false) : FailReadyAsync(match, failed); }), nameof(Tick));
@@ -160,7 +160,7 @@ public sealed partial class TimedBattleService : IGameTicker
     {
         var run = match.Dragon!;
         var initData = new DungeonInitData();
-        var battle = new DragonIslandBattleInitData { MatchEntryId = 6 };
+        var battle = new DragonIslandBattleInitData { MatchEntryId = DragonEntry };
         foreach (var player in match.Players) battle.Players[match.Participants[player].Id] = new DragonIslandBattlePlayerSlot { PlayerId = match.Participants[player].Id, Faction = match.Faction[player] };
         initData.DragonIslandBattleInitData = battle;
         // Times are sent in milliseconds.
@@ -177,12 +177,12 @@ public sealed partial class TimedBattleService : IGameTicker
         var info = DragonInfo(match);
         // Sent only to players who have loaded, are still active in this match and are inside its
         // room.
-        return RoleFanout.EachAsync(match.Players.Where(p => match.Loaded.Contains(p) && _active.GetValueOrDefault(p) == match && p.InstanceId == match.Room?.Id), p => p.SendGameAsync(30401, info));
+        return RoleFanout.EachAsync(match.Players.Where(p => match.Loaded.Contains(p) && _active.GetValueOrDefault(p) == match && p.InstanceId == match.Room?.Id), p => p.SendGameAsync(DungeonService.BaseInfo, info));
     }
     private async Task DragonLoadedAsync(Match match, GameSession session)
     {
-        await session.SendGameAsync(30401, DragonInfo(match));
-        if (_worldData.Map(3010303)?.Points.TryGetValue(DragonCampPoints[match.Faction[session] - 1], out var start) == true) await _scene.TeleportInMapAsync(session, start);
+        await session.SendGameAsync(DungeonService.BaseInfo, DragonInfo(match));
+        if (_worldData.Map(DragonScene)?.Points.TryGetValue(DragonCampPoints[match.Faction[session] - 1], out var start) == true) await _scene.TeleportInMapAsync(session, start);
     }
 
     private void DragonScore(Match match, GameSession player, int row, long times = 1)
@@ -286,7 +286,7 @@ public sealed partial class TimedBattleService : IGameTicker
         var stage = DragonStage(match, now.ToUnixTimeSeconds());
         // Stage 2 is never stored here. The deadline branch in Tick settles the match instead.
         if (stage != run.Stage && stage < 2) { run.Stage = stage; changed = true; }
-        var map = _worldData.Map(3010303);
+        var map = _worldData.Map(DragonScene);
         // The boss spawns at most once. The flag is set even when the spawn point is missing, so a
         // failed spawn is not retried.
         if (run.Stage == 1 && !run.BossSpawned && elapsed >= DragonBossSeconds)

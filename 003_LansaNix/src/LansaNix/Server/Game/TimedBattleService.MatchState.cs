@@ -67,7 +67,7 @@ public sealed partial class TimedBattleService : IGameTicker
         public int PickOrder;
         public long LastTickMs;
         public long NextOperateId;
-        public int Stage = -1;
+        public int Stage = ChickenRules.StageNone;
         /// <summary>
         /// Keyed by reference identity, so two distinct session objects are never merged here even
         /// if GameSession overrides Equals. The dictionaries on Match use the default comparer
@@ -121,8 +121,8 @@ public sealed partial class TimedBattleService : IGameTicker
         public long AutoWatchAtMs;
         public long WatchSwitchMs;
         public long EventTriggers;
-        public int LandX = 392;
-        public int LandZ = 56;
+        public int LandX = ChickenRules.UnchosenX;
+        public int LandZ = ChickenRules.UnchosenZ;
         public Dictionary<long, ChickenItem> Pack { get; } = [];
         public SortedDictionary<int, long> SkillBar { get; } = [];
         public SortedDictionary<int, long> EquipBar { get; } = [];
@@ -132,7 +132,7 @@ public sealed partial class TimedBattleService : IGameTicker
         /// <summary>
         /// Each player starts with one free relife.
         /// </summary>
-        public int FreeRelifeLeft = 1;
+        public int FreeRelifeLeft = ChickenRules.FreeRelifeCount;
         /// <summary>
         /// Reference identity keys, as with the run's player table, so the hit record stays tied to
         /// one session object.
@@ -243,7 +243,7 @@ public sealed partial class TimedBattleService : IGameTicker
 
     private static readonly int[] ChickenCustomIds =
     [
-        5000007, 5000006, 5000008, 5000009, 5000010, 4000003,
+        CustomCareer, CustomClothQuality, CustomShopSign, CustomAdventureSign, CustomAmbulanceSign, CustomEmoji,
     ];
 
     private sealed class ReviveChannel
@@ -261,7 +261,7 @@ public sealed partial class TimedBattleService : IGameTicker
     /// </summary>
     private static readonly (int Type, float X, float Z, float Radius, int Stock, int Limit)[] ShopSpawns =
     [
-        (15000054, 441, 424, 400, 10, 2), (15000060, 391, 421, 380, 20, 1),
+        (KafraShop, 441, 424, 400, 10, 2), (EquipmentMerchant, 391, 421, 380, 20, 1),
     ];
 
     private static readonly long[] DragonCampPoints = [23, 26];

@@ -64,7 +64,7 @@ public sealed partial class TimedBattleService : IGameTicker
             // If no walkable point is found, the chest spawns at the player's full position,
             // including its height.
             var spot = WalkablePoint(pos.X, pos.Z) ?? new MapPoint(session.Position.X, session.Position.Y, session.Position.Z, 0f);
-            chest = await SpawnChestAsync(match, run, 15000053, spot, spawned =>
+            chest = await SpawnChestAsync(match, run, ChickenRules.DiscardCrate, spot, spawned =>
             {
                 foreach (var (item, count) in dropped)
                     AddToChest(run, spawned, item.Entry, count, item.OwnerId, item.OwnerName);

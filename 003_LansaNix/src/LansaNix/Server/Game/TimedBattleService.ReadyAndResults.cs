@@ -26,7 +26,7 @@ public async Task ReadyAsync(GameSession session, MatchReadyReq req) {
   match.Ready.Add(session); await BroadcastReadyAsync(match);
   // The room opens only once the ready count equals the player count.
   if (match.Ready.Count != match.Players.Length) return;
-  int scene = match.Entry is 2 ? 2240101 : DragonScene;
+  int scene = match.Entry is ChickenEntry ? 2240101 : DragonScene;
   try { match.Room = _instances.Create(scene, match.Players); }
   catch (Exception e) { _log.LogWarning(e, "Timed battle room create failed"); await CancelReadyAsync(match, false); return; }
   // Players leave the preparing table only after the room exists. If creation throws, they stay
@@ -36,8 +36,8 @@ public async Task ReadyAsync(GameSession session, MatchReadyReq req) {
   // can find the match.
   _matches[match.Room.Id] = match;
   _praise.Remember(match.Room.Id, scene, match.Participants.Values.Select(p => p.Id));
-  if (match.Entry is 2) match.Chicken = NewRun(match);
-  else if (match.Entry is 6) {
+  if (match.Entry is ChickenEntry) match.Chicken = NewRun(match);
+  else if (match.Entry is DragonEntry) {
    match.Open = _time.GetUtcNow().ToUnixTimeSeconds();
    // Dragon matches run for 300 seconds from opening. For example, opening at 1000 gives a
    // deadline of 1300, and CanParticipate refuses fights from that second on.
@@ -70,7 +70,7 @@ private bool CanParticipate(GameSession attacker, GameSession target, bool requi
      match.Faction[attacker] != match.Faction[target] && !match.Fallen.Contains(attacker) && !match.Fallen.Contains(target) &&
      !match.Absent.Contains(attacker) && !match.Absent.Contains(target) &&
      attacker.ActivitiesReady && target.ActivitiesReady && !attacker.Dead && (!requireAlive || !target.Dead) &&
-     match.Chicken is not { Stage: not 3 } && match.Dragon is not { Stage: not 1 } &&
+     match.Chicken is not { Stage: not ChickenStage.Fight } && match.Dragon is not { Stage: not 1 } &&
      _time.GetUtcNow().ToUnixTimeSeconds() < match.Deadline) return true;
  return false;
 }

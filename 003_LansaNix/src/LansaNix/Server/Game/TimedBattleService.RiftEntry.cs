@@ -62,9 +62,9 @@ public sealed partial class TimedBattleService : IGameTicker
             && _functions.IsOpen(session, 95) && _riftRound >= 0;
         // Rounds are 7200-second (two-hour) slots counted from the window start and indexed from
         // 1. A round that began 4 hours after start has index 3.
-        var response = new HiddenTreasureRoundInfoResp { Result = session.Role == null ? 82 : 0, IsOpen = open, CurIndex = open ? (int)((_riftRound - start) / 7200) + 1 : 0, NextOpenTime = start > _time.GetUtcNow().ToUnixTimeSeconds() ? start : 0 };
-        for (var round = start; round < end; round += 7200)
-            response.TimeMap[(int)((round - start) / 7200) + 1] = new HiddenTreasureRoundInfo { Index = (int)((round - start) / 7200) + 1, StartTime = round * 1000, EndTime = Math.Min(end, round + 7200) * 1000 };
+        var response = new HiddenTreasureRoundInfoResp { Result = session.Role == null ? 82 : 0, IsOpen = open, CurIndex = open ? (int)((_riftRound - start) / RiftRoundSeconds) + 1 : 0, NextOpenTime = start > _time.GetUtcNow().ToUnixTimeSeconds() ? start : 0 };
+        for (var round = start; round < end; round += RiftRoundSeconds)
+            response.TimeMap[(int)((round - start) / RiftRoundSeconds) + 1] = new HiddenTreasureRoundInfo { Index = (int)((round - start) / RiftRoundSeconds) + 1, StartTime = round * 1000, EndTime = Math.Min(end, round + RiftRoundSeconds) * 1000 };
         if (session.Role != null && session.TimedBattle is { } rift)
         {
             var week = RiftWeek(RiftDay());
@@ -221,7 +221,7 @@ public sealed partial class TimedBattleService : IGameTicker
         if (plan.Error == 0 && req.InitData?.HiddenTreasureInitData is { PlayerIds: { Count: > 0 } players }
             && !players.Order().SequenceEqual(plan.Members.Select(m => m.Role!.Id).Order()))
             plan.Error = 82;
-        await session.SendGameAsync(30400u, new EnterDungeonRsp { Result = plan.Error });
+        await session.SendGameAsync(DungeonService.Enter, new EnterDungeonRsp { Result = plan.Error });
         if (plan.Error != 0)
             return true;
         // The stone is claimed before the vote starts, so no other party can challenge it while
@@ -356,7 +356,7 @@ public sealed partial class TimedBattleService : IGameTicker
         // The reply goes out first; after a refusal or a stale party the whole vote is cancelled,
         // with the cause and the refusing role.
         var error = vote.Closed ? 82 : RiftVoteChanged(vote) ? 1213 : 0;
-        await session.SendGameAsync(30406u, new ConfirmTeamDungeonRsp { Result = error });
+        await session.SendGameAsync(DungeonService.Confirm, new ConfirmTeamDungeonRsp { Result = error });
         if (vote.Closed)
             return true;
         if (error != 0 || !req.IsAgree)

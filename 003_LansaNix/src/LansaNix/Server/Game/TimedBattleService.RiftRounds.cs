@@ -87,7 +87,7 @@ public sealed partial class TimedBattleService : IGameTicker
         // Floors the elapsed time to a whole two-hour slice, so the round id is that slice's
         // start; e.g. start 1000, now 15000 gives 1000 + 1*7200 = 8200. Outside the window or when
         // schedule 200 is closed the result is -1.
-        return now >= start && now < end ? start + (now - start) / 7200 * 7200 : -1;
+        return now >= start && now < end ? start + (now - start) / RiftRoundSeconds * RiftRoundSeconds : -1;
     }
     private long RiftRoundEnd()
     {
@@ -95,7 +95,7 @@ public sealed partial class TimedBattleService : IGameTicker
         long roundStart = _riftRound >= 0 ? _riftRound : start;
         // Before any round has been set, the end is measured from the window start, and the last
         // round is cut short at the window end.
-        return Math.Min(end, roundStart + 7200);
+        return Math.Min(end, roundStart + RiftRoundSeconds);
     }
     private void TickRift()
     {

@@ -481,7 +481,7 @@ public sealed partial class TimedBattleService : IGameTicker
             await session.SendGameAsync(DragonSettle,
                 DragonIslandSettleNtf.Parser.ParseFrom(obligation.Result));
         else
-            await session.SendGameAsync(30403u,
+            await session.SendGameAsync(DungeonService.Result,
                 DungeonResNotify.Parser.ParseFrom(obligation.Result));
         await _tasks.RefreshAsync(session);
     }

@@ -185,7 +185,7 @@ public sealed partial class TimedBattleService : IGameTicker
             ReleaseRiftStone(run, false);
             var lost = TreasureResult(run, false, [], [], false);
             foreach (var player in present)
-                await SendRiftQuietAsync(player, 30403, lost);
+                await SendRiftQuietAsync(player, DungeonService.Result, lost);
         }
         }
         // Delivery runs after the lock is released and per recipient; a failure is logged and left
@@ -242,7 +242,7 @@ public sealed partial class TimedBattleService : IGameTicker
         var extra = new List<AwardGrant>();
         // Testing mode skips both the daily extra-use limit and the weekly caps, and records no
         // usage.
-        if (_testing.UnlimitedRewards || next.OnePieceExtraUsed < RiftRestrictMax(1020))
+        if (_testing.UnlimitedRewards || next.OnePieceExtraUsed < RiftRestrictMax(RiftExtraRestrict))
         {
             foreach (var item in RestrictedExtra(GameData.Int(star, "_iExtraAward")))
             {

@@ -122,7 +122,7 @@ public sealed partial class TimedBattleService : IGameTicker
         if (me.Watching == 0 || watcher.SceneLoading) return;
         GameSession? target = Team(match, match.Faction[watcher]).FirstOrDefault(p => match.Participants[p].Id == me.Watching);
         if (target is null || target.SceneLoading || target.WorldScene != watcher.WorldScene) return;
-        if (MonsterService.Distance(watcher.Position.X, watcher.Position.Z, target.Position.X, target.Position.Z) <= 6) return;
+        if (MonsterService.Distance(watcher.Position.X, watcher.Position.Z, target.Position.X, target.Position.Z) <= WatchViewSlack) return;
         // The position is cloned so that the watcher's later moves do not change the target's
         // position object.
         var pos = target.Position.Clone();
@@ -185,7 +185,7 @@ public sealed partial class TimedBattleService : IGameTicker
         var planned = run.Shrinks;
         planned.Clear();
         // Every plan starts from the full DieRadius circle centred at 430, 402.
-        float toRadius = DieRadius, fromX = 430, fromZ = 402;
+        float toRadius = DieRadius, fromX = ChickenRules.IslandX, fromZ = ChickenRules.IslandZ;
         var at = start;
         int stageCount = ChickenRules.ZoneSchedule.Length;
         for (int index = 0; index < stageCount; index++)
@@ -207,8 +207,8 @@ public sealed partial class TimedBattleService : IGameTicker
             long stable = at + step.WaitSeconds * 1000L, finished = stable + step.ShrinkSeconds * 1000L;
             // Event 100010002 announces the next target circle during the wait, and event
             // 100010003 drives the shrink itself.
-            run.Zone.Add(new(at, 100010002, [0, at, stable, Centi(toX), Centi(toZ), step.EndRadius, 1]));
-            run.Zone.Add(new(stable, 100010003, [0, stable, finished,
+            run.Zone.Add(new(at, ChickenRules.VarPoisonCountDown, [0, at, stable, Centi(toX), Centi(toZ), step.EndRadius, 1]));
+            run.Zone.Add(new(stable, ChickenRules.VarPoisonShrinkMain, [0, stable, finished,
                 Centi(fromX), Centi(fromZ), Centi(toX), Centi(toZ), (long)toRadius, step.EndRadius, index + 1, stageCount]));
             planned.Add(new(stable, finished,
                 fromX, fromZ, toX, toZ, toRadius, step.EndRadius, index + 1));
@@ -225,7 +225,7 @@ public sealed partial class TimedBattleService : IGameTicker
     {
         var planned = run.Shrinks;
         // Without a plan the full starting circle applies, at stage 0.
-        if (planned.Count == 0) return (430, 402, DieRadius, 0);
+        if (planned.Count == 0) return (ChickenRules.IslandX, ChickenRules.IslandZ, DieRadius, 0);
         foreach (var step in planned)
         {
             // Before a stage shrinks, the circle left by the stage before it applies.
@@ -257,7 +257,7 @@ public sealed partial class TimedBattleService : IGameTicker
     private static IEnumerable<DungeonVar> ZoneVars(ChickenRun run)
     {
         // Latest published value of each of the two zone script variables.
-        foreach (int varId in new[] { 100010002, 100010003 })
+        foreach (int varId in new[] { ChickenRules.VarPoisonCountDown, ChickenRules.VarPoisonShrinkMain })
         {
             ZoneEvent? current = null;
             // Only events already published are replayed, for example to a late joiner, never ones
@@ -294,10 +294,10 @@ public sealed partial class TimedBattleService : IGameTicker
     internal bool IsOwnerRequest(uint message, ReadOnlyMemory<byte> body) => message switch
     {
         OnePieceInfo or DragonClaim => true,
-        StartMatch => StartMatchReq.Parser.ParseFrom(body.Span) is { MatchEntryId: 2 or 6 } s && s.MatchData?.MultiDungeon is null,
-        CancelMatch => CancelMatchReq.Parser.ParseFrom(body.Span) is { MatchEntryId: 2 or 6 } c && c.MatchData?.MultiDungeon is null && c.NextMatchData?.MultiDungeon is null,
-        Ready => MatchReadyReq.Parser.ParseFrom(body.Span).MatchEntryId is 2 or 6,
-        30400 => _data.Row("OnePieceRewardConfig", EnterDungeonReq.Parser.ParseFrom(body.Span).SceneEntry) is not null,
+        StartMatch => StartMatchReq.Parser.ParseFrom(body.Span) is { MatchEntryId: ChickenEntry or DragonEntry } s && s.MatchData?.MultiDungeon is null,
+        CancelMatch => CancelMatchReq.Parser.ParseFrom(body.Span) is { MatchEntryId: ChickenEntry or DragonEntry } c && c.MatchData?.MultiDungeon is null && c.NextMatchData?.MultiDungeon is null,
+        Ready => MatchReadyReq.Parser.ParseFrom(body.Span).MatchEntryId is ChickenEntry or DragonEntry,
+        DungeonService.Enter => _data.Row("OnePieceRewardConfig", EnterDungeonReq.Parser.ParseFrom(body.Span).SceneEntry) is not null,
         32700 => NpcInteractionReq.Parser.ParseFrom(body.Span) is var i && (IsRiftUid(i.NpcUid) || IsMatchNpc(i.NpcUid, true)),
         DungeonShop => IsMatchNpc(GetDungeonShopReq.Parser.ParseFrom(body.Span).NpcGuid, false),
         82332 => IsMatchNpc(BuyCommodityReq.Parser.ParseFrom(body.Span).NpcId, false),
