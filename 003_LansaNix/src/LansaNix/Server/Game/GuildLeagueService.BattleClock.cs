@@ -43,7 +43,7 @@ public sealed partial class GuildLeagueService : IGameTicker
                 if (m.Carriers.Add(killer.Role))
                 {
                     killer.GetFlags++;
-                    killer.Score += 65;
+                    killer.Score += PersonalFlagTaken;
                     PostFlag(s);
                 }
                 await TitleAsync(found.Field, killer, 1041);
@@ -103,7 +103,7 @@ public sealed partial class GuildLeagueService : IGameTicker
             }
             // Players are sent home 60 s after the end; the match entry is dropped only once
             // results are committed and both fields are shut down.
-            if (m.Ended && now >= m.EndedAt + 60)
+            if (m.Ended && now >= m.EndedAt + EndGrace)
             {
                 foreach (var s in Present(m).Where(s => s.Role is not null).ToArray())
                     _loop.PostOwned(s, () => _instances.LeaveAsync(s, false), "guild league departure");
@@ -153,30 +153,30 @@ public sealed partial class GuildLeagueService : IGameTicker
                 else if (point.Challenger != leader) { point.Challenger = leader; point.Since = now; }
                 else if (now - point.Since >= stay)
                 {
-                    point.Owner = leader; point.Challenger = 0; point.FortifiedUntil = now + 30; point.NextHold = now + 12;
+                    point.Owner = leader; point.Challenger = 0; point.FortifiedUntil = now + FortifySeconds; point.NextHold = now + HoldSeconds;
                     AddPoints(m, leader, GuildCapture);
                     foreach (var s in inside.Where(s => GuildOf(s) == leader))
                     {
-                        var f = m.Main.Fighters[s.Role!.Id]; f.Captures++; f.Score += 65;
+                        var f = m.Main.Fighters[s.Role!.Id]; f.Captures++; f.Score += PersonalCapture;
                     }
                     await EventAsync(m, 2, leader);
                 }
             }
             // The owning guild gains GuildHold every 12 s whether or not anyone is standing in the
             // circle.
-            if (point.Owner != 0 && now >= point.NextHold) { AddPoints(m, point.Owner, GuildHold); point.NextHold = now + 12; }
+            if (point.Owner != 0 && now >= point.NextHold) { AddPoints(m, point.Owner, GuildHold); point.NextHold = now + HoldSeconds; }
             foreach (var s in inside.Where(s => GuildOf(s) == point.Owner))
             {
                 var f = m.Main.Fighters[s.Role!.Id];
                 // The first tick inside an owned circle only arms the timer, so a member earns 1
                 // score per 6 s of staying and none on entry.
-                if (f.NextHold == 0) f.NextHold = now + 6;
-                else if (now >= f.NextHold) { f.Score++; f.NextHold = now + 6; }
+                if (f.NextHold == 0) f.NextHold = now + PersonalHoldSeconds;
+                else if (now >= f.NextHold) { f.Score++; f.NextHold = now + PersonalHoldSeconds; }
                 // A carrier delivers a flag by standing in a circle owned by their own guild;
                 // Remove makes sure each carried flag scores only once.
                 if (m.Carriers.Remove(f.Role))
                 {
-                    PostFlag(s); f.Flags++; f.Score += 200; AddPoints(m, f.Guild, 200);
+                    PostFlag(s); f.Flags++; f.Score += PersonalFlagDelivered; AddPoints(m, f.Guild, GuildFlag);
                     await EventAsync(m, 1, f.Guild);
                 }
             }
@@ -193,7 +193,7 @@ public sealed partial class GuildLeagueService : IGameTicker
                 if (f.InCircle != value)
                 {
                     f.InCircle = value;
-                    await SendAllAsync([s], 30404, OccupyVar(m, value));
+                    await SendAllAsync([s], DungeonService.Event, OccupyVar(m, value));
                 }
             }
         }
@@ -213,7 +213,7 @@ public sealed partial class GuildLeagueService : IGameTicker
                 // One boss is due every 180 s (due 1 at 180 s, due 2 at 360 s); a new one spawns
                 // only when no live boss exists, and a missed one is skipped because Bosses jumps
                 // to `due`.
-                if (due > m.Bosses && (m.Boss is not { Dead: false }) && map.Points.TryGetValue(30, out var point))
+                if (due > m.Bosses && (m.Boss is not { Dead: false }) && map.Points.TryGetValue(BossPoint, out var point))
                 {
                     m.Bosses = due;
                     // Bosses cycle through CourtyardBosses, so due 4 with three entries uses index

@@ -261,7 +261,7 @@ public sealed partial class GuildLeagueService : IGameTicker
                 StageNum = 2, LevelNum = 1,
             };
             notice.Vars.Add(Vars(m));
-            return SendAllAsync(Present(field), 30404, notice);
+            return SendAllAsync(Present(field), DungeonService.Event, notice);
         }));
 
     private Task EventAsync(Match m, int eventId, long guild)
@@ -356,39 +356,39 @@ public sealed partial class GuildLeagueService : IGameTicker
     private async Task PvpAsync(GameSession attacker, GameSession victim, long amount, bool lethal)
     {
         if (!Hostile(attacker, victim) || Locate(attacker) is not var (match, field)) return;
-        var a = field.Fighters[attacker.Role!.Id];
-        var b = field.Fighters[victim.Role!.Id];
-        a.Damage += Math.Max(0, amount);
-        b.Taken += Math.Max(0, amount);
+        var striker = field.Fighters[attacker.Role!.Id];
+        var struck = field.Fighters[victim.Role!.Id];
+        striker.Damage += Math.Max(0, amount);
+        struck.Taken += Math.Max(0, amount);
         // The hit time is stored for each attacker and later decides who counts as an assist.
-        b.HitBy[a.Role] = Now;
+        struck.HitBy[striker.Role] = Now;
         if (!lethal) return;
-        a.Kills++;
-        a.Score += 20;
+        striker.Kills++;
+        striker.Score += PersonalKill;
         if (field == match.Main)
         {
-            AddPoints(match, a.Guild, 2);
-            match.MainKills[a.Guild]++;
+            AddPoints(match, striker.Guild, GuildKill);
+            match.MainKills[striker.Guild]++;
         }
-        else AddMorale(match, a.Guild, 1);
+        else AddMorale(match, striker.Guild, MoraleKill);
         // Only hits inside the hold window get one — never everyone who ever dented them.
-        foreach (var assistId in b.HitBy.Where(h => h.Key != a.Role && Now - h.Value <= GuildHold).Select(h => h.Key).ToArray())
-            if (field.Fighters.TryGetValue(assistId, out var assist) && assist.Guild == a.Guild)
+        foreach (var assistId in struck.HitBy.Where(h => h.Key != striker.Role && Now - h.Value <= GuildHold).Select(h => h.Key).ToArray())
+            if (field.Fighters.TryGetValue(assistId, out var assist) && assist.Guild == striker.Guild)
             {
                 assist.Assists++;
-                assist.Score += 2;
+                assist.Score += PersonalAssist;
             }
         // Clearing the hits means the next kill on this victim credits only fresh hits.
-        b.HitBy.Clear();
+        struck.HitBy.Clear();
         // First blood is granted once per match, across both fields.
         if (!match.FirstBlood)
         {
             match.FirstBlood = true;
-            await TitleAsync(field, a, 1037);
+            await TitleAsync(field, striker, 1037);
         }
         // Titles fire only at exactly 5, 10, 15 and 20 kills, not on every kill past them.
-        var title = a.Kills switch { 5 => 1033, 10 => 1034, 15 => 1035, 20 => 1036, _ => 0 };
-        if (title != 0) await TitleAsync(field, a, title);
+        var title = striker.Kills switch { 5 => 1033, 10 => 1034, 15 => 1035, 20 => 1036, _ => 0 };
+        if (title != 0) await TitleAsync(field, striker, title);
     }
 
     private async Task DiedAsync(GameSession s)

@@ -82,14 +82,14 @@ public sealed partial class GuildLeagueService : IGameTicker
             }
             // Only a group whose rule lists at least one icon sends an honor letter, and it goes
             // to the leader of the first-ranked guild.
-            if (standings.Count > 0 && rule is { } gr && gr.TryGetProperty("_iGuildIconID", out var icons) && icons.ValueKind == JsonValueKind.Array && icons.GetArrayLength() > 0)
+            if (standings.Count > 0 && rule is { } rankRow && rankRow.TryGetProperty("_iGuildIconID", out var icons) && icons.ValueKind == JsonValueKind.Array && icons.GetArrayLength() > 0)
             {
                 GuildStore.State? guild = _guilds.Get(standings[0]);
                 // The leader is the first member with Official equal to 1; if the guild or that
                 // member is missing, no letter is sent.
                 GuildStore.Member? leader = guild?.Members.Values.FirstOrDefault(m => m.Official == 1);
                 if (leader is not null)
-                    letters.Add((leader.RoleId, _data.TextOf(gr, "_iName"), 1));
+                    letters.Add((leader.RoleId, _data.TextOf(rankRow, "_iName"), 1));
             }
         }
             cup.Settled = true;

@@ -203,8 +203,8 @@ public sealed partial class GuildLeagueService : IGameTicker
             foreach (var (role, row) in outcome.Players)
                 if (row[1] >= need && _roles.Get(role) is not null)
                 {
-                    var group2 = GameData.Int(tier, row[0] == outcome.Winner ? "_iPersonAwardID" : "_iPersonLoseAwardID");
-                    var attachments = Award(group2);
+                    var awardGroup = GameData.Int(tier, row[0] == outcome.Winner ? "_iPersonAwardID" : "_iPersonLoseAwardID");
+                    var attachments = Award(awardGroup);
                     if (attachments.Count > 0)
                         awards[role] = attachments;
                 }

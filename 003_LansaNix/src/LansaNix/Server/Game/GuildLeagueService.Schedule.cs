@@ -153,7 +153,7 @@ public sealed partial class GuildLeagueService : IGameTicker
 
     // Once per clock value: when a fight is live or settlement work is due, a sweep is
     // posted to the runtime rather than run here.
-    public void Tick(GameTime a)
+    public void Tick(GameTime _)
     {
         var now = Now;
         // A tick on the same clock value as the last sweep does nothing, so each clock value
@@ -369,7 +369,7 @@ public sealed partial class GuildLeagueService : IGameTicker
         if (result == 0 && s.InstanceId != 0 && (current is not { } loc || loc.Match != found!.Value.Item1)) result = 7107;
         // Asking for the scene the player is already on is refused as well.
         if (result == 0 && current is { Field.Scene: var scene } && scene == req.SceneEntry) result = 7107;
-        if (result != 0) { await s.SendGameAsync(30400, new Romsg.EnterDungeonRsp { Result = result }); return true; }
+        if (result != 0) { await s.SendGameAsync(DungeonService.Enter, new Romsg.EnterDungeonRsp { Result = result }); return true; }
 
         var (match, field) = found!.Value;
         var guild = GuildOf(s);
@@ -385,8 +385,8 @@ public sealed partial class GuildLeagueService : IGameTicker
             if (field == match.Main) match.Boss = null;
             admitted = true;
         }
-        if (!admitted) { await s.SendGameAsync(30400, new Romsg.EnterDungeonRsp { Result = 82 }); return true; }
-        await s.SendGameAsync(30400, new Romsg.EnterDungeonRsp());
+        if (!admitted) { await s.SendGameAsync(DungeonService.Enter, new Romsg.EnterDungeonRsp { Result = 82 }); return true; }
+        await s.SendGameAsync(DungeonService.Enter, new Romsg.EnterDungeonRsp());
 
         var priorFaction = s.EventFaction;
         // The faction is set before entry so the room sees the right camp; it is restored if entry
