@@ -60,7 +60,7 @@ public sealed partial class GuildService
             var amount = cost.ValueKind == JsonValueKind.Array && cost.GetArrayLength() > 1 ? (long)(GameData.Number(cost[1]) ?? 0) : 0;
             // Only resource 107 is paid from the guild's contribution; any other resource id, or a
             // non-positive amount, is refused rather than charged.
-            if (resource != 107 || amount <= 0) code = Err.Argument;
+            if (resource != ContributionItem || amount <= 0) code = Err.Argument;
             else if (g.Contribute < amount) code = Err.GuildBuildNotEnoughMoney;
             else
             {
@@ -68,7 +68,7 @@ public sealed partial class GuildService
                 // _iTime is in minutes, e.g. a _iTime of 30 sets the end time 1,800,000 ms from
                 // now. The level itself is raised later, by the tick.
                 g.BuildingEndTimes[type] = NowMs() + GameData.Int(config, "_iTime") * 60_000;
-                Journal(g, 9, new[] { s.Role.Id }, Str(s.Role.Name), Int(amount), Int(type), Int(g.Buildings[type] + 1));
+                Journal(g, EvBuilding, new[] { s.Role.Id }, Str(s.Role.Name), Int(amount), Int(type), Int(g.Buildings[type] + 1));
                 // The idempotency key names guild, building and the level being left, so a replay
                 // of the same upgrade maps onto the same key. The effect debits the treasury by
                 // the same amount taken from Contribute.
@@ -373,7 +373,7 @@ public sealed partial class GuildService
             // so exactly one member holds it.
             master.Official = EliteRight;
             initiator.Official = 1;
-            Journal(g, 6, new[] { master.RoleId, initiator.RoleId }, Str(master.Name), Str(initiator.Name));
+            Journal(g, EvLeader, new[] { master.RoleId, initiator.RoleId }, Str(master.Name), Str(initiator.Name));
         }
         EndImpeach(g);
         await SaveGuildAsync(g);

@@ -137,8 +137,8 @@ public sealed partial class GuildService
         // from growing.
         foreach (long token in _rallies.Where(r => r.Value.ExpiresMs <= now).Select(r => r.Key).ToArray())
             _rallies.Remove(token);
-        long token2 = ++_nextToken;
-        _rallies[token2] = new Rally(guild.Id, s.Role.Id, s.SceneEntry, new MapPoint(s.Position.X, s.Position.Y, s.Position.Z, s.Face),
+        long rallyToken = ++_nextToken;
+        _rallies[rallyToken] = new Rally(guild.Id, s.Role.Id, s.SceneEntry, new MapPoint(s.Position.X, s.Position.Y, s.Position.Z, s.Face),
             now + Setting("GuildGatherInviteTime", 60)[0] * 1000L);
         await PushBase(guild, new GuildBaseInfoChangeNtf
         {
@@ -149,7 +149,7 @@ public sealed partial class GuildService
         {
             var session = Online(member.RoleId);
             if (session is not null)
-                await session.SendGameAsync(ConveneNotify, new GuildConveneNtf { PlayerId = s.Role.Id, Token = token2 });
+                await session.SendGameAsync(ConveneNotify, new GuildConveneNtf { PlayerId = s.Role.Id, Token = rallyToken });
         }
     }
 
@@ -321,7 +321,7 @@ public sealed partial class GuildService
             // when three founders exist.
             var founders = guild.Members.Values.OrderBy(m => m.Official != 1).ThenBy(m => m.EnterTime).Take(3).ToArray();
             if (founders.Length == 3)
-                Journal(guild, 13, founders.Select(m => m.RoleId).ToArray(), founders.Select(m => Str(m.Name)).ToArray());
+                Journal(guild, EvFounded, founders.Select(m => m.RoleId).ToArray(), founders.Select(m => Str(m.Name)).ToArray());
         }
         // Notifications go out only after the save succeeds.
         if (!await SaveGuildAsync(guild, null, null)) return false;

@@ -58,8 +58,8 @@ public sealed partial class GuildService
     public async Task RefreshCaravanResourcesAsync(long guildId)
     {
         var g = _store.Get(guildId); if (g is null) return;
-        var b = _roles.NewTransaction();
-        EnlistViews(g, b, deferUnavailable: true); await _roles.CommitAsync(b, "guild/caravan-projections");
+        var plan = _roles.NewTransaction();
+        EnlistViews(g, plan, deferUnavailable: true); await _roles.CommitAsync(plan, "guild/caravan-projections");
         // Members whose attachment is cancelled or whose owner is quiescing are skipped, so they
         // are not sent a sync during shutdown or handoff.
         foreach (var m in g.Members.Values) if (Online(m.RoleId) is { } o && o.Attachment?.Cancelled != true && o.Owner?.State != LansaNix.Server.Game.Ownership.RoleOwnerState.Quiescing) { await SyncRole(o); await SendFull(o, g, false); }
@@ -94,10 +94,10 @@ public sealed partial class GuildService
     }
     private int CheckName(string name, long except = 0)
     {
-        long[] b = Setting("GuildNameNumNew", 2, 7);
+        long[] bounds = Setting("GuildNameNumNew", 2, 7);
         // Length bounds come from GuildNameNumNew as [min, max], defaulting to 2..7. The
-        // configured value must have two entries, or b[1] throws.
-        if (name.Length < b[0] || name.Length > b[1]) return(int)ErrorCode.InvalidContent;
+        // configured value must have two entries, or bounds[1] throws.
+        if (name.Length < bounds[0] || name.Length > bounds[1]) return(int)ErrorCode.InvalidContent;
         if (name.All(char.IsDigit)) return(int)ErrorCode.CannotIncludeAllNumber;
         // Only letters, digits, space, underscore and hyphen are allowed. Leading or trailing
         // spaces are rejected even though the pattern accepts spaces.

@@ -22,33 +22,33 @@ public sealed partial class GuildService
     }
 
     /// <summary>What ImpeachAsync's callbacks share: the service, the starter, the guild and the fee.</summary>
-    private sealed class ioh
+    private sealed class ImpeachScope
     {
-        public GuildService bdwv = null!;
+        public GuildService service = null!;
         public GameSession s = null!;
         public GuildStore.State? g;
         public long[] cost = [];
 
         // The paid path saves the started vote in the fee's transaction.
-        public void bdww(RoleItemPlanBuilder tx) => bdwv._store.EnlistSave(g!, tx, "Guild disappeared during impeach.");
+        public void SaveVote(RoleItemPlanBuilder tx) => service._store.EnlistSave(g!, tx, "Guild disappeared during impeach.");
 
         // The call mail goes to every member but the starter, who has the start mail.
-        public bool bdwx(long member) => member != s.Role!.Id;
+        public bool NotStarter(long member) => member != s.Role!.Id;
     }
 
     private async System.Threading.Tasks.Task ImpeachAsync(GameSession s)
     {
-        GuildService.ioh scope = new GuildService.ioh();
-        scope.bdwv = this;
+        GuildService.ImpeachScope scope = new GuildService.ImpeachScope();
+        scope.service = this;
         scope.s = s;
         scope.g = Own(scope.s);
         long now = NowMs();
-        scope.cost = Setting("ActiveImpeachMoney", new long[] { 3L, 30L });
+        scope.cost = Setting("ActiveImpeachMoney", new long[] { ImpeachItem, 30L });
         GuildStore.State g = scope.g;
         GuildStore.Member member = g == null
             ? null
             : System.Collections.Generic.CollectionExtensions.GetValueOrDefault(
-                (System.Collections.Generic.IReadOnlyDictionary<long, GuildStore.Member>)g.Members, scope.s.Role.Id);
+                g.Members, scope.s.Role.Id);
 
         // Checks run in this order and the first failure decides the code: no guild or not a
         // member, a vote already running, the member holds an office (Official == 1), joined too
@@ -85,7 +85,7 @@ public sealed partial class GuildService
                     [((int)scope.cost[0], scope.cost[1])],
                     System.Array.Empty<(int, int)>(),
                     null, true, true,
-                    new System.Action<RoleItemPlanBuilder>(scope.bdww),
+                    new System.Action<RoleItemPlanBuilder>(scope.SaveVote),
                     0L, null,
                     default(System.Nullable<(InvItem, System.Collections.Generic.Dictionary<int, long>)>),
                     null, null, null, 0L, 0L, null, true, null, null, null, null, null);
@@ -141,8 +141,8 @@ public sealed partial class GuildService
 
         await GuildMailAsync(
             System.Linq.Enumerable.Where(
-                (System.Collections.Generic.IEnumerable<long>)g.Members.Keys,
-                new System.Func<long, bool>(scope.bdwx)),
+                g.Members.Keys,
+                new System.Func<long, bool>(scope.NotStarter)),
             ImpeachMail(6),
             $"guild-impeach:{g.Id}:{g.ImpeachEndMs}:call",
             new object[] { ownerName, masterName, hours, (long)g.ImpeachNeed, ownerName });

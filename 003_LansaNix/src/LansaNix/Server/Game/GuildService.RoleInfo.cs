@@ -30,8 +30,8 @@ public sealed partial class GuildService
         // The dividend needs the caller to be a member with personal guild data, the feature to be
         // open, and no claim stamped with the current week start.
         var code = g == null || s.Guild == null || !g.Members.TryGetValue(s.Role.Id, out _) ? 462
-            : !_functions.IsOpen(s, 1333) ? 2057
-            : s.Guild.ActiveRewardReceived.GetValueOrDefault(0L) == WeekStart ? ErrDividendClaimed
+            : !_functions.IsOpen(s, DividendFunction) ? 2057
+            : s.Guild.ActiveRewardReceived.GetValueOrDefault(DividendMarker) == WeekStart ? ErrDividendClaimed
             : 0;
         long[] awards = code == 0 ? DividendAwards(g!, g!.Members[s.Role.Id]) : Array.Empty<long>();
         if (code == 0 && awards.Length == 0)
@@ -46,13 +46,13 @@ public sealed partial class GuildService
         {
             // The key includes role and week start, so a repeated claim in the same week maps to
             // the same key.
-            code = await ClaimPersonalAsync(s, awards, 0, $"guild-dividend/{s.Role.Id}/{WeekStart}");
+            code = await ClaimPersonalAsync(s, awards, DividendMarker, $"guild-dividend/{s.Role.Id}/{WeekStart}");
         }
 
         var res = new Romsg.TakeActivityBonusRes { Result = code };
         if (code == 0)
         {
-            res.BaseInfo.Add(new Romsg.ItemBaseInfo { ItemEntry = 1, Stack = checked((int)zeny) });
+            res.BaseInfo.Add(new Romsg.ItemBaseInfo { ItemEntry = Zeny, Stack = checked((int)zeny) });
         }
 
         await s.SendGameAsync(TakeActivityBonus, res);
@@ -118,7 +118,7 @@ public sealed partial class GuildService
         {
             code = 462;
         }
-        else if (!HasRight(g, s.Role.Id, (int)Setting("GuildSendEmailPermission", [6])[0]))
+        else if (!HasRight(g, s.Role.Id, (int)Setting("GuildSendEmailPermission", [SendMailRight])[0]))
         {
             code = ErrNoPermission;
         }

@@ -10,7 +10,6 @@ using Google.Protobuf;
 using Microsoft.Data.Sqlite;
 using Romsg;
 using LansaNix.Server.Accounts;
-using SystemThreadingTasksTasks = System.Threading.Tasks.Task;
 using LansaNix.Server.Accounts.Persistence;
 using LansaNix.Server.Economy;
 using LansaNix.Server.Game.Ownership;
@@ -23,7 +22,7 @@ public sealed partial class GuildService
     /// Completes due guild mergers after first dropping stale merger invitations, so a guild whose
     /// sender is gone no longer shows its invite.
     /// </summary>
-    private async SystemThreadingTasksTasks RunMergesAsync()
+    private async Task RunMergesAsync()
     {
         var now = NowSec();
 
@@ -79,7 +78,7 @@ public sealed partial class GuildService
     /// Moves the chosen members of the absorbed guild into the absorber and disbands the absorbed
     /// guild. The roster, member views and economy changes commit in one transaction.
     /// </summary>
-    private async SystemThreadingTasksTasks MergeAsync(GuildStore.State absorber, GuildStore.State absorbed,
+    private async Task MergeAsync(GuildStore.State absorber, GuildStore.State absorbed,
         List<long> moving)
     {
         // Members who do not move are captured before the disband is enlisted, because they are
@@ -104,7 +103,7 @@ public sealed partial class GuildService
                 CurContribute = m.CurContribute,
                 HistoryContribute = m.HistoryContribute
             };
-            Journal(absorber, 8, [m.RoleId], [Str(m.Name)]);
+            Journal(absorber, EvJoined, [m.RoleId], [Str(m.Name)]);
         }
 
         ClearMerge(absorber);
@@ -139,8 +138,8 @@ public sealed partial class GuildService
     /// command is retried until the keys can be taken. When characterGate is set, the actor's
     /// StateLock is also held, and it is released on every wait, retry or throw.
     /// </summary>
-    private async SystemThreadingTasksTasks RunGuildAsync(GameSession? actor, IEnumerable<long> guildIds,
-        IEnumerable<long> roleIds, Func<SystemThreadingTasksTasks> command, bool maintenance = false,
+    private async Task RunGuildAsync(GameSession? actor, IEnumerable<long> guildIds,
+        IEnumerable<long> roleIds, Func<Task> command, bool maintenance = false,
         bool disband = false, bool characterGate = false)
     {
         var owners = _owners;
@@ -170,14 +169,14 @@ public sealed partial class GuildService
                                     RoleOwnerState.Quiescing)
                     .Select(owner => owner!.Detaching)
                     .Distinct()
-                    .OfType<SystemThreadingTasksTasks>()
+                    .OfType<Task>()
                     .ToArray();
                 if (detaching.Length > 0)
                 {
                     if (characterGate)
                         actor!.StateLock.Release();
 
-                    await SystemThreadingTasksTasks.WhenAll(detaching);
+                    await Task.WhenAll(detaching);
                     continue;
                 }
             }
@@ -289,89 +288,89 @@ public sealed partial class GuildService
         return keys.ToArray();
     }
 
-    public SystemThreadingTasksTasks CreateAsync(GameSession s, GuildCreateReq req) =>
+    public Task CreateAsync(GameSession s, GuildCreateReq req) =>
         RunGuildAsync(s, [], [], () => CreateCoreAsync(s, req), characterGate: true);
 
-    internal SystemThreadingTasksTasks CreateInstantAsync(GameSession s, GuildCreateReq req) =>
+    internal Task CreateInstantAsync(GameSession s, GuildCreateReq req) =>
         RunGuildAsync(s, [], [], () => CreateCoreAsync(s, req, instant: true),
             characterGate: true);
 
-    public SystemThreadingTasksTasks ApplyAsync(GameSession s, GuildEnterApplyReq req) =>
+    public Task ApplyAsync(GameSession s, GuildEnterApplyReq req) =>
         RunGuildAsync(s, req.GuildIds, [], () => ApplyCoreAsync(s, req), true);
 
-    public SystemThreadingTasksTasks ApplyOpeAsync(GameSession s, GuildEnterApplyOpeReq req) =>
+    public Task ApplyOpeAsync(GameSession s, GuildEnterApplyOpeReq req) =>
         RunGuildAsync(s, [], req.PlayerIds, () => ApplyOpeCoreAsync(s, req), true);
 
-    public SystemThreadingTasksTasks InviteAsync(GameSession s, GuildInviteReq req) =>
+    public Task InviteAsync(GameSession s, GuildInviteReq req) =>
         RunGuildAsync(s, [], req.TarPlayerID, () => InviteCoreAsync(s, req));
 
-    public SystemThreadingTasksTasks InviteAckAsync(GameSession s, GuildInviteAckReq req) =>
+    public Task InviteAckAsync(GameSession s, GuildInviteAckReq req) =>
         RunGuildAsync(s, [req.GuildID], [], () => InviteAckCoreAsync(s, req));
 
-    public SystemThreadingTasksTasks ChangeOfficialAsync(GameSession s, GuildChangeOfficialReq req) =>
+    public Task ChangeOfficialAsync(GameSession s, GuildChangeOfficialReq req) =>
         RunGuildAsync(s, [], [req.TarPlayerID], () => ChangeOfficialCoreAsync(s, req));
 
-    public SystemThreadingTasksTasks LeaveAsync(GameSession s) =>
+    public Task LeaveAsync(GameSession s) =>
         RunGuildAsync(s, [], [], () => LeaveCoreAsync(s), disband: true);
 
-    public SystemThreadingTasksTasks KickAsync(GameSession s, GuildMemberKickReq req) =>
+    public Task KickAsync(GameSession s, GuildMemberKickReq req) =>
         RunGuildAsync(s, [], req.TarPlayerIDs, () => KickCoreAsync(s, req));
 
-    public SystemThreadingTasksTasks EditAsync(GameSession s, GuildEditReq req) =>
+    public Task EditAsync(GameSession s, GuildEditReq req) =>
         RunGuildAsync(s, [], [], () => EditCoreAsync(s, req),
             characterGate: req.Tp == GuildEditReq.Types.EditType.EditName && !req.IsCheck);
 
-    public SystemThreadingTasksTasks BuildUpgradeAsync(GameSession s, GuildBuildLevelUpReq req) =>
+    public Task BuildUpgradeAsync(GameSession s, GuildBuildLevelUpReq req) =>
         RunGuildAsync(s, [], [], () => BuildUpgradeCoreAsync(s, req), true);
 
-    public SystemThreadingTasksTasks RecruitAsync(GameSession s, GuildRecruitReq req) =>
+    public Task RecruitAsync(GameSession s, GuildRecruitReq req) =>
         RunGuildAsync(s, [], [], () => HandleRecruitAsync(s, req));
 
-    public SystemThreadingTasksTasks CancelCreateAsync(GameSession s) =>
+    public Task CancelCreateAsync(GameSession s) =>
         RunGuildAsync(s, [], [], () => CancelCreateCoreAsync(s), disband: true);
 
-    public SystemThreadingTasksTasks HelperOpeAsync(GameSession s, GuildCreateHelperOpeReq req) =>
+    public Task HelperOpeAsync(GameSession s, GuildCreateHelperOpeReq req) =>
         RunGuildAsync(s, req.GuildIds, [], () => HelperOpeCoreAsync(s, req));
 
-    public SystemThreadingTasksTasks HelperLeaveAsync(GameSession s, GuildCreateHelperLeaveReq req) =>
+    public Task HelperLeaveAsync(GameSession s, GuildCreateHelperLeaveReq req) =>
         RunGuildAsync(s, [], [], () => HelperLeaveCoreAsync(s, req));
 
-    public SystemThreadingTasksTasks LoginAsync(GameSession s) =>
+    public Task LoginAsync(GameSession s) =>
         _owners.Current is { RuntimeOnly: false }
             ? LoginCoreAsync(s)
             : RunGuildAsync(s, [], [], () => LoginCoreAsync(s));
 
-    public SystemThreadingTasksTasks OnlineChangedAsync(GameSession s, bool online) =>
+    public Task OnlineChangedAsync(GameSession s, bool online) =>
         RunGuildAsync(s, [], [], () => OnlineChangedCoreAsync(s, online));
 
-    public SystemThreadingTasksTasks ReconcileAsync() =>
+    public Task ReconcileAsync() =>
         RunGuildAsync(null, [], [], ReconcileCoreAsync, maintenance: true);
 
-    public SystemThreadingTasksTasks RecommendAsync(GameSession s, GuildRecommendListReq req) =>
+    public Task RecommendAsync(GameSession s, GuildRecommendListReq req) =>
         RunGuildAsync(s, [], [], () => RecommendCoreAsync(s, req));
 
-    public SystemThreadingTasksTasks HelperListAsync(GameSession s, GuildCreateHelperListReq req) =>
+    public Task HelperListAsync(GameSession s, GuildCreateHelperListReq req) =>
         RunGuildAsync(s, [], [], () => HelperListCoreAsync(s, req));
 
-    public SystemThreadingTasksTasks DetailAsync(GameSession s, GuildDetailInfoReq req) =>
+    public Task DetailAsync(GameSession s, GuildDetailInfoReq req) =>
         RunGuildAsync(s, [req.GuildId], [], () => DetailCoreAsync(s, req));
 
-    public SystemThreadingTasksTasks SceneGuildIdAsync(GameSession s) =>
+    public Task SceneGuildIdAsync(GameSession s) =>
         RunGuildAsync(s, [], [], () => SceneGuildIdCoreAsync(s));
 
-    public SystemThreadingTasksTasks SyncOnceAsync(GameSession s, SyncGuildDataOnceReq req) =>
+    public Task SyncOnceAsync(GameSession s, SyncGuildDataOnceReq req) =>
         RunGuildAsync(s, [], [], () => SyncOnceCoreAsync(s, req));
 
-    public SystemThreadingTasksTasks MemberIdsAsync(GameSession s, GuildMemberIDListReq req) =>
+    public Task MemberIdsAsync(GameSession s, GuildMemberIDListReq req) =>
         RunGuildAsync(s, [], [], () => MemberIdsCoreAsync(s, req));
 
-    public SystemThreadingTasksTasks LeagueMgrDataAsync(GameSession s, uint id) =>
+    public Task LeagueMgrDataAsync(GameSession s, uint id) =>
         RunGuildAsync(s, [], [], () => LeagueMgrDataCoreAsync(s, id));
 
-    public SystemThreadingTasksTasks LeagueInfoAsync(GameSession s, uint id) =>
+    public Task LeagueInfoAsync(GameSession s, uint id) =>
         RunGuildAsync(s, [], [], () => LeagueInfoCoreAsync(s, id));
 
-    public SystemThreadingTasksTasks LeagueGroupInfoAsync(GameSession s, uint id) =>
+    public Task LeagueGroupInfoAsync(GameSession s, uint id) =>
         RunGuildAsync(s, [], [], () => LeagueGroupInfoCoreAsync(s, id));
 
     /// <summary>

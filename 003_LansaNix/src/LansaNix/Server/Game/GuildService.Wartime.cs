@@ -17,7 +17,7 @@ namespace LansaNix.Server.Game;
 /// </summary>
 public sealed partial class GuildService
 {
-    private static readonly int[] GuildCurrencies = { 104, 105, 106, 107 };
+    private static readonly int[] GuildCurrencies = { FundsItem, PrestigeItem, ActivityItem, ContributionItem };
 
     private static readonly WartimeToolType[] ToolTypes = { WartimeToolType.Firearm, WartimeToolType.Vehicle };
 
