@@ -166,14 +166,14 @@ public sealed partial class NewActivityService
     // Battle pass ids.
     private static readonly long[] PassIds = [200, 201, 9201];
 
-    // Fallback (master, map, x, z) placements.
-    private static readonly (int Master, int Map, float X, float Z)[] MorrocFallback =
+    // Fallback (point, npc, x, z) placements.
+    private static readonly (int Point, int Npc, float X, float Z)[] MorrocFallback =
     [
-        (900001, 8000004, 180.5f, 354.5f), (900002, 8000004, 60.5f, 63.5f), (900003, 8000004, 276.5f, 84.5f),
-        (900004, 8000004, 63.5f, 231.5f), (900005, 8000004, 270.5f, 231.5f), (900006, 8000004, 57.5f, 351.5f),
-        (900007, 8000004, 162.5f, 255.5f), (900008, 8000004, 183.5f, 57.5f), (900009, 8000004, 261.5f, 318.5f),
-        (900010, 8000004, 75.5f, 147.5f), (900011, 8000004, 246.5f, 156.5f), (900012, 8000004, 123.5f, 96.5f),
-        (900013, 8000312, 165.5f, 153.5f)
+        (900001, MorrocConch, 180.5f, 354.5f), (900002, MorrocConch, 60.5f, 63.5f), (900003, MorrocConch, 276.5f, 84.5f),
+        (900004, MorrocConch, 63.5f, 231.5f), (900005, MorrocConch, 270.5f, 231.5f), (900006, MorrocConch, 57.5f, 351.5f),
+        (900007, MorrocConch, 162.5f, 255.5f), (900008, MorrocConch, 183.5f, 57.5f), (900009, MorrocConch, 261.5f, 318.5f),
+        (900010, MorrocConch, 75.5f, 147.5f), (900011, MorrocConch, 246.5f, 156.5f), (900012, MorrocConch, 123.5f, 96.5f),
+        (900013, MorrocPillar, 165.5f, 153.5f)
     ];
 
     /// <summary>The daily challenges and the actions that count towards them.</summary>
@@ -217,10 +217,10 @@ public sealed partial class NewActivityService
             CompleteNum = { Math.Min(c.Target, progress.GetValueOrDefault(c.Id)) }
         };
 
-    internal static string ChallengeLine(PassChallenge c, Dictionary<string, long> done, List<string> finished) =>
-        finished.Contains(c.Id)
+    internal static string ChallengeLine(PassChallenge c, Dictionary<string, long> progress, List<string> done) =>
+        done.Contains(c.Id)
             ? $"{c.Text} (done)"
-            : $"{c.Text} {done.GetValueOrDefault(c.Id)}/{c.Target}";
+            : $"{c.Text} {progress.GetValueOrDefault(c.Id)}/{c.Target}";
 
     /// <summary>A note pillar attempt this role has started.</summary>
     internal sealed record PillarAttempt(long Uid, long Cycle, DateTimeOffset End);

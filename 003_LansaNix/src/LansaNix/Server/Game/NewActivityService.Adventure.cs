@@ -110,14 +110,14 @@ public sealed partial class NewActivityService
                         .ActivityState[req.ActivityID].SelfData.SeasonPre;
                     // Each donated crystal adds 50,000 score. For example, 3 crystals add 150,000
                     // both to the personal score and to the regional donation row.
-                    state.Score = checked(state.Score + req.Num * 50_000);
+                    state.Score = checked(state.Score + req.Num * PreCrystalScore);
                     var (cycle, area, day) = PreKey(session, req.ActivityID);
                     res.Result = await CommitAdventureAsync(session, next, costs: new[]
                     {
                         (PreCrystal, checked((int)req.Num))
                     }, extra: null, runtime: null, persist: tx => tx.Add(
                         new ActivityPreDonationPlan(req.ActivityID, cycle, area, day,
-                            session.Role.Id, req.Num * 50_000, req.Num)));
+                            session.Role.Id, req.Num * PreCrystalScore, req.Num)));
                     if (res.Result == 0) res.Num = req.Num;
                 }
             }
@@ -210,13 +210,13 @@ public sealed partial class NewActivityService
             fragment.DailyData = new Romsg.FragmentGatherDaily { ExpireTs = expire };
         // At most 20 asks are allowed per local day; once that is reached the call returns 161.
         if (fragment.DailyData.AskTimes >= 20) return 161;
-        var next2 = CloneRuntime(session);
+        var nextRuntime = CloneRuntime(session);
         // Ask ids are random positive longs, redrawn until unused, so an id never collides with a
         // pending ask.
         var ask = Random.Shared.NextInt64(1, long.MaxValue);
-        while (next2.AdventureFragmentAsks.ContainsKey(ask))
+        while (nextRuntime.AdventureFragmentAsks.ContainsKey(ask))
             ask = Random.Shared.NextInt64(1, long.MaxValue);
-        next2.AdventureFragmentAsks[ask] = new()
+        nextRuntime.AdventureFragmentAsks[ask] = new()
         {
             Owner = session.Role.Id, Item = checked((int)req.ItemConfigID), Created = Now
         };
@@ -224,7 +224,7 @@ public sealed partial class NewActivityService
         fragment.DailyData.AskTimes++;
         // The activity state and the runtime ask table are committed together, so the counter and
         // the ask record cannot drift apart.
-        err = await CommitAdventureAsync(session, next, runtime: next2);
+        err = await CommitAdventureAsync(session, next, runtime: nextRuntime);
         if (err != 0) return err;
         res.AskID = ask;
         res.ItemConfigID = req.ItemConfigID;
@@ -373,7 +373,7 @@ public sealed partial class NewActivityService
     {
         var res = new Romsg.WorldExplorationFillPhaseNodeRes();
         await session.ActivityGate.WaitAsync();
-        try { res.Err = await WorldFillCoreAsync(session, 111, req); }
+        try { res.Err = await WorldFillCoreAsync(session, ExplorationActivity, req); }
         finally { session.ActivityGate.Release(); }
         await session.SendGameAsync(83450, res);
     }

@@ -174,8 +174,7 @@ public sealed partial class NewActivityService
                 source: $"seven/{req.ActivityID}/{next.ActivityInfo[req.ActivityID].CycleStartTime}/{req.Index}");
         }
         // Activities without a SevenDay parameter fall through to adventure claims.
-        var adventure = await ClaimAdventureAsync(session, req);
-        return adventure;
+        return await ClaimAdventureAsync(session, req);
     }
 
     private async Task<int> ClaimSimpleAsync(GameSession session, long activityId, long rewardId, bool preview = false)
@@ -216,7 +215,7 @@ public sealed partial class NewActivityService
         bool chapterChanged = false;
         // Chapter progress is updated before the byte comparison, and its change flag drives the
         // task notification after the commit.
-        if (next.ActivityInfo.GetValueOrDefault(111)?.ActivityParam
+        if (next.ActivityInfo.GetValueOrDefault(ExplorationActivity)?.ActivityParam
             ?.WorldExploration is { } exploration)
             foreach (var phase in exploration.PhaseInfos.Values)
                 chapterChanged |= UpdateChapterProgress(session, phase);
@@ -359,7 +358,7 @@ public sealed partial class NewActivityService
             recalculate = true;
         int playbook = Playbook(session);
         // Seeded from the next daily reset; later candidates can only lower it.
-        if (session.NewActivities.ActivityInfo.ContainsKey(111)) next = NoteDrops.Day().End;
+        if (session.NewActivities.ActivityInfo.ContainsKey(ExplorationActivity)) next = NoteDrops.Day().End;
         bool dailyLimits = false;
         foreach (JsonElement definition in Definitions.Where(row => InBook(row, playbook) ||
             (TerritoryWarState is not null && playbook == 101 && GameData.Int(row, "_iID") == OverflowChestExp && GameData.Int(row, "_iActivityType") == (long)ENewActivityType.TerritoryWar)))
@@ -391,7 +390,7 @@ public sealed partial class NewActivityService
                     }
                 }
             }
-            if (id == 111)
+            if (id == ExplorationActivity)
             {
                 if (!_seasons.OpenContent.Enabled || !_seasons.OpenContent.PerpetualWindows)
                     foreach (var phase in ExplorePhaseConfig.All(_data))
@@ -411,13 +410,13 @@ public sealed partial class NewActivityService
         // Next server-day boundary. For example, with serverDay 3 this is ServerOpen + 3 × 86400,
         // the start of day 4.
         Consider(_activityClock.ServerOpen + serverDay * TimeSpan.SecondsPerDay);
-        if (session.NewActivities.ActivityInfo.TryGetValue(117, out var ownedTreasure) && ownedTreasure.CycleStartTime > 0 &&
-            session.ActivityRuntime.EveSettledCycleStart != ownedTreasure.CycleStartTime)
+        if (session.NewActivities.ActivityInfo.TryGetValue(117, out var eve) && eve.CycleStartTime > 0 &&
+            session.ActivityRuntime.EveSettledCycleStart != eve.CycleStartTime)
         {
-            Consider(ownedTreasure.CycleEndTime);
+            Consider(eve.CycleEndTime);
             // An unsettled cycle that has already ended forces an immediate refresh so it gets
             // settled.
-            if (ownedTreasure.CycleEndTime <= now) recalculate = true;
+            if (eve.CycleEndTime <= now) recalculate = true;
         }
         foreach (var card in session.NewActivities.ActivityInfo.Values.Select(info => info.ActivityParam?.MonthCard).OfType<DBMonthCardInfo>().SelectMany(cards => cards.Infos.Values))
         {

@@ -63,7 +63,7 @@ public sealed partial class NewActivityService
             var targetRuntime = receiver != null
                 ? CloneRuntime(receiver)
                 : runtimeBytes != null
-                    ? JsonSerializer.Deserialize<ActivityRuntimeState>((ReadOnlySpan<byte>)runtimeBytes) ?? new ActivityRuntimeState()
+                    ? JsonSerializer.Deserialize<ActivityRuntimeState>(runtimeBytes) ?? new ActivityRuntimeState()
                     : new ActivityRuntimeState();
 
             if (targetNew == null

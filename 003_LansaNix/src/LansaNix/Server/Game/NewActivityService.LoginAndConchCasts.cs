@@ -63,7 +63,7 @@ public sealed partial class NewActivityService
         _worldData = worldData;
         _life = life;
 		// Note drops are gated on activity 111 reporting no error for the session.
-		NoteDrops = new(data, seasons, clock, s => ActivityError(s, 111, WorldExplorationType, false) == 0);
+		NoteDrops = new(data, seasons, clock, s => ActivityError(s, ExplorationActivity, WorldExplorationType, false) == 0);
 		life.ExplorationNotes = NoteDrops;
 		life.ProjectedRestrictions.Add(NoteDrops.Remaining);
 		rewards.ExplorationNotes = NoteDrops;
@@ -251,7 +251,7 @@ public sealed partial class NewActivityService
         }
         // play is non-null here because result 0 required a two-element array.
         var end = _clock.GetUtcNow().AddMilliseconds(play![1]);
-        var cycle = session.NewActivities.ActivityInfo[111].CycleStartTime;
+        var cycle = session.NewActivities.ActivityInfo[ExplorationActivity].CycleStartTime;
         // Starting a song only records the attempt. No reward deadline is set, and the finish
         // interaction is checked later by CanFinishPillar.
         if (startSong)
@@ -322,7 +322,7 @@ public sealed partial class NewActivityService
 
     private bool CanFinishPillar(GameSession session, long uid) =>
         session.PlayingPillar is not { } attempt || attempt.Uid == uid &&
-        attempt.End > _clock.GetUtcNow() && attempt.Cycle == session.NewActivities.ActivityInfo[111].CycleStartTime;
+        attempt.End > _clock.GetUtcNow() && attempt.Cycle == session.NewActivities.ActivityInfo[ExplorationActivity].CycleStartTime;
     internal async Task ConchMovedAsync(GameSession session)
     {
         // Moving out of range of the song's pillar drops the attempt.
@@ -378,7 +378,7 @@ public sealed partial class NewActivityService
             if (!_deadlines.IsCurrent(session, lease) ||
                 CheckConch(session, session.PendingConch, out var point) != 0) return;
             var next = session.NewActivities.Clone();
-            var state = next.ActivityInfo[111];
+            var state = next.ActivityInfo[ExplorationActivity];
             // A cast begun in an earlier 111 cycle grants nothing after the cycle rolls over.
             if (state.CycleStartTime != session.ConchCycle ||
                 !RecordConch(state.ActivityParam.WorldExploration, session.SceneEntry, point!.Id)) return;

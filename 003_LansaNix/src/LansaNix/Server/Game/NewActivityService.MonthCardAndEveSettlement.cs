@@ -52,8 +52,8 @@ public sealed partial class NewActivityService
             // Stacked time must stay within the window. For example, period 90 with usableStart 40
             // days ahead leaves 50 days, which allows one 30-day item.
             var spanDays = period - (usableStart - day);
-            var count = (int)Math.Min((long)baseBalance, spanDays / days);
-            count = Math.Clamp((int)count, 0, 4);
+            var count = (int)Math.Min(baseBalance, spanDays / days);
+            count = Math.Clamp(count, 0, 4);
             var resultingLastDay = usableStart + (long)count * days;
             // With nothing converted, the existing expiry is kept so LastDays and DayAward can
             // still be refreshed.
@@ -107,8 +107,8 @@ public sealed partial class NewActivityService
             return;
         // Without the exclusive Eve key, settlement is cancelled and left to the next admission,
         // not run partly.
-        if (_loop.Owners is { } guard &&
-            !guard.CurrentCovers(EveKey(info.CycleStartTime, writes: true)))
+        if (_loop.Owners is { } owners &&
+            !owners.CurrentCovers(EveKey(info.CycleStartTime, writes: true)))
         {
             throw new OperationCanceledException(
                 "Season Eve settlement needs the exclusive Eve key; the next admission settles it.");
@@ -140,7 +140,7 @@ public sealed partial class NewActivityService
             runtime.EveSettledCycleStart = info.CycleStartTime;
             var active = next.ActivityTypeState.TryGetValue(19, out var state) &&
                          state.ActivityState.TryGetValue(117,
-                             out var sub) && sub.EnterTime > 0;
+                             out var eveState) && eveState.EnterTime > 0;
             var eve = next.ActivityInfo[117].ActivityParam.SeasonEve;
             var deliveries = new List<MailService.ActivityTemplateDelivery>();
             // Rewards go only to players who entered the event. Everyone else just has their state

@@ -109,9 +109,9 @@ public sealed partial class NewActivityService
 
     private long MorrocCollectLimit()
     {
-        if (ExplorePhaseConfig.Get(_data, 102) is not { Activityid: 111 } phase)
+        if (ExplorePhaseConfig.Get(_data, MorrocPhase) is not { Activityid: ExplorationActivity } phase)
             return 0;
-        int index = Array.IndexOf(phase.Map, 10522L);
+        int index = Array.IndexOf(phase.Map, SouthernMorroc);
         if (index < 0 || index >= phase.MapCollect.Length)
             return 0;
         return phase.MapCollect[index];
@@ -130,7 +130,7 @@ public sealed partial class NewActivityService
         IEnumerable<SpawnPoint> placed = world.SpawnGroups.SelectMany(g => g.Points);
         // The fallback replaces the table only when the collect quota equals the number of
         // fallback points; any other quota keeps the world's own placements.
-        if (world.SceneEntry != 10522 || world.Nav == null || MorrocCollectLimit() != MorrocFallback.Length)
+        if (world.SceneEntry != SouthernMorroc || world.Nav == null || MorrocCollectLimit() != MorrocFallback.Length)
             return placed;
 
         IEnumerable<int> present = placed.Select(p => p.ConfigId)
@@ -139,7 +139,7 @@ public sealed partial class NewActivityService
         // If any placed spawn or NPC already carries one of these interactions, the map supplies
         // its own and the fallback would duplicate it.
         if (present.Any(id =>
-                NPCConfig.Get(_data, id)?.InteractId is [7000006 or 7000008] or [_, 7000100]))
+                NPCConfig.Get(_data, id)?.InteractId is [ConchInteraction or SpecialConchInteraction] or [_, PillarFinishInteraction]))
             return placed;
 
         // The born height, or 0 without a born point, is only a hint for picking the walkable
@@ -149,18 +149,18 @@ public sealed partial class NewActivityService
 
     private static IEnumerable<SpawnPoint> MorrocGroundedPoints(NavGrid nav, float hint)
     {
-        foreach ((int configId, int npcId, float x, float z) in MorrocFallback)
+        foreach ((int point, int npc, float x, float z) in MorrocFallback)
             if (nav.WalkHeight(x, z, hint) is { } y)
-                yield return new SpawnPoint(configId, x, y, z, 0f, npcId);
+                yield return new SpawnPoint(point, x, y, z, 0f, npc);
     }
 
     /// <summary>Whether the player's exploration count on the Morroc world (10522) already meets its quota.</summary>
     private bool MorrocFallbackQuotaReached(GameSession session)
     {
-        if (session.SceneEntry == 10522 &&
-            session.NewActivities?.ActivityInfo.GetValueOrDefault(111)?.ActivityParam
-                ?.WorldExploration?.MapCollect.GetValueOrDefault(10522) is { } c10522)
-            return MorrocQuotaReached(c10522, MorrocCollectLimit());
+        if (session.SceneEntry == SouthernMorroc &&
+            session.NewActivities?.ActivityInfo.GetValueOrDefault(ExplorationActivity)?.ActivityParam
+                ?.WorldExploration?.MapCollect.GetValueOrDefault(SouthernMorroc) is { } collected)
+            return MorrocQuotaReached(collected, MorrocCollectLimit());
         return false;
     }
 
@@ -170,13 +170,13 @@ public sealed partial class NewActivityService
     /// </summary>
     internal static bool MorrocQuotaReached(DBWorldExplorationNpcCollectCount collected, long limit) =>
         limit > 0 && collected.Sum >= limit && MorrocFallback.Any(p =>
-            collected.CollectCount.ContainsKey(p.Item1));
+            collected.CollectCount.ContainsKey(p.Point));
 
     internal static long TaskIdOf(PassChallenge c)
     {
-        int x = Array.IndexOf(DailyChallenges, c);
+        int index = Array.IndexOf(DailyChallenges, c);
         // Challenges found in neither list give an index of -1, which maps to WeeklyTaskBase - 1.
-        return x < 0 ? WeeklyTaskBase + Array.IndexOf(WeeklyChallenges, c) : DailyTaskBase + x;
+        return index < 0 ? WeeklyTaskBase + Array.IndexOf(WeeklyChallenges, c) : DailyTaskBase + index;
     }
 
     /// <summary>
@@ -269,7 +269,7 @@ public sealed partial class NewActivityService
             // An event with no goals is queued only when currency 5 differs from the last liveness
             // value seen, so unrelated state changes cost nothing.
             if (s.Progress is { } p && s.ActivityRuntime?.PassPlay is { } play &&
-                p.Currency.GetValueOrDefault(5) != play.LivenessSeen)
+                p.Currency.GetValueOrDefault(Liveness) != play.LivenessSeen)
                 PassEvent(s, []);
         });
         chat.PlayerCommands["/pass"] = PassCommandAsync;
@@ -450,18 +450,18 @@ public sealed partial class NewActivityService
             play = JsonClone(play);
             Roll(play, session.Role.Id, day, week);
         }
-        string seasons = OpenPass(session) is { } open && session.NewActivities.ActivityInfo[open].ActivityParam?.BattlePass is { } bp
-            ? $"Pass Lv {bp.Level}, {bp.Exp}/2000 EXP"
+        string passLine = OpenPass(session) is { } open && session.NewActivities.ActivityInfo[open].ActivityParam?.BattlePass is { } pass
+            ? $"Pass Lv {pass.Level}, {pass.Exp}/2000 EXP"
             : "No pass is open right now";
         if (args.Trim().Equals("week", StringComparison.OrdinalIgnoreCase))
         {
-            await GmCommands.ReplyAsync(session, $"{seasons}. This week ({play.WeeklyDone.Count}/{WeeklyChallenges.Length} done, " +
+            await GmCommands.ReplyAsync(session, $"{passLine}. This week ({play.WeeklyDone.Count}/{WeeklyChallenges.Length} done, " +
                 $"+{PassWeeklyReward} each): " +
                 string.Join(" | ", WeeklyChallenges.Select(c => ChallengeLine(c, play.WeeklyProgress, play.WeeklyDone))));
             return;
         }
         var daily = DailyChallenges.Where(c => play.Daily.Contains(c.Id));
-        await GmCommands.ReplyAsync(session, $"{seasons}. Today (+{300} each): " +
+        await GmCommands.ReplyAsync(session, $"{passLine}. Today (+{PassDailyReward} each): " +
             string.Join(" | ", daily.Select(c => ChallengeLine(c, play.DailyProgress, play.DailyDone))) +
             ". Weekly: /pass week");
     }

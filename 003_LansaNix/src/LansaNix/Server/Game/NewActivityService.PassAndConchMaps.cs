@@ -281,17 +281,17 @@ public sealed partial class NewActivityService
             foreach (var placement in ConchPlacements(world))
             {
                 if (placement.Id is > 0 and < 1048576 && placement.ConfigId > 0 &&
-                    NPCConfig.Get(_data, placement.ConfigId) is { } npc && npc.NPCType == 2 &&
-                    npc.NPCSubType == 12 && npc.CAward > 0 && npc.CTimes is [0, 1])
+                    NPCConfig.Get(_data, placement.ConfigId) is { } npc && npc.NPCType == ConchNpcType &&
+                    npc.NPCSubType == ConchNpcSubType && npc.CAward > 0 && npc.CTimes is [0, 1])
                 {
                     long uid = ConchUid(id, placement.Id);
                     var coordinate = placement;
                     // Entries other than interaction 7000006 need a trigger. 7000008 is ranged and
                     // needs an area. Others qualify only as music pillars, and their height is
                     // taken from the raised ground.
-                    if (npc.InteractId is not [7000006])
+                    if (npc.InteractId is not [ConchInteraction])
                     {
-                        bool ranged = npc.InteractId is [7000008];
+                        bool ranged = npc.InteractId is [SpecialConchInteraction];
                         if (!ranged && !IsMusicPillar(npc)) continue;
                         if (ReadConchTrigger(world, npc) is not { } trigger) continue;
                         if (ranged && trigger.Area is null) continue;
@@ -335,15 +335,15 @@ public sealed partial class NewActivityService
             {
                 // A region clause for the current scene is taken once; a further one falls through
                 // to the target-map case.
-                case [1100, long expected, _] when expected == world.SceneEntry && region is null:
+                case [FunctionOpenCondition, long expected, _] when expected == world.SceneEntry && region is null:
                     if (!world.Regions.TryGetValue(condition.Data[2], out var matched)) return null;
                     region = matched;
                     break;
-                case [16001, long phaseId]:
-                    if (phase is not null || ExplorePhaseConfig.Get(_data, phaseId) is not { Activityid: 111 } level) return null;
+                case [ChapterTimeCondition, long phaseId]:
+                    if (phase is not null || ExplorePhaseConfig.Get(_data, phaseId) is not { Activityid: ExplorationActivity } level) return null;
                     phase = level;
                     break;
-                case [1100, long targetMap]:
+                case [FunctionOpenCondition, long targetMap]:
                     if (phaseTarget == 0) phaseTarget = targetMap;
                     break;
                 default: return null;
@@ -364,8 +364,8 @@ public sealed partial class NewActivityService
     }
     private bool ConchMapOpen(GameSession session) => !session.SceneLoading && session.InstanceId == 0 &&
         session.ActivitiesReady &&
-        ExplorePhaseConfig.All(_data).Any(p => p.Activityid == 111 && p.Map.Contains(session.SceneEntry) && WorldPhaseOpen(session, p.Row)) &&
-        _functions.IsOpen(session, EveConstant("ExploreFunction")) && ActivityError(session, 111, WorldExplorationType, false) == 0;
+        ExplorePhaseConfig.All(_data).Any(p => p.Activityid == ExplorationActivity && p.Map.Contains(session.SceneEntry) && WorldPhaseOpen(session, p.Row)) &&
+        _functions.IsOpen(session, EveConstant("ExploreFunction")) && ActivityError(session, ExplorationActivity, WorldExplorationType, false) == 0;
     private Task ReloadConchesAsync(GameSession session)
     { session.PlayingPillar = null; session.VisibleConches.Clear(); return SyncConchesAsync(session); }
     private async Task LeaveConchesAsync(GameSession session)
@@ -381,7 +381,7 @@ public sealed partial class NewActivityService
         var next = new HashSet<long>();
         if (open)
         {
-            var progress = session.NewActivities!.ActivityInfo[111].ActivityParam.WorldExploration;
+            var progress = session.NewActivities!.ActivityInfo[ExplorationActivity].ActivityParam.WorldExploration;
             var collected = progress.MapCollect.GetValueOrDefault(session.SceneEntry);
             var conches = Conches(session.SceneEntry);
             foreach (var (uid, warp) in conches.Points)

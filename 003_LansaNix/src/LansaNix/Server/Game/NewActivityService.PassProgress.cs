@@ -18,30 +18,30 @@ public sealed partial class NewActivityService
         bool changed = Roll(play, roleId, day, week);
         var awards = new List<string>();
         long points = 0;
-        var liveness = session.Progress.Currency.GetValueOrDefault(5);
+        var liveness = session.Progress.Currency.GetValueOrDefault(Liveness);
         // A liveness total below the last seen value (a daily reset) restarts the baseline, so the
         // whole new total counts instead of a negative delta.
         if (liveness < play.LivenessSeen) play.LivenessSeen = 0;
-        long activepoints = liveness - play.LivenessSeen;
-        if (activepoints > 0)
+        long livenessGain = liveness - play.LivenessSeen;
+        if (livenessGain > 0)
         {
             play.LivenessSeen = liveness;
             // Each new activity point is worth 6 pass experience and also feeds the liveness
             // challenges below.
-            points += activepoints * 6;
-            progress = [.. progress, (PassGoal.Liveness, activepoints)];
+            points += livenessGain * LivenessExp;
+            progress = [.. progress, (PassGoal.Liveness, livenessGain)];
             changed = true;
         }
         if (kills > 0)
         {
             // Kill experience is capped at 300 per day: each kill gives 3, so at 290 already
             // earned, 10 kills award only 10 and later kills award 0.
-            var award = Math.Min(kills * 3, Math.Max(0, 300 - play.KillExpToday));
+            var award = Math.Min(kills * KillExp, Math.Max(0, KillExpDailyCap - play.KillExpToday));
             play.KillExpToday += award;
             points += award;
         }
-        if (dungeons > 0 && play.DungeonsToday < 5) { play.DungeonsToday++; points += 200; }
-        if (mvps > 0 && play.MvpsToday < 3) { play.MvpsToday++; points += 200; }
+        if (dungeons > 0 && play.DungeonsToday < DungeonsPaidPerDay) { play.DungeonsToday++; points += DungeonExp; }
+        if (mvps > 0 && play.MvpsToday < MvpsPaidPerDay) { play.MvpsToday++; points += MvpExp; }
         if (quest != 0 && ChapterEnds().Contains(quest) && !play.ChaptersPaid.Contains(quest))
         {
             play.ChaptersPaid.Add(quest);
@@ -55,7 +55,7 @@ public sealed partial class NewActivityService
             foreach (var challengeTemplate in DailyChallenges.Where(item => item.Goal == goal && !play.DailyDone.Contains(item.Id)))
             {
                 var value = play.DailyProgress[challengeTemplate.Id] = Math.Min(challengeTemplate.Target, play.DailyProgress.GetValueOrDefault(challengeTemplate.Id) + amount);
-                if (value >= challengeTemplate.Target) { play.DailyDone.Add(challengeTemplate.Id); challenge += 300; awards.Add($"Daily challenge done: {challengeTemplate.Text}, +300 Pass EXP"); }
+                if (value >= challengeTemplate.Target) { play.DailyDone.Add(challengeTemplate.Id); challenge += PassDailyReward; awards.Add($"Daily challenge done: {challengeTemplate.Text}, +{PassDailyReward} Pass EXP"); }
             }
             foreach (var challengeTemplate in WeeklyChallenges.Where(item => item.Goal == goal && !play.WeeklyDone.Contains(item.Id)))
             {
@@ -87,8 +87,7 @@ public sealed partial class NewActivityService
             var award = (long)Math.Round((points + challenge) * factor);
             play.Earned += award;
             var pass = info.ActivityParam.BattlePass;
-            var conf = PassConfig(battlePass);
-            if (conf is { } config && pass.Level >= GameData.Int(config, "_iMaxLevel"))
+            if (PassConfig(battlePass) is { } config && pass.Level >= GameData.Int(config, "_iMaxLevel"))
             {
                 play.Overflow += award;
                 // Every full OverflowChestExp of experience earned past the top level yields a
@@ -104,7 +103,7 @@ public sealed partial class NewActivityService
             // int range.
             grants.Add(new(PassExpCurrency, checked((int)award)));
         }
-        if (quest != 0 && ActivityError(session, 9201, PassType) == 0 && _data.Row("TaskConfig", quest) is { } lesson && GameData.Int(lesson, "_iTaskType") == 1)
+        if (quest != 0 && ActivityError(session, 9201, PassType) == 0 && _data.Row("TaskConfig", quest) is { } task && GameData.Int(task, "_iTaskType") == 1)
             grants.Add(new(NovicePassExpCurrency, 300));
         if (grants.Count == 0)
         {
@@ -134,9 +133,9 @@ public sealed partial class NewActivityService
         var passSnapshot = session.NewActivities.Clone();
         // The idempotency key is built from role, day and sequence. Raising the sequence first
         // gives each save its own key.
-        var save1 = await CommitAsync(session, passSnapshot, null, null, grants, runtime, null, false, null, null, null, string.Create(CultureInfo.InvariantCulture, $"pass/play/{roleId}/{play.Day}/{play.Sequence}"));
+        var result = await CommitAsync(session, passSnapshot, null, null, grants, runtime, null, false, null, null, null, string.Create(CultureInfo.InvariantCulture, $"pass/play/{roleId}/{play.Day}/{play.Sequence}"));
         // On a failed save the awards are not announced and the session keeps its earlier state.
-        if (save1 != 0) { _log.LogWarning("Pass progress for role {Role} not saved: {Result}", roleId, save1); return; }
+        if (result != 0) { _log.LogWarning("Pass progress for role {Role} not saved: {Result}", roleId, result); return; }
         if (grants.Count > 0) await ReconcilePassAsync(session);
         foreach (var award in awards) await GmCommands.ReplyAsync(session, award);
     }

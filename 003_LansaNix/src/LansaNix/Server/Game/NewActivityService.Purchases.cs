@@ -19,8 +19,8 @@ public sealed partial class NewActivityService
             // entry, and the stored state is never modified.
             var snapshot = state.Clone();
             var changed = false;
-            if (snapshot.ActivityInfo.TryGetValue(118, out var pronetaState)
-                && pronetaState.ActivityParam?.PronteraDefense?.GlobalInfo is { } frontierGlobal)
+            if (snapshot.ActivityInfo.TryGetValue(118, out var defenseActivity)
+                && defenseActivity.ActivityParam?.PronteraDefense?.GlobalInfo is { } frontierGlobal)
             {
                 if (frontierGlobal.GuildInfo.Count == 0)
                 {
@@ -71,8 +71,8 @@ public sealed partial class NewActivityService
     {
         // When the loop has no owners the gate is taken directly; either way the finally releases
         // session.ActivityGate, so each path must leave it held exactly once.
-        using var _ = _loop.Owners == null ? null : await EnterLocalWithGateAsync(session, "activity/level-award");
-        if (_ == null) await session.ActivityGate.WaitAsync();
+        using var scope = _loop.Owners == null ? null : await EnterLocalWithGateAsync(session, "activity/level-award");
+        if (scope == null) await session.ActivityGate.WaitAsync();
         try
         {
             int result = await ClaimSimpleAsync(session, 103, req.LevelAwardCfgId);
@@ -83,8 +83,8 @@ public sealed partial class NewActivityService
 
     public async Task FunctionPreviewAsync(GameSession session, GetThreeDayFunctionPreviewAwardReq req)
     {
-        using var _ = _loop.Owners == null ? null : await EnterLocalWithGateAsync(session, "activity/function-preview");
-        if (_ == null) await session.ActivityGate.WaitAsync();
+        using var scope = _loop.Owners == null ? null : await EnterLocalWithGateAsync(session, "activity/function-preview");
+        if (scope == null) await session.ActivityGate.WaitAsync();
         try
         {
             var result = await ClaimSimpleAsync(session, 104, req.FunctionPreviewCfgId, true);
@@ -101,8 +101,8 @@ public sealed partial class NewActivityService
         else
         {
             var lease = _deadlines.Capture(session);
-            using var _ = _loop.Owners == null ? null : await EnterLocalWithGateAsync(session, "activity/purchase");
-            if (_ == null) await session.ActivityGate.WaitAsync();
+            using var scope = _loop.Owners == null ? null : await EnterLocalWithGateAsync(session, "activity/purchase");
+            if (scope == null) await session.ActivityGate.WaitAsync();
             try
             {
                 // A stale lease means the request is dropped with no CreateOrder reply. The same
@@ -128,7 +128,7 @@ public sealed partial class NewActivityService
         if (firstCharge > 0) await session.SendGameAsync(FirstRechargeUpdate, new UpdateRechargeFirstAwardResp { RechargeId = firstCharge });
     }
 
-    public Task PayResultAsync(GameSession session, PayResultReq req) => session.SendGameAsync(2002, new PayResultResp
+    public Task PayResultAsync(GameSession session, PayResultReq req) => session.SendGameAsync(PayResult, new PayResultResp
     {
         Result = !_freeProducts ? 28 : session.Role != null && req.OrderId.StartsWith("lansanix-" + session.Role.Id.ToString(CultureInfo.InvariantCulture) + "-", StringComparison.Ordinal) ? 0 : 2314,
         OrderId = req.OrderId,
@@ -140,7 +140,7 @@ public sealed partial class NewActivityService
         // This lists recharge items that have a usable first-charge award pair and no recorded
         // top-up under charge type 1.
         if (_freeProducts && session.ActivityRuntime is { } runtime)
-            rsp.IdList.AddRange(RechargeConfig.All(_data).Where(r => r.Platform == 3 && r.FirstChargeAward.Length >= 2 && runtime.Purchases.GetValueOrDefault(PurchaseKey(1, r.Id)) is not { Total: > 0 }).Select(r => r.Id).Order());
+            rsp.IdList.AddRange(RechargeConfig.All(_data).Where(r => r.Platform == PcPlatform && r.FirstChargeAward.Length >= 2 && runtime.Purchases.GetValueOrDefault(PurchaseKey(ChargeRecharge, r.Id)) is not { Total: > 0 }).Select(r => r.Id).Order());
         else
             rsp.Result = 28;
         return session.SendGameAsync(FirstRechargeAward, rsp);
@@ -167,8 +167,8 @@ public sealed partial class NewActivityService
         var topUps = bought.Day == today ? bought.DayCount : 0;
         (int Result, List<AwardGrant> Grants, long FirstCharge) priced = req.ChargeType switch
         {
-            1 => Recharge(req.ChargeId, bought, topUps),
-            2 => Product(session, req.ChargeId, bought, topUps),
+            ChargeRecharge => Recharge(req.ChargeId, bought, topUps),
+            ChargeProduct => Product(session, req.ChargeId, bought, topUps),
             _ => (1001, [], 0),
         };
         if (priced.Result != 0) return (priced.Result, 0);
@@ -186,7 +186,7 @@ public sealed partial class NewActivityService
 
     private (int Result, List<AwardGrant>, long FirstCharge) Recharge(long id, PurchaseRecord bought, int today)
     {
-        if (RechargeConfig.Get(_data, id) is not { Platform: 3 } price || Grant(price.Award) is not { } award)
+        if (RechargeConfig.Get(_data, id) is not { Platform: PcPlatform } price || Grant(price.Award) is not { } award)
             return (1002, [], 0);
         // `today` is the count already bought today. The limit is at least 1 even when configured
         // as 0 or negative. With a limit of 3 and 3 bought today, the result is 1003.
@@ -207,16 +207,16 @@ public sealed partial class NewActivityService
 
     private (int Result, List<AwardGrant> Grants, long FirstCharge) Product(GameSession session, long id, PurchaseRecord bought, int today)
     {
-        if (ProductConfig.Get(_data, id) is not { Platform: 3 } product) return (1002, [], 0);
+        if (ProductConfig.Get(_data, id) is not { Platform: PcPlatform } product) return (1002, [], 0);
         List<AwardGrant> grants;
         try { grants = [.. _awards.ResolveTask(session, product.Award, Playbook(session)).Grants]; }
         catch (AwardResolutionException) { return (2061, [], 0); }
         if (grants.Count == 0) return (2061, [], 0);
         var result = product.Type switch
         {
-            1 => bought.Total > 0 ? 6019 : 0,
-            2 => MonthCardRoom(session, grants),
-            3 => PassRoom(session, grants, today),
+            ProductGiftPack => bought.Total > 0 ? 6019 : 0,
+            ProductMonthCard => MonthCardRoom(session, grants),
+            ProductPass => PassRoom(session, grants, today),
             _ => 1001,
         };
         return (result, grants, 0);
@@ -278,7 +278,7 @@ public sealed partial class NewActivityService
 
     internal bool IsEventOwnerRequest(uint message, ReadOnlyMemory<byte> body)
     {
-        if (message is 82951 or 82975
+        if (message is GetList or GetReward
             || message is LevelAward or FunctionPreviewAward)
             return true;
         if (message != Common)
@@ -297,8 +297,8 @@ public sealed partial class NewActivityService
         return request.LevelAwardGetReward is not null
             || request.FunctionPreviewGetReward is not null
             || request.GetRewardCommon is not null
-                && _data.Row("NewActivityConfig", request.ActivityId) is { } alias
-                && GameData.Int(alias, "_iActivityType") == 8
+                && _data.Row("NewActivityConfig", request.ActivityId) is { } definition
+                && GameData.Int(definition, "_iActivityType") == 8
             || request.BattlePassClaimReward is not null
             || request.BattlePassMarkUnlockViewed is not null
             || request.BattlePassBuyLevel is not null
@@ -320,7 +320,7 @@ public sealed partial class NewActivityService
     /// as near.
     /// </summary>
     private bool EveSettlementNear(PlayerActivityInfo eve) =>
-        eve.CycleEndTime > 0 && Now >= eve.CycleEndTime - 300;
+        eve.CycleEndTime > 0 && Now >= eve.CycleEndTime - EveWriteLeadSeconds;
 
     /// <summary>
     /// Writers get the exclusive "state" entity key. Readers share the cycle entity, which is keyed

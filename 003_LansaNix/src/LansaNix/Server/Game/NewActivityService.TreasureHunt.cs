@@ -160,7 +160,7 @@ public sealed partial class NewActivityService
                 };
             }
             if (monsterId != 0)
-                notify.Param.Add((long)monsterId);
+                notify.Param.Add(monsterId);
 
             await session.SendGameAsync(83251u, notify);
             _tasks.OnTreasureDug(session);
