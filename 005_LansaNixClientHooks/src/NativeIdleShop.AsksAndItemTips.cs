@@ -274,12 +274,12 @@ namespace LansaNix.ClientHooks
         {
             for (var i = _later.Count - 1; i >= 0; i--)
             {
-                if (Time.realtimeSinceStartup < _later[i].Item1)
+                if (Time.realtimeSinceStartup < _later[i].At)
                 {
                     continue;
                 }
 
-                var run = _later[i].Item2;
+                var run = _later[i].Run;
                 _later.RemoveAt(i);
                 try { run(); }
                 catch (Exception e) { Debug.LogWarning("[LansaNix.IdleUI] later: " + e.Message); }

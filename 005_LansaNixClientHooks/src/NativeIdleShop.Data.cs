@@ -541,7 +541,7 @@ namespace LansaNix.ClientHooks
         private static readonly Action VoteAskLater = () =>
         {
             // "Agora não" snoozes the reminder for this player for four hours before closing it.
-            Snooze(_voteBook?.playerIdentifier, 4);
+            Snooze(_voteBook?.playerIdentifier, VoteSnoozeHours);
             CloseVoteAsk();
         };
         private static readonly Action VoteAskGo = () =>

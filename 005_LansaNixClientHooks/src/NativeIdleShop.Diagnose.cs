@@ -717,15 +717,15 @@ public static partial class NativeIdleShop
                             + PlazaFx.Play(_gfxParts[0], gfxHero.Value.x + 2f,
                                 PlazaFx.Ground(gfxHero.Value.x + 2f, gfxHero.Value.y,
                                     gfxHero.Value.z + 2f),
-                                gfxHero.Value.z + 2f, _gfxNum(2, 5f), _gfxNum(3, 1f), null)
+                                gfxHero.Value.z + 2f, GfxNumber(2, 5f), GfxNumber(3, 1f), null)
                             + " chão " + PlazaFx.Ground(gfxHero.Value.x + 2f,
                                 gfxHero.Value.y, gfxHero.Value.z + 2f));
                         break;
                     }
                 }
                 UnityEngine.Debug.Log("[LansaNix.IdleUI] gfx " + argument + ": "
-                    + PlazaFx.Play(_gfxParts[0], _gfxNum(1, 0f), _gfxNum(2, 0f), _gfxNum(3, 0f),
-                        _gfxNum(4, 5f), _gfxNum(5, 1f), gfxParent));
+                    + PlazaFx.Play(_gfxParts[0], GfxNumber(1, 0f), GfxNumber(2, 0f), GfxNumber(3, 0f),
+                        GfxNumber(4, 5f), GfxNumber(5, 1f), gfxParent));
                 break;
             }
             case "uinames":

@@ -127,12 +127,12 @@ public static partial class NativeIdleShop
             }
 
             var own = Convert.ToInt64(guid);
-            if (data.Obf_ruA<long, object>(own) is not Obf_ff prev)
+            if (data.Obf_ruA<long, object>(own) is not Obf_ff ownRow)
             {
                 return result;
             }
 
-            var previous = Convert.ToInt64(prev.Obf_RuA<object>("m_iDamage") ?? 0L);
+            var previous = Convert.ToInt64(ownRow.Obf_RuA<object>("m_iDamage") ?? 0L);
             // A smaller own count than last time means the panel started counting again, so the
             // heroes' total at that moment becomes the base and only damage after it is added. For
             // example, with a total of 500 at the reset, a later total of 800 adds 300.
@@ -150,19 +150,19 @@ public static partial class NativeIdleShop
                 return result;
             }
 
-            var own_ = PassChallenges.Row(
+            var rebuiltRow = PassChallenges.Row(
             [
                 "m_iDamage", previous + dealt,
-                "m_iBearInjury", prev.Obf_RuA<object>("m_iBearInjury") ?? 0L,
-                "m_iCure", prev.Obf_RuA<object>("m_iCure") ?? 0L,
-                "m_fBattleTime", prev.Obf_RuA<object>("m_fBattleTime") ?? 0L,
-                "m_fLastEnterFightTime", prev.Obf_RuA<object>("m_fLastEnterFightTime") ?? 0L
+                "m_iBearInjury", ownRow.Obf_RuA<object>("m_iBearInjury") ?? 0L,
+                "m_iCure", ownRow.Obf_RuA<object>("m_iCure") ?? 0L,
+                "m_fBattleTime", ownRow.Obf_RuA<object>("m_fBattleTime") ?? 0L,
+                "m_fLastEnterFightTime", ownRow.Obf_RuA<object>("m_fLastEnterFightTime") ?? 0L
             ]);
             // The returned module holds the player's own row alone; the rows of other units in the
             // panel's data are not carried over.
-            var data_ = PassChallenges.Row();
-            PassChallenges.RawSet(data_, own, own_);
-            return PassChallenges.Row("m_kUnitData", data_);
+            var unitData = PassChallenges.Row();
+            PassChallenges.RawSet(unitData, own, rebuiltRow);
+            return PassChallenges.Row("m_kUnitData", unitData);
         }
         catch (Exception error)
         {
@@ -351,8 +351,8 @@ public static partial class NativeIdleShop
             {
                 foreach (var forgeTab in ForgeTabs)
                 {
-                    var id = forgeTab.Item3;
-                    var row = PassChallenges.Row(["kName", forgeTab.Item1, "kParam", id, "iSpecialId", id]);
+                    var id = forgeTab.Id;
+                    var row = PassChallenges.Row(["kName", forgeTab.Label, "kParam", id, "iSpecialId", id]);
                     row.Obf_luA<string, Action>("kCallBack", () => ForgeSelect(self, id));
                     // New tabs take the slots after the last one, and their page id doubles as the
                     // special id that ForgeSelect looks up.
@@ -385,12 +385,12 @@ public static partial class NativeIdleShop
     private static void ForgeSelect(Obf_ff self, object page)
     {
         var id = LuaPatches.ToLong(page);
-        var tab = ForgeTabs.FirstOrDefault(t => t.Item3 == id);
+        var tab = ForgeTabs.FirstOrDefault(t => t.Id == id);
         _forgePanel = self;
         _forgeWait = 0;
         // A page not among the added tabs belongs to the game: the copied view is hidden and the
         // original select runs.
-        if (tab.Item2 is null)
+        if (tab.Key is null)
         {
             _forgeTab = "";
             if (_fgView != null)
@@ -420,9 +420,9 @@ public static partial class NativeIdleShop
         }
 
         _forgeSelect.Obf_HuA(self, page);
-        _forgeTab = tab.Item2;
+        _forgeTab = tab.Key;
         _fgView.SetActive(true);
-        Send("forge:tab:" + tab.Item2);
+        Send("forge:tab:" + tab.Key);
     }
 
     private static void ForgeClose(Obf_ff self)
@@ -542,7 +542,7 @@ public static partial class NativeIdleShop
     // the added ones, and given up on when the window keeps shrinking it.
     private static void ForgeWidenTabs()
     {
-        if (!_forgeOn || _forgeTabCount <= 0 || _forgeWidenTries >= 4)
+        if (!_forgeOn || _forgeTabCount <= 0 || _forgeWidenTries >= ForgeWidenMax)
         {
             return;
         }
@@ -570,9 +570,9 @@ public static partial class NativeIdleShop
 
         // The tries count up only while the window keeps narrowing the bar, and the fourth ends
         // the attempts.
-        if (++_forgeWidenTries == 4)
+        if (++_forgeWidenTries == ForgeWidenMax)
         {
-            Debug.LogWarning("[LansaNix.IdleUI] barra da forja voltou para " + bar.rect.width + " de " + width + " " + 4 + " vezes: fica como a janela quer");
+            Debug.LogWarning("[LansaNix.IdleUI] barra da forja voltou para " + bar.rect.width + " de " + width + " " + ForgeWidenMax + " vezes: fica como a janela quer");
         }
 
         foreach (var list in bar.GetComponents<MonoBehaviour>().Where(b => b.GetType().Name == "LoopList"))

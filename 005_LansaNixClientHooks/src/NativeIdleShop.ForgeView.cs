@@ -144,11 +144,11 @@ public static partial class NativeIdleShop
         if (_global != null && _fgCells.Count > 0)
         {
             var mgr = _global.Obf_RuA<Obf_ff>("Lua_UIManagerNewIns");
-            var ret = mgr?.Obf_RuA<Obf_Ef>("ReturnWidget");
+            var returnWidget = mgr?.Obf_RuA<Obf_Ef>("ReturnWidget");
             // Each widget is returned separately, so one failure is logged and does not stop the
             // rest from going back.
             foreach (var cell in _fgCells)
-                try { ret?.Obf_HuA(mgr, cell); }
+                try { returnWidget?.Obf_HuA(mgr, cell); }
                 catch (Exception ex)
                 { UnityEngine.Debug.LogWarning($"[LansaNix.IdleUI] célula: {ex.Message}"); }
         }
@@ -175,11 +175,11 @@ public static partial class NativeIdleShop
         // An entry of zero or less means no item, and nothing is created.
         if (entry <= 0) return;
         var mgr = _global.Obf_RuA<Obf_ff>("Lua_UIManagerNewIns");
-        var hlp = _global.Obf_RuA<Obf_ff>("LC_ItemHelper");
+        var itemHelper = _global.Obf_RuA<Obf_ff>("LC_ItemHelper");
         var row = (need > 0
-            ? hlp.Obf_RuA<Obf_Ef>("CreateItemDataByDataAndNeed")
+            ? itemHelper.Obf_RuA<Obf_Ef>("CreateItemDataByDataAndNeed")
                 .Obf_HuA(entry, need, true, have)
-            : hlp.Obf_RuA<Obf_Ef>("CreateItemDataByData")
+            : itemHelper.Obf_RuA<Obf_Ef>("CreateItemDataByData")
                 .Obf_HuA(entry, (long)1, true))
             ?.FirstOrDefault() as Obf_ff;
         if (row == null) return;
@@ -187,22 +187,22 @@ public static partial class NativeIdleShop
         // Base info is attached only for a concrete item (guid > 0) with no required count; cost
         // cells take the need/have path instead.
         if (guid > 0 && need <= 0 &&
-            hlp.Obf_RuA<Obf_Ef>("GetItemBaseInfo")
-                .Obf_HuA(guid)?.FirstOrDefault() is Obf_ff kd)
-            row.Obf_luA<string, object>("kData", kd);
+            itemHelper.Obf_RuA<Obf_Ef>("GetItemBaseInfo")
+                .Obf_HuA(guid)?.FirstOrDefault() is Obf_ff baseInfo)
+            row.Obf_luA<string, object>("kData", baseInfo);
         // The draw counter is captured now and compared when the widget calls back, which may
         // happen after a redraw.
-        var g = _fgDrawing;
+        var drawing = _fgDrawing;
         var setData = new LuaPatches.SelfMethod(self =>
         {
-            if (g != _fgDrawing) return;
+            if (drawing != _fgDrawing) return;
             self.Obf_RuA<Obf_Ef>("SetData")?.Obf_HuA(self, row, (object)(long)1);
         });
-        var w = mgr.Obf_RuA<Obf_Ef>("CreateWidget")
+        var created = mgr.Obf_RuA<Obf_Ef>("CreateWidget")
             .Obf_HuA(mgr, _global.Obf_LuA<object>("UINames." + widget),
             _forgePanel, (object)holder, setData)
             ?.FirstOrDefault() as Obf_ff;
-        if (w != null) _fgCells.Add(w);
+        if (created != null) _fgCells.Add(created);
     }
 
     private static void FgRowText(TMP_Text label, string text, float y, float size)
@@ -234,14 +234,14 @@ public static partial class NativeIdleShop
         // anything new is added.
         ForgeClearCells();
         var view = _fgView.transform;
-        var drops = v.rows ?? Array.Empty<ForgeRow>();
+        var partRows = v.rows ?? Array.Empty<ForgeRow>();
 
         // ---- Lista de peças ------------------------------------------------
         ((RectTransform)_fgRows).sizeDelta = new Vector2(560,
-            drops.Length * CellStep + 10);
-        for (var i = 0; i < drops.Length; i++)
+            partRows.Length * CellStep + 10);
+        for (var i = 0; i < partRows.Length; i++)
         {
-            var row = drops[i];
+            var row = partRows[i];
             var cell = UnityEngine.Object.Instantiate(_fgCellTemplate,
                 _fgRows, false);
             cell.name = "RO3_Row";
@@ -501,9 +501,9 @@ public static partial class NativeIdleShop
     // Tipo de grid escolhido no painel do Refino (0 sem painel).
     private static long ForgeGrid()
     {
-        var rv = _forgePanel?.Obf_RuA<object>("m_kRefineView") as Obf_ff;
-        return rv != null ? LuaPatches.ToLong(
-            rv.Obf_RuA<object>("m_eCurStrengthenGridType")) : 0;
+        var refineView = _forgePanel?.Obf_RuA<object>("m_kRefineView") as Obf_ff;
+        return refineView != null ? LuaPatches.ToLong(
+            refineView.Obf_RuA<object>("m_eCurStrengthenGridType")) : 0;
     }
 
     /// <summary>
@@ -516,11 +516,11 @@ public static partial class NativeIdleShop
 
     private static int ForgeTarget(long grid)
     {
-        var cur = ForgeLevel(grid);
+        var level = ForgeLevel(grid);
         // The stored target is raised to at least the next level, so it never falls behind after
         // the level goes up.
         var target = _forgeTargets.TryGetValue(grid, out var saved)
-            ? Math.Max(saved, cur + 1) : cur + 1;
+            ? Math.Max(saved, level + 1) : level + 1;
         _forgeTargets[grid] = target;
         return target;
     }

@@ -6,8 +6,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
-using Ref3 = Obf_R.Obf_ff;
-using Ref3Func = Obf_R.Obf_Ef;
+using LuaTable = Obf_R.Obf_ff;
+using LuaFunction = Obf_R.Obf_Ef;
 
 namespace LansaNix.ClientHooks;
 
@@ -86,9 +86,9 @@ public static partial class NativeIdleShop
         _huntPending = false;
         _mvpFightCfg = cfg;
         _mvpFightNpc = npc;
-        _mvpAimChecks = 6;
+        _mvpAimChecks = MvpAimChecks;
         _mvpAimAt = 0f;
-        _mvpCheckAt = Time.realtimeSinceStartup + 5f;
+        _mvpCheckAt = Time.realtimeSinceStartup + MvpCheckSeconds;
         Debug.Log($"[LansaNix.IdleUI] luta com MVP {cfg}, alvo {npc}");
     }
 
@@ -107,19 +107,19 @@ public static partial class NativeIdleShop
         }
         // The server check runs on its own timer, whether or not aims remain.
         if (Time.realtimeSinceStartup < _mvpCheckAt) return;
-        _mvpCheckAt = Time.realtimeSinceStartup + 5f;
+        _mvpCheckAt = Time.realtimeSinceStartup + MvpCheckSeconds;
         Send("mvpalive:" + _mvpFightCfg);
     }
 
     // Se o alvo do automático ainda é um MVP, solta a mira.
     private static void ClearStaleMvpTarget()
     {
-        var info = _autoDal?.Obf_RuA<Ref3Func>("GetAutoBattleInfo")?.Obf_HuA(new object[] { _autoDal })?.FirstOrDefault();
+        var info = _autoDal?.Obf_RuA<LuaFunction>("GetAutoBattleInfo")?.Obf_HuA(new object[] { _autoDal })?.FirstOrDefault();
         // A target that is not a number, such as the empty one after a release, leaves things as
         // they are.
-        if (!long.TryParse((info as Ref3)?.Obf_RuA<object>("monsterIds") as string, out var currentId)) return;
+        if (!long.TryParse((info as LuaTable)?.Obf_RuA<object>("monsterIds") as string, out var currentId)) return;
         var npcs = GameConfig("m_kCFG_NPCConfig");
-        if (npcs?.Obf_RuA<Ref3Func>("IsMVP")?.Obf_HuA(new object[] { npcs, currentId })?.FirstOrDefault() is true)
+        if (npcs?.Obf_RuA<LuaFunction>("IsMVP")?.Obf_HuA(new object[] { npcs, currentId })?.FirstOrDefault() is true)
             ReleaseAutoTarget();
     }
 
@@ -129,10 +129,10 @@ public static partial class NativeIdleShop
         // Auto is switched on before reading its info, which is then assumed present.
         if (!AutoEnabled()) ToggleIdle(); // liga o auto: mirar sem lutar não serve
         var target = _mvpFightNpc.ToString();
-        var info = _autoDal!.Obf_RuA<Ref3Func>("GetAutoBattleInfo")!.Obf_HuA(new object[] { _autoDal })?.FirstOrDefault();
+        var info = _autoDal!.Obf_RuA<LuaFunction>("GetAutoBattleInfo")!.Obf_HuA(new object[] { _autoDal })?.FirstOrDefault();
         // Sent only when the target differs, so repeated aims do not restart the auto battle.
-        if ((info as Ref3)?.Obf_RuA<object>("monsterIds") as string != target)
-            _autoDal.Obf_RuA<Ref3Func>("SetMonsterIdAndStartAutoBattle")!.Obf_HuA(new object[] { _autoDal, target });
+        if ((info as LuaTable)?.Obf_RuA<object>("monsterIds") as string != target)
+            _autoDal.Obf_RuA<LuaFunction>("SetMonsterIdAndStartAutoBattle")!.Obf_HuA(new object[] { _autoDal, target });
     }
 
     // Encerra o modo de MVP e solta a mira. Sem efeito fora dele.
@@ -148,7 +148,7 @@ public static partial class NativeIdleShop
     private static void ReleaseAutoTarget()
     {
         if (AutoEnabled())
-            _autoDal!.Obf_RuA<Ref3Func>("SetMonsterIdAndStartAutoBattle")!.Obf_HuA(new object[] { _autoDal, "" });
+            _autoDal!.Obf_RuA<LuaFunction>("SetMonsterIdAndStartAutoBattle")!.Obf_HuA(new object[] { _autoDal, "" });
         else
             PrepareHunt();
     }
@@ -166,8 +166,8 @@ public static partial class NativeIdleShop
             _mapOpen = _mapAttaching = true;
             _mapOpenedAt = Time.realtimeSinceStartup;
             ListMvps(_huntList.FirstOrDefault(hunt => hunt.id == id));
-            var manager = _global!.Obf_RuA<Ref3>("Lua_UIManagerNewIns")!;
-            manager.Obf_RuA<Ref3Func>("OpenPanelDefault")!.Obf_HuA(new object[] { manager,
+            var manager = _global!.Obf_RuA<LuaTable>("Lua_UIManagerNewIns")!;
+            manager.Obf_RuA<LuaFunction>("OpenPanelDefault")!.Obf_HuA(new object[] { manager,
                 _global.Obf_LuA<object>("UINames.UI_Sys_BigMapPanel"), MapPanelOpened });
         }
         catch (Exception ex)
@@ -180,15 +180,15 @@ public static partial class NativeIdleShop
     }
 
     // A vista do mapa grande: entre todas as vistas, a que não é a do minimapa.
-    private static Ref3? BigMapView()
+    private static LuaTable? BigMapView()
     {
-        var factory = _global!.Obf_RuA<Ref3>("LC_MapViewFactory");
+        var factory = _global!.Obf_RuA<LuaTable>("LC_MapViewFactory");
         if (factory is null) return null;
-        var mini = factory.Obf_RuA<Ref3Func>("GetMiniMapView")?.Obf_HuA(Array.Empty<object>())?.FirstOrDefault() as Ref3;
-        var all = factory.Obf_RuA<Ref3Func>("GetAllMapView")?.Obf_HuA(Array.Empty<object>())?.FirstOrDefault() as Ref3;
-        var next = _global.Obf_RuA<Ref3Func>("next");
+        var mini = factory.Obf_RuA<LuaFunction>("GetMiniMapView")?.Obf_HuA(Array.Empty<object>())?.FirstOrDefault() as LuaTable;
+        var all = factory.Obf_RuA<LuaFunction>("GetAllMapView")?.Obf_HuA(Array.Empty<object>())?.FirstOrDefault() as LuaTable;
+        var next = _global.Obf_RuA<LuaFunction>("next");
         if (all is null || next is null) return null;
-        Ref3? big = null;
+        LuaTable? big = null;
         object? key = null;
         // Walks the Lua table with next for at most 16 entries. The last view that is not the
         // minimap wins.
@@ -198,17 +198,17 @@ public static partial class NativeIdleShop
             // A nil key ends the table walk.
             if (pair is null || pair.Length < 2 || pair[0] is null) break;
             key = pair[0];
-            if (pair[1] is Ref3 view && !view.Equals(mini)) big = view;
+            if (pair[1] is LuaTable view && !view.Equals(mini)) big = view;
         }
         return big;
     }
 
     // Uma tabela de configuração do jogo, pelo gerenciador de banco do cliente.
-    private static Ref3? GameConfig(string table)
+    private static LuaTable? GameConfig(string table)
     {
-        var dbManager = _global?.Obf_RuA<Ref3>("Lua_DBManager");
-        var db = dbManager?.Obf_RuA<Ref3Func>("GetInstance")?.Obf_HuA(new object[] { dbManager })?.FirstOrDefault() as Ref3;
-        return db?.Obf_RuA<Ref3>(table);
+        var dbManager = _global?.Obf_RuA<LuaTable>("Lua_DBManager");
+        var db = dbManager?.Obf_RuA<LuaFunction>("GetInstance")?.Obf_HuA(new object[] { dbManager })?.FirstOrDefault() as LuaTable;
+        return db?.Obf_RuA<LuaTable>(table);
     }
 
     // Substitui IsShowInNPCList: com o mapa aberto, os MVPs da caça entram
@@ -232,14 +232,14 @@ public static partial class NativeIdleShop
             // ShowsInMapList can call it for everything else.
             if (_showInList is null && list is not null)
             {
-                _showInList = list.Obf_RuA<Ref3Func>("IsShowInNPCList");
+                _showInList = list.Obf_RuA<LuaFunction>("IsShowInNPCList");
                 list.Obf_luA<string, ShowInList>("IsShowInNPCList", MapShowsMvp);
             }
             var maps = GameConfig("m_kCFG_MapConfig");
-            var entry = maps?.Obf_RuA<Ref3Func>("GetAllMonster")?.Obf_HuA(new object[] { maps, hunt!.id })?.FirstOrDefault() as Ref3;
+            var entry = maps?.Obf_RuA<LuaFunction>("GetAllMonster")?.Obf_HuA(new object[] { maps, hunt!.id })?.FirstOrDefault() as LuaTable;
             if (entry is null) return;
-            var insert = _global!.Obf_LuA<Ref3Func>("table.insert")!;
-            var pack = _global.Obf_LuA<Ref3Func>("table.pack")!;
+            var insert = _global!.Obf_LuA<LuaFunction>("table.insert")!;
+            var pack = _global.Obf_LuA<LuaFunction>("table.pack")!;
             // Reversed, because each row goes in at index 1. This leaves the MVPs on top in their
             // own order.
             foreach (var mvp in Enumerable.Reverse(mvps))
@@ -247,7 +247,7 @@ public static partial class NativeIdleShop
                 // The set is never cleared here, so reopening a map does not insert the same MVP
                 // twice.
                 if (!_mvpInList.Add(mvp.npc)) continue;
-                if (pack.Obf_HuA(Array.Empty<object>())?.FirstOrDefault() is not Ref3 row) continue;
+                if (pack.Obf_HuA(Array.Empty<object>())?.FirstOrDefault() is not LuaTable row) continue;
                 row.Obf_luA<string, object>("m_iNpcId", mvp.npc);
                 insert.Obf_HuA(new object[] { entry, 1, row });
             }
@@ -270,7 +270,7 @@ public static partial class NativeIdleShop
         foreach (var (clock, mvp) in _mvpClocks)
             if (clock != null) clock.text = MvpClockText(mvp);
         if (Time.realtimeSinceStartup < _mapRefreshAt) return;
-        _mapRefreshAt = Time.realtimeSinceStartup + 30f;
+        _mapRefreshAt = Time.realtimeSinceStartup + MapRefreshSeconds;
         Send("hunts");
     }
 
@@ -312,7 +312,7 @@ public static partial class NativeIdleShop
         if (_mapDots == null || points.Length < 2) return;
         // Posição do mundo → posição no mapa, pela própria vista do mapa.
         var bigMap = BigMapView();
-        var toMap = bigMap?.Obf_RuA<Ref3Func>("GetMapOffsetPos");
+        var toMap = bigMap?.Obf_RuA<LuaFunction>("GetMapOffsetPos");
         if (toMap is null)
         { Debug.LogWarning("[LansaNix.IdleUI] mapa nativo: sem a vista do mapa"); return; }
         // Drawing again replaces the earlier dots.
@@ -326,7 +326,7 @@ public static partial class NativeIdleShop
         dots.anchorMin = Vector2.zero;
         dots.anchorMax = Vector2.one;
         dots.offsetMin = dots.offsetMax = Vector2.zero;
-        var half = bigMap!.Obf_RuA<Ref3Func>("GetHalfMapSize")?.Obf_HuA(new object[] { bigMap })?.FirstOrDefault();
+        var half = bigMap!.Obf_RuA<LuaFunction>("GetHalfMapSize")?.Obf_HuA(new object[] { bigMap })?.FirstOrDefault();
         // A zero or negative half size would divide by zero in the anchor below.
         if (half is not Vector2Int { x: > 0, y: > 0 } size)
         { Debug.LogWarning("[LansaNix.IdleUI] mapa nativo: sem o tamanho do mapa: " + half); return; }
@@ -384,10 +384,10 @@ public static partial class NativeIdleShop
 
     // O painel do mapa grande: mapa da caça, sem teletransporte, sem botão do
     // mapa-múndi e sem coordenadas; o próprio jogador só no mapa atual.
-    private static void ConfigureMapPanel(Ref3 panel)
+    private static void ConfigureMapPanel(LuaTable panel)
     {
         void Set(string method, object? value) =>
-            panel.Obf_RuA<Ref3Func>(method)?.Obf_HuA(new object[] { panel, value });
+            panel.Obf_RuA<LuaFunction>(method)?.Obf_HuA(new object[] { panel, value });
         // The player's own marker only makes sense when the hunt map is the current scene.
         var self = _mapSelected == _huntScene;
         _mapPanel = panel;
@@ -418,8 +418,8 @@ public static partial class NativeIdleShop
         _mvpClocks.Clear();
         _mapPanel = null;
         _mapDots = null;
-        var manager = _global?.Obf_RuA<Ref3>("Lua_UIManagerNewIns");
-        manager?.Obf_RuA<Ref3Func>("ClosePanelDefault")?.Obf_HuA(new object[] { manager,
+        var manager = _global?.Obf_RuA<LuaTable>("Lua_UIManagerNewIns");
+        manager?.Obf_RuA<LuaFunction>("ClosePanelDefault")?.Obf_HuA(new object[] { manager,
             _global!.Obf_LuA<object>("UINames.UI_Sys_BigMapPanel") });
     }
 
@@ -436,7 +436,7 @@ public static partial class NativeIdleShop
         if (rail == null)
         {
             // Gives the panel 5 s to load before falling back to the list.
-            if (Time.realtimeSinceStartup - _mapOpenedAt < 5f) return; // ainda na carga
+            if (Time.realtimeSinceStartup - _mapOpenedAt < MapAttachTimeout) return; // ainda na carga
             Debug.LogWarning("[LansaNix.IdleUI] mapa nativo: moldura não encontrada"
                 + (tab == null ? ", sem a aba Monstro" : ""));
             CloseHuntMap();

@@ -922,7 +922,7 @@ public static partial class NativeIdleShop
         Debug.Log("[LansaNix.StoreArt] " + offer + " troca=" + swapped + " nativa=" + native + " " + string.Join(", ", images.Take(6)));
     }
 
-    private static float _gfxNum(int index, float fallback) =>
+    private static float GfxNumber(int index, float fallback) =>
         index < _gfxParts.Length && float.TryParse(_gfxParts[index], NumberStyles.Float, CultureInfo.InvariantCulture, out var value) ? value : fallback;
 
     // The path of a "clicknode" diagnostic: the root's name, then the names down to the node.

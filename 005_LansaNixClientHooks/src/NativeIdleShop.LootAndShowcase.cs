@@ -160,7 +160,7 @@ public static partial class NativeIdleShop {
                 }
                 // After 8 s without a usable page, it restores everything and falls back to the
                 // host window.
-                if (Time.realtimeSinceStartup - _showcaseAt > 8f) {
+                if (Time.realtimeSinceStartup - _showcaseAt > ShowcaseTimeout) {
                     _showcaseWaiting = false;
                     Unshrink();
                     Debug.LogWarning("[LansaNix.Vitrine] a página do Bônus de Evolução não abriu: janela pequena");

@@ -362,13 +362,13 @@ public static partial class NativeIdleShop
         if (!_dummyOn) return;
         var win = GameObject.Find(InstallWindow);
         if (win is null) return;
-        var tos = win.GetComponentsInChildren<Transform>(true);
+        var nodes = win.GetComponentsInChildren<Transform>(true);
         // The row is built once per window instance. An existing row means it has already been
         // added.
-        if (tos.Any(t => t.name == TargetRowName)) return;
-        var content = tos.FirstOrDefault(t => t.name == "Content" && t.parent?.name == "Root" && t.parent.parent?.name.StartsWith("UI_Sys_Piling_InstallWidget", StringComparison.Ordinal) == true);
-        var item = tos.FirstOrDefault(t => t.name.StartsWith("UI_Sys_Piling_InstallFilterItemWidget", StringComparison.Ordinal));
-        var title = tos.FirstOrDefault(t => t.name == "Name_TTxt" && t.GetComponent<TMP_Text>()?.text == "Tam.");
+        if (nodes.Any(t => t.name == TargetRowName)) return;
+        var content = nodes.FirstOrDefault(t => t.name == "Content" && t.parent?.name == "Root" && t.parent.parent?.name.StartsWith("UI_Sys_Piling_InstallWidget", StringComparison.Ordinal) == true);
+        var item = nodes.FirstOrDefault(t => t.name.StartsWith("UI_Sys_Piling_InstallFilterItemWidget", StringComparison.Ordinal));
+        var title = nodes.FirstOrDefault(t => t.name == "Name_TTxt" && t.GetComponent<TMP_Text>()?.text == "Tam.");
         if (content is null || item is null || title is null) return;
         BuildTargetRow(content, item, title);
         // Asks again after building so the new choices get marked with the current target.
@@ -418,8 +418,8 @@ public static partial class NativeIdleShop
             var target = i;
             // The handler goes on the copy root and on every button. Distinct stops the root from
             // getting a second one when it is itself a button.
-            foreach (var target_obj in copy.GetComponentsInChildren<Button>(true).Select(b => b.gameObject).Append(copy).Distinct())
-                target_obj.AddComponent<TargetClick>().Target = target;
+            foreach (var clickable in copy.GetComponentsInChildren<Button>(true).Select(b => b.gameObject).Append(copy).Distinct())
+                clickable.AddComponent<TargetClick>().Target = target;
         }
         MarkTargets();
         Debug.Log("[LansaNix.Dummy] target row added");

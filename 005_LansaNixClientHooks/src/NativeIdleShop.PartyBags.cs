@@ -53,7 +53,7 @@ public static partial class NativeIdleShop
         // it does not scroll.
         _bagZones.Add(("worn", box));
         // A fileira do personagem: 8 lugares fixos.
-        for (int grid = 1; grid <= 8; grid++)
+        for (int grid = 1; grid <= WornGrids; grid++)
         {
             // Slots run from grid 1 to 8, 57 units apart, starting at -202. Slot 1 sits at x=-202
             // and slot 8 at x=197, centred inside the 460-wide box.

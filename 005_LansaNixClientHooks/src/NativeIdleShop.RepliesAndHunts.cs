@@ -63,7 +63,7 @@ public static partial class NativeIdleShop
         // Retries stop once auto mode is on, or after HuntMaxTries failed toggles. Each try is 3
         // seconds after the previous one.
         if (AutoEnabled() || ++_huntTries > HuntMaxTries) { _huntPending = false; return; }
-        _huntNextAt = Time.realtimeSinceStartup + 3f;
+        _huntNextAt = Time.realtimeSinceStartup + HuntRetrySeconds;
         ToggleIdle();
     }
 
@@ -97,7 +97,7 @@ public static partial class NativeIdleShop
                     // The seal tip is held back and shown by SealTick 3 seconds after the travel
                     // succeeds.
                     _pendingSeal = response.seal;
-                    _sealAt = Time.realtimeSinceStartup + 3f;
+                    _sealAt = Time.realtimeSinceStartup + SealDelay;
                 }
                 else if (_mapOpen) { VoiceClient.ShowTip(response.message ?? ""); }
                 else if (_huntMode && _status != null) _status.text = response.message ?? "";
@@ -208,7 +208,7 @@ public static partial class NativeIdleShop
             case "reward":
                 _offlineItems = response.items ?? Array.Empty<RewardLine>();
                 _rewardTitle = response.message ?? "";
-                ShowOfflineItems(); _rewardCloseAt = Time.realtimeSinceStartup + 8f;
+                ShowOfflineItems(); _rewardCloseAt = Time.realtimeSinceStartup + RewardCloseSeconds;
                 break;
             case "analysis":
                 ShowAnalysis(response);

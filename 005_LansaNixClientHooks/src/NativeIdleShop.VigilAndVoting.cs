@@ -197,7 +197,7 @@ namespace LansaNix.ClientHooks
             Application.runInBackground = true;
             // This draws about five times per second. At 10 fps it draws every 2nd frame; below 5
             // fps the division gives 0, and Max keeps it at every frame.
-            DrawEvery(Math.Max(1, _vigilFps / 5));
+            DrawEvery(Math.Max(1, _vigilFps / VigilDrawnPerSecond));
             _vigil = true;
             _vigilSince = Time.realtimeSinceStartup;
             _vigilLine = "";
@@ -330,7 +330,7 @@ namespace LansaNix.ClientHooks
             // ask at once.
             if (Time.realtimeSinceStartup >= _vigilLineAt)
             {
-                _vigilLineAt = Time.realtimeSinceStartup + 30f;
+                _vigilLineAt = Time.realtimeSinceStartup + VigilLineSeconds;
                 Send("analyse:vigil");
             }
             if (_vigilCover != null)
