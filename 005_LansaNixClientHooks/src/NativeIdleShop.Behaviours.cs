@@ -97,8 +97,8 @@ namespace LansaNix.ClientHooks
                     {
                         // Falls back to the global table when _functions is null or does not have
                         // the function.
-                        var o = _functions?.Obf_RuA<Obf_R.Obf_Ef>("OpenFunctionPanelDefault") ?? _global.Obf_RuA<Obf_R.Obf_Ef>("OpenFunctionPanelDefault");
-                        o?.Obf_HuA(new object[] { id });
+                        var openPanel = _functions?.Obf_RuA<Obf_R.Obf_Ef>("OpenFunctionPanelDefault") ?? _global.Obf_RuA<Obf_R.Obf_Ef>("OpenFunctionPanelDefault");
+                        openPanel?.Obf_HuA(new object[] { id });
                     }
                     catch (Exception e) { Debug.Log("[LansaNix.IdleUI] tour " + id + " falhou: " + e.Message); }
                     // Realtime waits keep the tour moving even when Time.timeScale is zero.
@@ -186,12 +186,12 @@ namespace LansaNix.ClientHooks
                 if (!Usable || _view == null) return;
                 // Quality is clamped to 0..6, so out-of-range qualities fall back to the end
                 // frames.
-                var g = NativeIdleTheme.Image(_view.transform, "Fantasma", Vector2.zero, new Vector2(BagCell, BagCell), QualityFrames[Mathf.Clamp(Quality, 0, 6)], new Color(1f, 1f, 1f, 0.85f));
+                var ghostImage = NativeIdleTheme.Image(_view.transform, "Fantasma", Vector2.zero, new Vector2(BagCell, BagCell), QualityFrames[Mathf.Clamp(Quality, 0, 6)], new Color(1f, 1f, 1f, 0.85f));
                 // The ghost must not catch pointer raycasts, so it never hides the cells or zones
                 // beneath the pointer.
-                g.raycastTarget = false;
-                if (NativeIdleTheme.Sprite(Icon) != null) { var i = NativeIdleTheme.Image(g.transform, "Icone", Vector2.zero, new Vector2(66, 66), Icon, Color.white); i.raycastTarget = false; }
-                _ghost = g.rectTransform;
+                ghostImage.raycastTarget = false;
+                if (NativeIdleTheme.Sprite(Icon) != null) { var i = NativeIdleTheme.Image(ghostImage.transform, "Icone", Vector2.zero, new Vector2(66, 66), Icon, Color.white); i.raycastTarget = false; }
+                _ghost = ghostImage.rectTransform;
                 // The ghost is the last sibling under the view, so it draws above the bag cells.
                 _ghost.SetAsLastSibling();
                 Follow(data);
