@@ -1,7 +1,8 @@
 // Kept out of the build: parts of the economy snapshot reader written for another version of
 // the server (a stall festival, activity EVE tickets, index-port server state, guild gifts,
 // protobuf market groups, role envelopes, the old items table). Their callers read this server's
-// rows through the readers in EconomySnapshotReader.8.cs and EconomySnapshotReader.9.cs.
+// rows through the readers in EconomySnapshotReader.MarketAndServerState.cs and
+// EconomySnapshotReader.GuildsAndCaravans.cs.
 using System.Globalization;
 using System.Text.Json;
 using MessagePack;
