@@ -1,5 +1,0 @@
-namespace LansaNix.Server.Economy;
-
-public static partial class EconomyLedgerReader
-{
-}
