@@ -78,7 +78,7 @@ public sealed partial class TaskService
         for (int i = 0; i < def.Targets.Length && i < info.CompleteNum.Count; i++)
         {
             var target = def.Targets[i];
-            if (target is [106801, > 0])
+            if (target is [TLogin, > 0])
                 info.CompleteNum[i] = Math.Min(Required(session, target), Math.Max(0L, info.CompleteNum[i]) + 1);
         }
     }
@@ -210,7 +210,7 @@ public sealed partial class TaskService
         party.Any(p => p.Role is { } r && r.Id != s.Role.Id)
             ? ProgressAsync(s, TConnectBoss, t => ConnectMvp(t, boss, true) ? 1 : 0) : Task.CompletedTask;
     private static bool ConnectMvp(long[] target, long npc, bool withParty) =>
-        withParty && target is [106012, _, var n] && n == npc;
+        withParty && target is [TConnectMvp, _, var n] && n == npc;
     /// <summary>Whether any session in <paramref name="match"/> belongs to one of the player's party mates.</summary>
     internal bool PartyMateIn(GameSession player, IEnumerable<GameSession> match)
     {

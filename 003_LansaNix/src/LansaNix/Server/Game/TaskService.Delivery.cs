@@ -29,7 +29,7 @@ public sealed partial class TaskService
         if (IsDelivered(session, id) && daily?.MirrorChanged != true) return 103;
         var def = Defs()[id];
         if (!TryDeliveryActions(session, context, def, out var properties, out var cutScene, out var questMount, out var guildActivities)) return 105;
-        foreach (var target in def.Targets.Where(t => t[0] == 103051))
+        foreach (var target in def.Targets.Where(t => t[0] == TSubmit))
         {
             if (!Supported(target) || target[2] > int.MaxValue) return 105;
             properties.Add(((int)target[1], (int)target[2]));
@@ -268,7 +268,7 @@ public sealed partial class TaskService
             // Targets 200001 and 210003 are live values, clamped between 0 and the target's final
             // element. All other targets count as full for steps before the passed step and as 0
             // from that step on.
-            var n = targets.Select((t, i) => t[0] is 200001 or 210003 ? Math.Clamp(DungeonRunValue?.Invoke(s, (int)t[0]) ?? 0, 0L, t[^1]) : step >= passed ? 0 : t[^1]).ToArray();
+            var n = targets.Select((t, i) => t[0] is TDungeonRating or TDungeonAssists ? Math.Clamp(DungeonRunValue?.Invoke(s, (int)t[0]) ?? 0, 0L, t[^1]) : step >= passed ? 0 : t[^1]).ToArray();
             if (!targets.Zip(n, (t, m) => m == t[^1]).All(met => met))
                 return [new TaskInfo { TaskId = chain[step].Id, Status = TaskState.Running, CompleteNum = { n } }];
         }
@@ -307,8 +307,8 @@ public sealed partial class TaskService
     }
 
     private static bool DungeonTarget(long[] t)
-        => t is [200000 or 200001 or 200003 or 210003 or 210005, > 0]
-            or [210004, _, > 0];
+        => t is [TDungeonStage or TDungeonRating or TWeakValue or TDungeonAssists or TDungeonStep, > 0]
+            or [TDungeonBoss, _, > 0];
 
     public Func<GameSession, long>? GuildWarPoints { get; set; }
 
@@ -316,12 +316,12 @@ public sealed partial class TaskService
     /// Target 106609 requires its second element. Target 107101 requires its third element when the
     /// phase is positive.
     /// </summary>
-    private static long EventTargetRequired(long[] t) => t is [106609, var one] ? one
-        : t is [107101, > 0, var required] ? required : MiscRequired(t);
+    private static long EventTargetRequired(long[] t) => t is [TGuildWarPoints, var one] ? one
+        : t is [TMovement, > 0, var required] ? required : MiscRequired(t);
 
     private long EventTargetValue(GameSession s, long[] t)
-        => t is [106609, _] ? GuildWarPoints?.Invoke(s) ?? -1 :
-            t is [107101, var phase, _] ? (MovementRate(s, phase) is var rate && rate >= 0 ? rate / 100 : -1) :
+        => t is [TGuildWarPoints, _] ? GuildWarPoints?.Invoke(s) ?? -1 :
+            t is [TMovement, var phase, _] ? (MovementRate(s, phase) is var rate && rate >= 0 ? rate / 100 : -1) :
                 MiscPassive(s, t);
 
     private static long MovementRate(GameSession s, long phase)

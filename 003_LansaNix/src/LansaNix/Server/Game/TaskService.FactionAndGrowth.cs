@@ -17,7 +17,7 @@ public sealed partial class TaskService {
         => _data.Table("PublicParamConfig").TryGetValue(key,out var value) ? (long)(GameData.Number(value)??fallback) : fallback;
     public void OnFactionCrystalCollected(GameSession s) { if (Holds(s,TFactionCrystal)) _loop.PostOwned(s,()=>ProgressAsync(s,TFactionCrystal,1),"quest faction crystal",null); }
     internal Task OnFactionPlayerKilledAsync(GameSession killer,GameSession victim) {
-        if (Holds(killer,TRivalKill) && FactionRivals?.Invoke(killer,victim)==true) _loop.PostOwned(killer,()=>ProgressAsync(killer,TRivalKill,0,t=>t[0]==101022),"quest faction kill",null);
+        if (Holds(killer,TRivalKill) && FactionRivals?.Invoke(killer,victim)==true) _loop.PostOwned(killer,()=>ProgressAsync(killer,TRivalKill,0,t=>t[0]==TFactionPoints),"quest faction kill",null);
         return Task.CompletedTask;
     }
     public void OnFactionCampChanged(GameSession s) {
@@ -46,7 +46,7 @@ public sealed partial class TaskService {
                 var t=d.Targets[k];
                 // Banked points also advance every running target of kind 101022, capped at its
                 // required count, so these points count toward such targets as well.
-                if (t!=null&&t.Length==2&&t[0]==101022&&t[1]>0) i.CompleteNum[k]=Math.Min(t[1],Math.Max(0,i.CompleteNum[k])+points);
+                if (t!=null&&t.Length==2&&t[0]==TFactionPoints&&t[1]>0) i.CompleteNum[k]=Math.Min(t[1],Math.Max(0,i.CompleteNum[k])+points);
             }
         }
     }
@@ -172,7 +172,7 @@ public sealed partial class TaskService {
         if (_sessions.All().FirstOrDefault(s=>s.Role.Id==role) is {} session) QueueRefresh(session);
     }
     internal CharacterService.FirstCardSightPlan StageMvpParticipant(GameSession session,string source,long npc=0,bool withParty=false)
-        => StageEventTarget(session,"mvp/"+source,(long[] target)=>target[0] is 103011 or 103022 || ConnectMvp(target,npc,withParty));
+        => StageEventTarget(session,"mvp/"+source,(long[] target)=>target[0] is TMvp or TMvpOnce || ConnectMvp(target,npc,withParty));
     /// <summary>Stages an MVP kill's credit to a participant's MVP targets, for the kill settlement to commit.</summary>
     internal CharacterService.FirstCardSightPlan PrepareFirstCardSight(GameSession session)
         => StageMvpParticipant(session,"kill/"+session.Role.Id+"/"+_clock.GetUtcNow().ToUnixTimeMilliseconds());
@@ -183,7 +183,7 @@ public sealed partial class TaskService {
         return StageEventTarget(session,"timed-battle/"+source,(long[] target)=>TimedBattleTarget(target,entry)?1L:weekly?.Invoke(target)??0L);
     }
     internal CharacterService.FirstCardSightPlan StageOnePieceReward(GameSession session,string source)
-        => StageEventTarget(session,"one-piece/"+source,(long[] target)=>target[0]==103049&&target.Length>=4&&target[1]==200||VaultTarget(target));
+        => StageEventTarget(session,"one-piece/"+source,(long[] target)=>target[0]==TOnePieceCount&&target.Length>=4&&target[1]==200||VaultTarget(target));
     private CharacterService.FirstCardSightPlan StageEventTarget(GameSession session,string source,Func<long[],bool> matches)
         => StageEventTarget(session,source,(long[] target)=>matches(target)?1L:0L);
     /// <summary>
@@ -223,17 +223,17 @@ public sealed partial class TaskService {
     /// kind and its length.
     /// </summary>
     private static long MiscRequired(long[] t) => t is null ? -1 : t.Length switch {
-        2 when t[0] is 101022 or 101023 or 103001 or 103002 or 103003 or 103016 or 103013 or 103015 or 103052 or 106907 or 309001 or 318001 or 318002 => t[1],
-        2 when t[0] is 318003 => 1,
-        3 when t[0] is 101021 => t[1],
-        3 when t[0] is 103020 or 107102 => t[2],
+        2 when t[0] is TFactionPoints or TRivalKill or TTitle or TTradeJoin or TGuildAuctionJoin or TOnHookTime or TBonfireJoin or TLeagueJoinCount or TBranchChosen or TVaultJoin or TWaitSeconds or TMapAwards or TAreaAwards => t[1],
+        2 when t[0] is TMapAward => 1,
+        3 when t[0] is TNowMount => t[1],
+        3 when t[0] is TChatNum or TFactionCrystal => t[2],
         _ => -1,
     };
     private bool MiscSupported(long[] t) => t[0] switch {
-        101021 => MountsConfig.Get(_data,t[2])!=null || CartRemouldTable.Get(_data,t[2])!=null,
-        103001 => TitleConfig.Get(_data,t[1])!=null,
-        318003 => AreaConcurMapConfig.Get(_data,t[1])!=null,
-        103020 => Enum.IsDefined((ChatChannelType)(int)t[1]),
+        TNowMount => MountsConfig.Get(_data,t[2])!=null || CartRemouldTable.Get(_data,t[2])!=null,
+        TTitle => TitleConfig.Get(_data,t[1])!=null,
+        TMapAward => AreaConcurMapConfig.Get(_data,t[1])!=null,
+        TChatNum => Enum.IsDefined((ChatChannelType)(int)t[1]),
         _ => true,
     };
 }

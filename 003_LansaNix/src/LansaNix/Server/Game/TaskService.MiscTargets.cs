@@ -17,27 +17,27 @@ public sealed partial class TaskService
         // session state isn't loaded, and unknown objective types also return -1.
         switch (t[0])
         {
-            case 318001:
+            case TMapAwards:
                 return s.AreaConcur == null ? -1 : s.AreaConcur.MapInfo.LongCount(m => m.Value.IsClaimedAward);
-            case 318002:
+            case TAreaAwards:
                 return s.AreaConcur == null ? -1 : s.AreaConcur.AreaInfo.Values.Sum(a => a.ClaimedAward.Values.LongCount(c => c));
-            case 318003:
+            case TMapAward:
                 return s.AreaConcur == null ? -1
                     : s.AreaConcur.MapInfo.GetValueOrDefault(t[1])?.IsClaimedAward == true ? 1 : 0;
-            case 103001:
+            case TTitle:
                 return s.TitleInfo == null ? -1 : TitleReached(s.TitleInfo.TitleId, t[1]) ? t[1] : 0;
-            case 103016:
+            case TOnHookTime:
                 var wild = s.WildAfk;
                 // The high-multiplier idle time is divided by 60 with integer division, so 179
                 // gives 2.
                 return wild == null ? -1 : wild.Info.SumHighMultiplierTime / 60;
-            case 101021:
+            case TNowMount:
                 // Pays out the target amount t[1] only while the current mount matches t[2];
                 // otherwise progress reads 0.
                 return s.Mounts == null ? -1 : MountService.Rider(s) == t[2] ? t[1] : 0;
-            case 103052:
+            case TBranchChosen:
                 return s.Tasks == null ? -1 : s.Tasks.SelectBranch.Values.Any(chosen => chosen) ? 1 : 0;
-            case 309001:
+            case TWaitSeconds:
                 return WaitedSeconds(s, t);
             default:
                 return -1;
@@ -93,11 +93,11 @@ public sealed partial class TaskService
             && ids.Any(id => t.Infos.TryGetValue(id, out var info) && info.Status == TaskState.Running);
     }
 
-    private static bool VaultTarget(long[] t) => t is [106907, _];
+    private static bool VaultTarget(long[] t) => t is [TVaultJoin, _];
 
     private void StartMiscTargets(GameSession session, long id)
     {
-        if (!Defs()[id].Targets.Any(t => t[0] == 103052)) return;
+        if (!Defs()[id].Targets.Any(t => t[0] == TBranchChosen)) return;
         // Branch choices are offered only while none has been chosen yet.
         if (session.Tasks!.SelectBranch.Values.Any(chosen => chosen)) return;
         var n = 1;
@@ -147,7 +147,7 @@ public sealed partial class TaskService
         // a definition, never an equal copy built elsewhere.
         var targets = new Dictionary<long[], long>(ReferenceEqualityComparer.Instance);
         foreach (var def in Defs().Values)
-            foreach (var target in def.Targets.Where(t => t[0] == 309001))
+            foreach (var target in def.Targets.Where(t => t[0] == TWaitSeconds))
                 targets[target] = def.Id;
         return _waitTargets = targets;
     }
@@ -342,7 +342,7 @@ public sealed partial class TaskService
                 // lengths differ.
                 for (var i = 0; i < def.Targets.Length && i < info.CompleteNum.Count; i++)
                 {
-                    if (info.CompleteNum[i] > 0 || def.Targets[i] is not [309002, var plot]) continue;
+                    if (info.CompleteNum[i] > 0 || def.Targets[i] is not [TPlot, var plot]) continue;
                     if (!regions.TryGetValue(plot, out var region) || session.SceneEntry != region.Scene
                         || !_scene.NearKnownRegion(session, region.Region))
                         continue;
@@ -369,7 +369,7 @@ public sealed partial class TaskService
                     // Copies for the closure, since the posted work runs later.
                     var matchedPlot = plot;
                     _loop.PostOwned(owner, () => ProgressAsync(owner, TPlot,
-                        t => t is [309002, var p] && p == matchedPlot ? long.MaxValue : 0, null), "quest plot region");
+                        t => t is [TPlot, var p] && p == matchedPlot ? long.MaxValue : 0, null), "quest plot region");
                 }
             }
             // Timers for regions the character no longer stands in are cleared, so leaving and

@@ -25,65 +25,65 @@ public sealed partial class TaskService
         RoleProgress p = s.Progress;
         return t[0] switch
         {
-            101002 => p.Level,
-            106901 => s.WildAfk is { } storedAfk && s.Daily?.DailyEpoch == storedAfk.DailyEpoch
+            TBaseLevel => p.Level,
+            TAfkSeconds => s.WildAfk is { } storedAfk && s.Daily?.DailyEpoch == storedAfk.DailyEpoch
                 ? storedAfk.ConsumedTodaySeconds : 0,
-            101019 => _data.Row("JobConfig", p.Career) is { } job
+            TJobRank => _data.Row("JobConfig", p.Career) is { } job
                 && GameData.Int(job,"_iJobRank")>=t[1] ? 1 : 0,
-            104012 => _skills.SpentPoints(p),
-            311001 => _skills.SpentPoints(p,(int)t[1]),
-            104013 => _character.SpentStatPoints(p),
-            104004 => IsDelivered(s,t[1])?1:0,
-            104005 => IsDescendant(p.Career,t[1])?1:0,
-            106003 => s.TaskRuntime.CompletedGuides.Contains(t[1])?1:0,
-            106610 => BattleMeritPoints?.Invoke(s) ?? -1,
-            103044 => s.Items.LongCount(i => t.Length<2||i.Entry==t[1]),
-            106906 => LifeJobService.DailyEnergyUsed(s,t[1]),
-            309003 => CareerSpecialService.HoldsSubType(s,_data,t[1])?1:0,
-            103050 or 103051 => _character.CountOf(s,(int)t[1]),
-            101009 => _character.CountOf(s,5),
-            101014 or 104008 => s.Tower is { LayerConfID: > 0 } tower
+            TSkillPoints => _skills.SpentPoints(p),
+            TSkillRank => _skills.SpentPoints(p,(int)t[1]),
+            TStatPoints => _character.SpentStatPoints(p),
+            TTaskDone => IsDelivered(s,t[1])?1:0,
+            TJobChange => IsDescendant(p.Career,t[1])?1:0,
+            TGuide => s.TaskRuntime.CompletedGuides.Contains(t[1])?1:0,
+            TBattleMerit => BattleMeritPoints?.Invoke(s) ?? -1,
+            TCardStars => s.Items.LongCount(i => t.Length<2||i.Entry==t[1]),
+            TRestrictUse => LifeJobService.DailyEnergyUsed(s,t[1]),
+            TRentCareerSpecial => CareerSpecialService.HoldsSubType(s,_data,t[1])?1:0,
+            TCollect or TSubmit => _character.CountOf(s,(int)t[1]),
+            TLiveness => _character.CountOf(s,5),
+            TTowerFloor or TTowerFloorReached => s.Tower is { LayerConfID: > 0 } tower
                 && _data.Table("PetFloorConfig").Values.FirstOrDefault(row => GameData.Int(row,"_iId")==tower.LayerConfID)
                     is { ValueKind: JsonValueKind.Object } floor
                 ? GameData.Int(floor,"_iFloor") : 0,
-            103004 => s.EquipLevels.Strength.GetValueOrDefault((int)t[1]),
-            103007 => s.Items.LongCount(i => i.Entry==t[1]),
-            103009 => s.Pets is { } pets
+            TStrength => s.EquipLevels.Strength.GetValueOrDefault((int)t[1]),
+            TCardQuality => s.Items.LongCount(i => i.Entry==t[1]),
+            TPetQuality => s.Pets is { } pets
                 ? pets.ListPet.Values.LongCount(x => PetQuality(x.PetId)>=t[1]) : -1,
-            103010 => s.Pets is { } ownedPets
+            TPetLevel => s.Pets is { } ownedPets
                 ? ownedPets.ListPet.Values.LongCount(x => x.Level>=t[1]) : -1,
-            103019 => FriendCount(s),
-            103021 => t[1]==0
+            TFriends => FriendCount(s),
+            TSlotRefine => t[1]==0
                 ? Enumerable.Range(1,7).Min(slot => s.EquipLevels.Refine.GetValueOrDefault(slot))
                 : s.EquipLevels.Refine.GetValueOrDefault((int)t[1]),
-            103023 => _character.Resonance(s,"RefiningEffectTable"),
-            103033 => Enumerable.Range(1,7).Sum(slot => s.EquipLevels.Strength.GetValueOrDefault(slot)),
-            103034 => s.Pets?.SetupPlans.GetValueOrDefault(s.Pets.CurrentPlan)?.SetUpPets.Values.LongCount(id => id!=0) ?? 0,
-            103035 => TotemService.Deployed(s,_data).LongCount(i => ItemQuality(i.Entry)>=t[1]),
-            103036 => EmblemService.Worn(s).LongCount(i => ItemQuality(i.Entry)>=t[1]),
-            104007 => s.Guild == null ? -1 : s.Guild.GuildId != 0 ? 1 : 0,
-            106002 => s.Items.LongCount(i => CraftPartMatches(i.Entry,t[1])),
-            302001 => Enumerable.Range(1,7).LongCount(slot => s.EquipLevels.Strength.GetValueOrDefault(slot)>=t[1]),
-            302002 => s.Items.LongCount(i => ItemQuality(i.Entry)>=t[1]),
-            302003 => s.Items.Where(i => i.Entry==t[1]).Sum(i => Math.Max(i.Stack,1L)),
-            302005 => s.Items.LongCount(i => !i.IsLocked && i.Entry==t[1]),
-            306001 => s.Pets == null ? -1 : FightPets(s).LongCount(x => PetQuality(x.PetId)>=t[1]),
-            306002 => s.Pets == null ? -1
+            TResonance => _character.Resonance(s,"RefiningEffectTable"),
+            TTotalRefine => Enumerable.Range(1,7).Sum(slot => s.EquipLevels.Strength.GetValueOrDefault(slot)),
+            TPetsDeployed => s.Pets?.SetupPlans.GetValueOrDefault(s.Pets.CurrentPlan)?.SetUpPets.Values.LongCount(id => id!=0) ?? 0,
+            TTotemQuality => TotemService.Deployed(s,_data).LongCount(i => ItemQuality(i.Entry)>=t[1]),
+            TEchoQuality => EmblemService.Worn(s).LongCount(i => ItemQuality(i.Entry)>=t[1]),
+            TJoinGuild => s.Guild == null ? -1 : s.Guild.GuildId != 0 ? 1 : 0,
+            TEquipmentQuality => s.Items.LongCount(i => CraftPartMatches(i.Entry,t[1])),
+            TRefineSlots => Enumerable.Range(1,7).LongCount(slot => s.EquipLevels.Strength.GetValueOrDefault(slot)>=t[1]),
+            TEquipment => s.Items.LongCount(i => ItemQuality(i.Entry)>=t[1]),
+            TEnchants => s.Items.Where(i => i.Entry==t[1]).Sum(i => Math.Max(i.Stack,1L)),
+            TStunts => s.Items.LongCount(i => !i.IsLocked && i.Entry==t[1]),
+            TPetQualityStar => s.Pets == null ? -1 : FightPets(s).LongCount(x => PetQuality(x.PetId)>=t[1]),
+            TPetCamp => s.Pets == null ? -1
                 : FightPets(s).Select(x => PetQuality(x.PetId)).Where(q => q>=0).GroupBy(q => q).Any(g => g.Count()>1) ? 1 : 0,
-            306003 => s.Pets == null ? -1
+            TPetSupport => s.Pets == null ? -1
                 : s.Pets.SetupPlans.GetValueOrDefault(s.Pets.CurrentPlan)?.SupportPets.Values.LongCount(id => id!=0) ?? 0,
-            306004 => s.Pets?.IncubationLv ?? -1,
-            314001 => !ReferenceEquals(s.CardLibraryReadyAttachment, s.Attachment) ? 0
+            TPetRoom => s.Pets?.IncubationLv ?? -1,
+            TTreasure => !ReferenceEquals(s.CardLibraryReadyAttachment, s.Attachment) ? 0
                 : s.Library is { } library ? library.Cards.Values.LongCount(card => card.CardStar>=t[1]) : 0,
-            315002 => TotemService.Deployed(s,_data).SelectMany(TotemService.Skills).LongCount(skill => skill==t[1]),
-            315003 => TotemService.Deployed(s,_data).Where(i => i.Entry==t[1]).Sum(i => ItemQuality(i.Entry)),
-            316001 => EmblemService.Worn(s).LongCount(i => i.Entry==t[1]),
-            316002 => EmblemService.Resonances(s,_data).Values.LongCount(v => v>=t[1]),
-            317001 => EmblemService.Worn(s).Sum(i => i.Stack),
-            318004 => MonsterHuntService.AreaProgress(s,t[1]),
-            326002 => s.SeasonTalent is { } talent && talent.Plan.TryGetValue(talent.CurPlanId, out var talentPlan)
+            TTotemSkills => TotemService.Deployed(s,_data).SelectMany(TotemService.Skills).LongCount(skill => skill==t[1]),
+            TTotemMaxed => TotemService.Deployed(s,_data).Where(i => i.Entry==t[1]).Sum(i => ItemQuality(i.Entry)),
+            TEchoLevel => EmblemService.Worn(s).LongCount(i => i.Entry==t[1]),
+            TEchoResonance => EmblemService.Resonances(s,_data).Values.LongCount(v => v>=t[1]),
+            TEchoLevelSum => EmblemService.Worn(s).Sum(i => i.Stack),
+            TMonsterHunt => MonsterHuntService.AreaProgress(s,t[1]),
+            TTalentLevels => s.SeasonTalent is { } talent && talent.Plan.TryGetValue(talent.CurPlanId, out var talentPlan)
                 ? talentPlan.TalentNodes.Values.Sum(node => node.Level) : 0,
-            334001 => DungeonService.ValhallaCleared(s.Dungeons).Contains(t[1]) ? 1 : 0,
+            TValhallaLayer => DungeonService.ValhallaCleared(s.Dungeons).Contains(t[1]) ? 1 : 0,
             _ => EventTargetValue(s, t)
         };
     }
@@ -197,12 +197,12 @@ public sealed partial class TaskService
                     // and the required count.
                     bool hit = target[0] switch
                     {
-                        103043 => target.Length == 3 && target[1] == monster.SceneEntry,
-                        104002 => holder == killer && target.Length >= 3
+                        TMapKill => target.Length == 3 && target[1] == monster.SceneEntry,
+                        TKill => holder == killer && target.Length >= 3
                             && target.AsSpan(1, target.Length - 2).Contains(monster.Template.NpcId),
-                        104014 => target.Length >= 3
+                        TKillInvolved => target.Length >= 3
                             && target.AsSpan(1, target.Length - 2).Contains(monster.Template.NpcId),
-                        310001 => holder == killer && target.Length == 3 && target[2] == monster.SceneEntry,
+                        TKillOnMap => holder == killer && target.Length == 3 && target[2] == monster.SceneEntry,
                         _ => false
                     };
                     if (!hit) continue;

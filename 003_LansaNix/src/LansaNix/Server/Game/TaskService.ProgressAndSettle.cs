@@ -164,7 +164,7 @@ public sealed partial class TaskService
             for (int n = 0; n < def.Targets.Length && n < info.CompleteNum.Count; n++)
             {
                 var t = def.Targets[n];
-                if (t[0] == 104011 && Supported(t))
+                if (t[0] == TCaravan && Supported(t))
                     info.CompleteNum[n] = Math.Min(Required(session, t), info.CompleteNum[n] + 1);
             }
         }

@@ -18,43 +18,43 @@ public sealed partial class TaskService
                 // These types take the amount from the last element, so any number of middle
                 // entries fits; with four elements, t[1] and t[2] are the entries and t[3] is the
                 // amount.
-                case >= 3 when t[0] == 104002 || t[0] == 104014:
+                case >= 3 when t[0] == TKill || t[0] == TKillInvolved:
                     return t[t.Length - 1];
                 // The amount sits at t[1] and every element after it is a boss id, which Supported
                 // checks against TenGameplayBossConfig.
-                case >= 3 when t[0] == 106602:
+                case >= 3 when t[0] == TTenBossWin:
                     return t[1];
-                case 2 when t[0] == 101019 || t[0] == 104004 || t[0] == 104005 || t[0] == 106003 || t[0] == 309003 || t[0] == 334001:
+                case 2 when t[0] == TJobRank || t[0] == TTaskDone || t[0] == TJobChange || t[0] == TGuide || t[0] == TRentCareerSpecial || t[0] == TValhallaLayer:
                     return 1;
                 // Only the variant whose t[1] is 1 counts as a single step; other values fall
                 // through to EventTargetRequired.
-                case 2 when (t[0] == 104007 || t[0] == 106701) && t[1] == 1:
+                case 2 when (t[0] == TJoinGuild || t[0] == TPydDownload) && t[1] == 1:
                     return 1;
-                case 2 when t[0] == 306002 && t[1] == 0:
+                case 2 when t[0] == TPetCamp && t[1] == 0:
                     return 1;
-                case 2 when t[0] == 101002 || t[0] == 101007 || t[0] == 101009 || t[0] == 101010 || t[0] == 101014 || t[0] == 103005 || t[0] == 103011 || t[0] == 103014 || t[0] == 103019 || t[0] == 103022 || t[0] == 103023 || t[0] == 103033 || t[0] == 103034 || t[0] == 103053 || t[0] == 104008 || t[0] == 104011 || t[0] == 104012 || t[0] == 104013 || t[0] == 106010 || t[0] == 106013 || t[0] == 106014 || t[0] == 106018 || t[0] == 106503 || t[0] == 106504 || t[0] == 106507 || t[0] == 106509 || t[0] == 106605 || t[0] == 106606 || t[0] == 106610 || t[0] == 106801 || t[0] == 106802 || t[0] == 106901 || t[0] == 106902 || t[0] == 210006 || t[0] == 210009 || t[0] == 210010 || t[0] == 210011 || t[0] == 210012 || t[0] == 302001 || t[0] == 306003 || t[0] == 306004 || t[0] == 309002 || t[0] == 317001 || t[0] == 317002 || t[0] == 322001 || t[0] == 322002 || t[0] == 326002:
+                case 2 when t[0] == TBaseLevel || t[0] == TTowerJoin || t[0] == TLiveness || t[0] == TTowerWin || t[0] == TTowerFloor || t[0] == TRefineCount || t[0] == TMvp || t[0] == TGveJoin || t[0] == TFriends || t[0] == TMvpOnce || t[0] == TResonance || t[0] == TTotalRefine || t[0] == TPetsDeployed || t[0] == TCargo || t[0] == TTowerFloorReached || t[0] == TCaravan || t[0] == TSkillPoints || t[0] == TStatPoints || t[0] == TBarroomActTime || t[0] == TConnectSurvivor || t[0] == TConnectAfk || t[0] == TCampfire || t[0] == TChickenMonster || t[0] == TChickenBox || t[0] == TChickenKill || t[0] == TTimedBattle || t[0] == TGvgJoin || t[0] == TGvgWin || t[0] == TBattleMerit || t[0] == TLogin || t[0] == TTreasureDig || t[0] == TAfkSeconds || t[0] == TLike || t[0] == TDummyChallenge || t[0] == TDragonCoffin || t[0] == TDraculaWedding || t[0] == TGuildHunt || t[0] == TCoffinOrSurvivor || t[0] == TRefineSlots || t[0] == TPetSupport || t[0] == TPetRoom || t[0] == TPlot || t[0] == TEchoLevelSum || t[0] == TEchoUpgrade || t[0] == TSaplingChosen || t[0] == TDeclaration || t[0] == TTalentLevels:
                     return t[1];
-                case 3 when t[0] == 104003:
+                case 3 when t[0] == TArea:
                     return 1;
-                case 3 when t[0] == 106012 || t[0] == 107005 || t[0] == 310001 || t[0] == 322003:
+                case 3 when t[0] == TConnectMvp || t[0] == TConnectBoss || t[0] == TKillOnMap || t[0] == TWaterSapling:
                     return t[1];
-                case 3 when t[0] == 101018 || t[0] == 103004 || t[0] == 103006 || t[0] == 103007 || t[0] == 103009 || t[0] == 103010 || t[0] == 103021 || t[0] == 103035 || t[0] == 103036 || t[0] == 103042 || t[0] == 103043 || t[0] == 103044 || t[0] == 103046 || t[0] == 103050 || t[0] == 106002 || t[0] == 106501 || t[0] == 106502 || t[0] == 106505 || t[0] == 106603 || t[0] == 106611 || t[0] == 106906 || t[0] == 302003 || t[0] == 311001 || t[0] == 314001 || t[0] == 315002 || t[0] == 315003 || t[0] == 315004 || t[0] == 316001 || t[0] == 316002 || t[0] == 318004:
+                case 3 when t[0] == TDungeonPass || t[0] == TStrength || t[0] == TCraftQuality || t[0] == TCardQuality || t[0] == TPetQuality || t[0] == TPetLevel || t[0] == TSlotRefine || t[0] == TTotemQuality || t[0] == TEchoQuality || t[0] == TUse || t[0] == TMapKill || t[0] == TCardStars || t[0] == TClientInteract || t[0] == TCollect || t[0] == TEquipmentQuality || t[0] == TChickenRank || t[0] == TChickenUse || t[0] == TChickenEquip || t[0] == TLeagueJoin || t[0] == TSiegeScore || t[0] == TRestrictUse || t[0] == TEnchants || t[0] == TSkillRank || t[0] == TTreasure || t[0] == TTotemSkills || t[0] == TTotemMaxed || t[0] == TTotemCombine || t[0] == TEchoLevel || t[0] == TEchoResonance || t[0] == TMonsterHunt:
                     return t[2];
-                case 4 when t[0] == 104001 || t[0] == 106903:
+                case 4 when t[0] == TDialog || t[0] == TAreaAction:
                     return 1;
-                case 4 when t[0] == 106506:
+                case 4 when t[0] == TChickenDisguise:
                     return t[1];
-                case 4 when t[0] == 103051:
+                case 4 when t[0] == TSubmit:
                     return t[2];
-                case 4 when t[0] == 106019 || t[0] == 302002 || t[0] == 306001:
+                case 4 when t[0] == TLeagueScore || t[0] == TEquipment || t[0] == TPetQualityStar:
                     return t[3];
-                case 4 when t[0] == 103049:
+                case 4 when t[0] == TOnePieceCount:
                     // The amount comes from the referenced RestrictConfig row; a missing row
                     // yields -1, which marks the target as unsupported.
                     return _data.Row("RestrictConfig", t[3]) is { } restrict ? GameData.Int(restrict, "_iMaxRestrictNum") : -1L;
-                case 5 when t[0] == 103024:
+                case 5 when t[0] == TCraft:
                     return t[3];
-                case 5 when t[0] == 302005:
+                case 5 when t[0] == TStunts:
                     return t[4];
                 // Unlisted type and length pairs are handed to EventTargetRequired.
                 default:
@@ -80,73 +80,73 @@ public sealed partial class TaskService
         }
         switch (t[0])
         {
-            case 101018:
+            case TDungeonPass:
                 return _data.Row("DungeonConfig", t[1]) != null;
-            case 101019:
+            case TJobRank:
                 return t[1] > 0;
-            case 103004:
+            case TStrength:
             {
                 long v = t[1];
                 return v >= 1 && v <= 7;
             }
-            case 103021:
+            case TSlotRefine:
             {
                 long v = t[1];
                 return v >= 0 && v <= 7;
             }
-            case 103024:
+            case TCraft:
                 return t[1] >= 0 && t[2] > 0 && t[4] >= 0 && t[4] <= 10;
-            case 103042:
-            case 103050:
+            case TUse:
+            case TCollect:
                 return ItemExists(t[1]);
-            case 103043:
+            case TMapKill:
                 return _data.Row("MapConfig", t[1]) != null;
-            case 103049:
+            case TOnePieceCount:
                 return _data.Row("DailyActivityConfig", t[1]) != null && ItemExists(t[2]) && _data.Row("RestrictConfig", t[3]) != null;
-            case 103051:
+            case TSubmit:
                 return t[3] == 1 && ItemExists(t[1]);
-            case 104001:
+            case TDialog:
                 return t[1] > 0 && _data.Row("MapConfig", t[2]) != null && _data.Row("DialogueConfig", t[3]) != null;
-            case 104002:
-            case 104014:
+            case TKill:
+            case TKillInvolved:
                 // Checks only the middle entries, because the last element is the amount and not
                 // an npc id.
                 return t[1..^1].All((long npc) => _data.Row("NPCConfig", npc) != null);
-            case 104003:
+            case TArea:
                 return _data.Row("MapConfig", t[1]) != null && t[2] > 0;
-            case 104004:
+            case TTaskDone:
                 return Defs().ContainsKey(t[1]);
-            case 104005:
+            case TJobChange:
                 return _data.Row("JobConfig", t[1]) != null;
-            case 106003:
+            case TGuide:
                 return GuideExists(t[1]);
-            case 106019:
+            case TLeagueScore:
             {
                 long v = t[1];
                 return v >= 0 && v <= 2 && t[2] >= 0;
             }
-            case 106602:
+            case TTenBossWin:
                 return t[2..].All((long boss) => _data.Row("TenGameplayBossConfig", boss) != null);
-            case 106603:
+            case TLeagueJoin:
             {
                 long v = t[1];
                 return v >= 0 && v <= 3;
             }
-            case 106611:
+            case TSiegeScore:
                 return t[1] >= 0;
-            case 106903:
+            case TAreaAction:
                 return _data.Row("MapConfig", t[1]) != null && t[2] > 0 && _data.Row("PerformanceConfig", t[3]) != null;
-            case 106906:
+            case TRestrictUse:
                 return t[1] == 1004;
-            case 302002:
+            case TEquipment:
                 return t[1] >= 0 && t[2] >= 0;
-            case 302005:
+            case TStunts:
                 return t[1] >= 1 && t[2] == 0 && t[3] == 0;
-            case 310001:
+            case TKillOnMap:
                 return _data.Row("MapConfig", t[2]) != null;
-            case 318004:
+            case TMonsterHunt:
                 return _data.Row("AreaConcurConfig", t[1]) != null;
-            case 334001:
+            case TValhallaLayer:
                 return _data.Row("HeroicSpiritLayerConfig", t[1]) != null;
             default:
                 return MiscSupported(t);
@@ -158,7 +158,7 @@ public sealed partial class TaskService
         TaskDef def;
         // A task is trackable only when it has at least one target and every target passes. Type
         // 106010 is further limited to guild event tasks or tasks of type 9.
-        return Defs().TryGetValue(taskId, out def) && def.Targets.Length != 0 && def.Targets.All((long[] t) => Supported(t) && Required(null, t) > 0 && (t[0] != 106010 || GuildEventTask(def.Id) || def.Type == 9));
+        return Defs().TryGetValue(taskId, out def) && def.Targets.Length != 0 && def.Targets.All((long[] t) => Supported(t) && Required(null, t) > 0 && (t[0] != TBarroomActTime || GuildEventTask(def.Id) || def.Type == 9));
     }
 
     private bool ItemExists(long id)
