@@ -29,7 +29,7 @@ public sealed partial class TaskService
         bool ok = tasks is not null && tasks.Infos.TryGetValue(cargoTask, out var info) && info.Status == Running
             && ContextMapMatches(session, Defs()[cargoTask]) && Defs()[cargoTask].Targets.Any(t => t is [TCargo, > 0]);
         if (ok) await ProgressCoreAsync(session, TCargo, _ => 1, d => d.Id == cargoTask);
-        await session.SendGameAsync(GoodsStack, new Romsg.TaskGoodsStackResp { Result = ok ? 0 : 105 });
+        await session.SendGameAsync(GoodsStack, new Romsg.TaskGoodsStackResp { Result = ok ? 0 : ErrorCodes.TaskRequirements });
     }
     /// <summary>
     /// Built once and cached, so season-treasure tasks are taken from the config as it was first
@@ -46,12 +46,12 @@ public sealed partial class TaskService
         var added = 0;
         // Zero when no daily record exists, which turns the reset off entirely.
         long daily = (session.Daily?.DailyEpoch ?? 0) * 1000;
-        foreach (var (id, son) in ActivityTasks()) if (groups.TryGetValue((SeasonTreasureType, son), out var event_))
+        foreach (var (id, son) in ActivityTasks()) if (groups.TryGetValue((SeasonTreasureType, son), out var isEvent))
         {
             // Only event groups (flag true) are reset: a task started before the current daily
             // epoch is dropped with its completion count so it can be accepted again today. The
             // epoch is in seconds and StartTime in milliseconds, hence the factor of 1000.
-            if (event_ && daily > 0 && session.Tasks.Infos.TryGetValue(id, out var old) && old.StartTime < daily)
+            if (isEvent && daily > 0 && session.Tasks.Infos.TryGetValue(id, out var old) && old.StartTime < daily)
             {
                 session.Tasks.Infos.Remove(id);
                 session.Tasks.CompleteTaskNum.Remove(id);
@@ -131,7 +131,7 @@ public sealed partial class TaskService
     /// Cached and sorted by id, so acceptance order is stable between calls.
     /// </summary>
     private long[] ChickenTasks() => _chickenTasks ??= _data.Table("TaskConfig").Values
-        .Where(r => r.ValueKind == JsonValueKind.Object).Select(r => new TaskConfig(r)).Where(t => t.TaskType == 10 && Defs().ContainsKey(t.TaskId)).Select(t => t.TaskId).Order().ToArray();
+        .Where(r => r.ValueKind == JsonValueKind.Object).Select(r => new TaskConfig(r)).Where(t => t.TaskType == ChickenTaskType && Defs().ContainsKey(t.TaskId)).Select(t => t.TaskId).Order().ToArray();
     private int AcceptChickenTasks(GameSession session)
     {
         if (ChickenTasks().Length == 0 || !_functions.IsOpen(session, ChickenFunction)) return 0;
@@ -187,7 +187,7 @@ public sealed partial class TaskService
             case [] or [0]: break;
             // Each reward is bounded by int.MaxValue, but the running sum is a long and is cast to
             // int by the caller.
-            case [107, var reward, ..] when reward is > 0 and <= int.MaxValue: gain += pair[1]; break;
+            case [GainIntimacyAction, var reward, ..] when reward is > 0 and <= int.MaxValue: gain += pair[1]; break;
             default: return -1;
         }
         return gain;

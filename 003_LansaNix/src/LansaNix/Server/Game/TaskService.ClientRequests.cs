@@ -11,7 +11,7 @@ public sealed partial class TaskService
     {
         // Holds the task lock for the whole request so progress and the reply see one consistent
         // task state.
-        using var worldState = await LockTasksAsync(session);
+        using var gate = await LockTasksAsync(session);
         if (BeforeProgress is not null)
             await BeforeProgress(session);
         var valid = InteractNear(session, req.TaskId);
@@ -29,15 +29,15 @@ public sealed partial class TaskService
             await ProgressCoreAsync(session, TClientInteract,
                 value => req.GoalCount, _ => true);
         await session.SendGameAsync(TriggerTaskEvent,
-            new TriggerTaskEventResp { Result = progressed ? 0 : 105, TaskId = req.TaskId, GoalCount = req.GoalCount });
+            new TriggerTaskEventResp { Result = progressed ? 0 : ErrorCodes.TaskRequirements, TaskId = req.TaskId, GoalCount = req.GoalCount });
     }
 
     public async Task TrackTeleportAsync(GameSession session, Romsg.TaskTrackTeleportReq req)
     {
-        using var worldState = await LockTasksAsync(session);
+        using var gate = await LockTasksAsync(session);
         if (session.Tasks is null || !session.Tasks.Infos.TryGetValue(req.TaskId, out var info)
             || info.Status is not TaskState.Running || !Defs().TryGetValue(req.TaskId, out var def))
-        { await TaskErrorAsync(session, TaskTrackTeleport, req.TaskId, 105); return; }
+        { await TaskErrorAsync(session, TaskTrackTeleport, req.TaskId, ErrorCodes.TaskRequirements); return; }
         // Picks the first target whose goal is fully met (nonzero count equal to its goal count);
         // -1 when none, so no track leg is used and the request fails with 105.
         var index = Enumerable.Range(0, def.Targets.Length)
@@ -51,7 +51,7 @@ public sealed partial class TaskService
             || !long.TryParse(leg[2], System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out var transferID)
             || transferID <= 0 || _worldData.Map(sceneEntry)?.Points.ContainsKey(transferID) != true
             || !await _scene.TaskTrackTeleportAsync(session, sceneEntry, transferID))
-            await TaskErrorAsync(session, TaskTrackTeleport, req.TaskId, 105);
+            await TaskErrorAsync(session, TaskTrackTeleport, req.TaskId, ErrorCodes.TaskRequirements);
     }
 
     /// <summary>Answers a task request's failure through ApiError, naming the task.</summary>
@@ -68,9 +68,9 @@ public sealed partial class TaskService
         using var gate = await LockTasksAsync(session);
         if (BeforeProgress is { } before) await before(session);
         int r;
-        if (session.Tasks == null) r = RingTaskType;
-        else if (!session.Tasks.Infos.ContainsKey(req.Id)) r = 100;
-        else { var def = _data.Row("TaskConfig", req.Id); r = def == null || !Defs().ContainsKey(req.Id) ? 102 : !Active(session, req.Id) ? 103 : GameData.Int(def.Value, "_iIfReset") != 1 ? GainIntimacyAction : 0; }
+        if (session.Tasks == null) r = ErrorCodes.Unknown;
+        else if (!session.Tasks.Infos.ContainsKey(req.Id)) r = ErrorCodes.TaskMissing;
+        else { var def = _data.Row("TaskConfig", req.Id); r = def == null || !Defs().ContainsKey(req.Id) ? ErrorCodes.TaskNoConfig : !Active(session, req.Id) ? ErrorCodes.TaskStatus : GameData.Int(def.Value, "_iIfReset") != 1 ? ErrorCodes.TaskNoGiveUp : 0; }
         bool ok = r == 0;
         // The task is accepted again, which replaces its record with a fresh one.
         if (ok) Accept(session, req.Id);
@@ -83,7 +83,7 @@ public sealed partial class TaskService
     {
         using var gate = await LockTasksAsync(session);
         if (BeforeProgress is { } before) await before(session);
-        int r = session.Tasks == null ? RingTaskType : _data.Row("DialogueConfig", req.ChatId) == null ? 102 : 0;
+        int r = session.Tasks == null ? ErrorCodes.Unknown : _data.Row("DialogueConfig", req.ChatId) == null ? ErrorCodes.TaskNoConfig : 0;
         await session.SendGameAsync(TaskNpcChat, new TaskNpcChatResp { Result = r, ChatId = req.ChatId });
         if (r == 0)
             await ProgressCoreAsync(session, TDialog, t => t is [_, _, var map, var chat] && chat == req.ChatId && map == session.SceneEntry ? 1 : 0);
@@ -94,7 +94,7 @@ public sealed partial class TaskService
     {
         using var gate = await LockTasksAsync(session);
         if (BeforeProgress is { } before) await before(session);
-        await session.SendGameAsync(TaskFinishPyd, new FinishPYDTaskResp { Result = session.Tasks == null ? RingTaskType : 0 });
+        await session.SendGameAsync(TaskFinishPyd, new FinishPYDTaskResp { Result = session.Tasks == null ? ErrorCodes.Unknown : 0 });
         await ProgressCoreAsync(session, TPydDownload, _ => 1);
     }
 
@@ -106,7 +106,7 @@ public sealed partial class TaskService
         var tasks = session.Tasks;
         if (tasks == null || tasks.SelectBranch.Values.Any(chosen => chosen) || !tasks.WaitSelectBranch.Values.Contains(req.BranchId))
         {
-            await TaskErrorAsync(session, TaskSelectQuestBranch, req.BranchId, 105);
+            await TaskErrorAsync(session, TaskSelectQuestBranch, req.BranchId, ErrorCodes.TaskRequirements);
             return;
         }
         tasks.SelectBranch[req.BranchId] = true;
@@ -120,7 +120,7 @@ public sealed partial class TaskService
     public async Task LuckyTurnAsync(GameSession session, LuckyTurnReq req)
     {
         using var gate = await LockTasksAsync(session);
-        await session.SendGameAsync(TaskLuckyTurn, new LuckyTurnResp { Result = session.Tasks == null ? RingTaskType : 0, Version = req.Version });
+        await session.SendGameAsync(TaskLuckyTurn, new LuckyTurnResp { Result = session.Tasks == null ? ErrorCodes.Unknown : 0, Version = req.Version });
     }
 }
 

@@ -24,19 +24,19 @@ public sealed partial class TaskService
     private async Task<int> DeliverCoreAsync(GameSession session, OwnerContext context, long id)
     {
         context.AssertRole(session.Role.Id);
-        if (session.Tasks == null || !Active(session, id)) return 103;
+        if (session.Tasks == null || !Active(session, id)) return ErrorCodes.TaskStatus;
         var daily = PrepareDailyDelivery?.Invoke(session, id);
-        if (IsDelivered(session, id) && daily?.MirrorChanged != true) return 103;
+        if (IsDelivered(session, id) && daily?.MirrorChanged != true) return ErrorCodes.TaskStatus;
         var def = Defs()[id];
-        if (!TryDeliveryActions(session, context, def, out var properties, out var cutScene, out var questMount, out var guildActivities)) return 105;
+        if (!TryDeliveryActions(session, context, def, out var properties, out var cutScene, out var questMount, out var guildActivities)) return ErrorCodes.TaskRequirements;
         foreach (var target in def.Targets.Where(t => t[0] == TSubmit))
         {
-            if (!Supported(target) || target[2] > int.MaxValue) return 105;
+            if (!Supported(target) || target[2] > int.MaxValue) return ErrorCodes.TaskRequirements;
             properties.Add(((int)target[1], (int)target[2]));
         }
         // The pre-delivery snapshot is only taken for daily deliveries, where it travels with the
         // daily mirror data into the same transaction.
-        var beforeQuest = daily == null ? null : ((IMessage)session.Tasks).ToByteArray();
+        var beforeQuest = daily == null ? null : session.Tasks.ToByteArray();
         // The attachment is captured now so the mount publish below can tell whether the
         // connection was replaced or cancelled while the transaction was awaited.
         var attachment = session.Attachment;
@@ -52,7 +52,7 @@ public sealed partial class TaskService
         AwardPlan? deliveredPlan = null;
         try
         {
-            var levelRate = ((session.Synced.GetValueOrDefault(5021u) as DBSeasonInfo)?.Current)?.PlayBookId;
+            var levelRate = ((session.Synced.GetValueOrDefault(SeasonService.SeasonSync) as DBSeasonInfo)?.Current)?.PlayBookId;
             var plan = _awards.ResolveTask(session, def.Award, levelRate);
             var runtime = new TaskRuntimeState { CompletedGuides = [.. session.TaskRuntime.CompletedGuides], InCutScene = session.InCutScene || cutScene, FactionDay = session.TaskRuntime.FactionDay, FactionPoints = session.TaskRuntime.FactionPoints };
             // The award source key combines role, task, delivery count and daily and weekly
@@ -60,10 +60,10 @@ public sealed partial class TaskService
             // task 7 delivered for the second time in daily epoch 3 and weekly epoch 1 gives
             // "task/{role}/7/2/3/1".
             var source = $"task/{session.Role.Id}/{id}/{next.CompleteTaskNum[id]}/{session.Daily?.DailyEpoch ?? 0}/{session.Daily?.WeeklyEpoch ?? 0}";
-            if (!await _character.ApplyAwardAsync(session, plan, def.Exp, properties, ((IMessage)next).ToByteArray(), JsonSerializer.SerializeToUtf8Bytes(runtime), 1,
+            if (!await _character.ApplyAwardAsync(session, plan, def.Exp, properties, next.ToByteArray(), JsonSerializer.SerializeToUtf8Bytes(runtime), 1,
                 daily?.Before, daily?.After, beforeQuest, questMount is int ride ? tx => _mounts.PersistQuestRide(session, ride, tx) : null, false,
                 questMount is int appliedRide ? () => _mounts.ApplyQuestRideCore(session, context, appliedRide) : null,
-                ownedAward: new CharacterService.OwnedAwardSource("cd13e/quest-award", source, new { type = 1, target_id = id, delivery_count = next.CompleteTaskNum[id], award_id = plan.AwardId }))) return daily == null ? 154 : 24;
+                ownedAward: new CharacterService.OwnedAwardSource("cd13e/quest-award", source, new { type = 1, target_id = id, delivery_count = next.CompleteTaskNum[id], award_id = plan.AwardId }))) return daily == null ? 154 : ErrorCodes.Unknown;
             // Runtime state and plan are adopted only after the transaction reports success.
             session.TaskRuntime = runtime;
             deliveredPlan = plan;
@@ -76,12 +76,12 @@ public sealed partial class TaskService
         catch (AwardResolutionException ex)
         {
             LogHeldOnce(session, id, "reward held: " + ex.Message);
-            return 105;
+            return ErrorCodes.TaskRequirements;
         }
         catch (Exception ex) when (daily != null || _roles.HasTaskFollowup(session.Role.Id))
         {
             _log.LogError(ex, "Task {Task} transaction failed for {Role}", id, session.Role?.Id);
-            return 24;
+            return ErrorCodes.Unknown;
         }
         // The clone replaces the session state only on the success path, after the catch blocks.
         session.Tasks = next;
@@ -196,7 +196,7 @@ public sealed partial class TaskService
     private void Save(GameSession session)
     {
         var role = session.Role; if (role == null || session.Tasks == null) return;
-        _roles.SaveTasks(role.Id, ((IMessage)session.Tasks).ToByteArray());
+        _roles.SaveTasks(role.Id, session.Tasks.ToByteArray());
         _roles.SaveTaskRuntime(role.Id, JsonSerializer.SerializeToUtf8Bytes(session.TaskRuntime));
     }
 
@@ -285,7 +285,7 @@ public sealed partial class TaskService
         var defs = Defs();
         var tasks = _data.Table("TaskConfig").Values.Where(r => r.ValueKind == JsonValueKind.Object).Select(r => new TaskConfig(r))
             .Where(t => t.DungeonId > 0
-                && (t.TaskType == 4 || t.TaskType == 24 && t.TaskSonType is 2 or 3)
+                && (t.TaskType == DungeonTaskType || t.TaskType == RingTaskType && t.TaskSonType is 2 or 3)
                 && defs.TryGetValue(t.TaskId, out var d) && d.Targets.Length > 0 && d.Targets.All(DungeonTarget));
         return _dungeonChains = tasks.GroupBy(t => t.DungeonId).ToDictionary(g => g.Key, g => ChainOrder(g.Select(t => defs[t.TaskId])));
     }

@@ -34,12 +34,12 @@ public sealed partial class TaskService {
         // Stamps the day on first use, so StartFactionDay can later tell that the banked points
         // belong to an earlier day.
         TakeFactionDay(s);
-        var r=s.TaskRuntime;
+        var runtime=s.TaskRuntime;
         // Grants are trimmed to the room left under the daily limit. With a limit of 3000, 2800
         // already banked and a task worth 500, only 200 is added, and a later task adds nothing.
-        points=Math.Min(points,Math.Max(0L,FactionParam("TerritoryWarzoneTaskPointsLimit",3000)-r.FactionPoints));
+        points=Math.Min(points,Math.Max(0L,FactionParam("TerritoryWarzoneTaskPointsLimit",3000)-runtime.FactionPoints));
         if (points<=0) return;
-        r.FactionPoints+=points;
+        runtime.FactionPoints+=points;
         foreach (var i in s.Tasks.Infos.Values.Where(i=>i.Status==Running)) {
             var d=Defs()[i.TaskId];
             for(int k=0;k<d.Targets.Length&&k<i.CompleteNum.Count;k++) {
@@ -55,7 +55,7 @@ public sealed partial class TaskService {
     /// Rows without a positive value are excluded and cached for the life of the service.
     /// </summary>
     private Dictionary<long,long> FactionPoints()=>_factionPoints??=TaskConfig.All(_data)
-        .Where(r=>r.TaskType==25)
+        .Where(r=>r.TaskType==FactionSubTaskType)
         .Select(r=>(id:r.TaskId,
             points:r.Name is {ValueKind:JsonValueKind.Array} name&&name.GetArrayLength()>=2&&name[1].ValueKind==JsonValueKind.String
                 &&long.TryParse(name[1].GetString(),System.Globalization.NumberStyles.Integer,System.Globalization.CultureInfo.InvariantCulture,out var v)?v:0L))
@@ -78,7 +78,7 @@ public sealed partial class TaskService {
     private int AcceptFactionTasks(GameSession session) {
         if(!Defs().ContainsKey(FactionQuest)) return 0;
         var n=StartFactionDay(session);
-        if(!_functions.IsOpen(session,7202)) return n;
+        if(!_functions.IsOpen(session,FactionFunction)) return n;
         TakeFactionDay(session);
         if(!Active(session,FactionQuest)&&!IsDelivered(session,FactionQuest)&&Ready(session,Defs()[FactionQuest])) { Accept(session,FactionQuest); n++; }
         var open=session.TaskRuntime.FactionPoints < FactionParam("TerritoryWarzoneTaskPointsLimit",3000);
@@ -108,11 +108,11 @@ public sealed partial class TaskService {
     private static void TakeFactionDay(GameSession session) { if(session.TaskRuntime.FactionDay==0) session.TaskRuntime.FactionDay=session.Daily?.DailyEpoch??0; }
     public Func<GameSession,Task> SyncGrowthClass { get; set; }
     internal IReadOnlyDictionary<long,(long Module,int Rank)> GrowthClassTasks()=>_growthClass??=_data.Table("TaskConfig").Values
-        .Where(r=>r.ValueKind==JsonValueKind.Object && GameData.Int(r,"_iTaskType")==20 && GameData.Int(r,"_iStrongerRank")>0
+        .Where(r=>r.ValueKind==JsonValueKind.Object && GameData.Int(r,"_iTaskType")==GrowthClassType && GameData.Int(r,"_iStrongerRank")>0
             && _data.Row("BecomeStrongerConfig",GameData.Int(r,"_iTaskSonType"))!=null && Defs().ContainsKey(GameData.Int(r,"_iTaskID")))
         .ToDictionary(r=>GameData.Int(r,"_iTaskID"),r=>(GameData.Int(r,"_iTaskSonType"),(int)GameData.Int(r,"_iStrongerRank")));
     internal bool GrowthModuleOpen(GameSession session,long module) => _functions.IsOpen(session,BecomeStrongerFunction)
-        && _data.Row("BecomeStrongerConfig",module) is {} module_ && _functions.IsOpen(session,GameData.Int(module_,"_iFunction"));
+        && _data.Row("BecomeStrongerConfig",module) is {} moduleRow && _functions.IsOpen(session,GameData.Int(moduleRow,"_iFunction"));
     internal int GrowthStage(GameSession session,long module) {
         var ranks=GrowthClassTasks().Where(t=>t.Value.Module==module).GroupBy(t=>t.Value.Rank).OrderBy(g=>g.Key).ToList();
         int stage=1;

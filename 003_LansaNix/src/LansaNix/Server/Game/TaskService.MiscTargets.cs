@@ -184,7 +184,7 @@ public sealed partial class TaskService
     private int AcceptSettlementTask(GameSession session)
     {
         // Sync slot 5021 must hold season info with a current season, or nothing is accepted.
-        if ((session.Synced.GetValueOrDefault(5021u) as DBSeasonInfo)?.Current is not { } season) return 0;
+        if ((session.Synced.GetValueOrDefault(SeasonService.SeasonSync) as DBSeasonInfo)?.Current is not { } season) return 0;
         // Only rows whose task is defined with the season type are kept, and the first row wins
         // per season id.
         _settlementTasks ??= MultiverseSettlementTask.All(_data)

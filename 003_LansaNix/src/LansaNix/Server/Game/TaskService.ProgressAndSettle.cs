@@ -93,7 +93,7 @@ public sealed partial class TaskService
             session.Tasks!.Infos[id] = NewInfo(id, TaskState.Delivery);
             session.Tasks.CompleteTaskNum[id] = 1;
             // This indexes _defs directly, so every child id must have a definition.
-            id = _children.GetValueOrDefault(id)?.FirstOrDefault(c => _defs![c].Type == 1) ?? 0;
+            id = _children.GetValueOrDefault(id)?.FirstOrDefault(c => _defs![c].Type == MainTaskType) ?? 0;
         }
 
         _log.LogInformation("{Name} predates quests: main story resumes at {Task}", session.Role.Name, target);
@@ -202,16 +202,16 @@ public sealed partial class TaskService
 
     public bool AssignRing(GameSession session, int root)
     {
-        // Only roots 3001, 3011 and 3021 are accepted. The ring spans ChickenTaskType consecutive
+        // Only roots 3001, 3011 and 3021 are accepted. The ring spans ten consecutive
         // ids from the root, and none of them may be active.
         if (session.Tasks == null
             || root is not (3001 or 3011 or 3021)
             || !Defs().ContainsKey(root)
-            || Enumerable.Range(root, ChickenTaskType).Any(id => Active(session, id)))
+            || Enumerable.Range(root, 10).Any(id => Active(session, id)))
             return false;
         // Old records and completion counts of the whole ring are wiped so it starts over from the
         // root.
-        foreach (int id in Enumerable.Range(root, ChickenTaskType))
+        foreach (int id in Enumerable.Range(root, 10))
         {
             session.Tasks.Infos.Remove(id);
             session.Tasks.CompleteTaskNum.Remove(id);
@@ -230,7 +230,7 @@ public sealed partial class TaskService
     {
         using var gate = await LockTasksAsync(session);
         if (BeforeProgress is { } before) await before(session);
-        // The result code is 0 on success, RingTaskType when there is no quest state, and 100 for
+        // The result code is 0 on success, 24 when there is no quest state, and 100 for
         // an unknown record.
         bool ok = session.Tasks?.Infos.TryGetValue(req.Id, out var follow) ?? false;
         if (ok)
@@ -239,7 +239,7 @@ public sealed partial class TaskService
         }
         await session.SendGameAsync(TaskFollow, new TaskFollowResp
         {
-            Result = ok ? 0 : session.Tasks == null ? RingTaskType : 100,
+            Result = ok ? 0 : session.Tasks == null ? ErrorCodes.Unknown : ErrorCodes.TaskMissing,
             Id = req.Id, Follow = req.Follow
         });
         if (ok)
@@ -254,13 +254,13 @@ public sealed partial class TaskService
         // Checks run in this order, and the first failing one gives the code: no state, unknown
         // task (102), active (101), delivered or not player-acceptable (103), prerequisites (104),
         // readiness (105), then an NPC check only for accept mode 2.
-        int r = session.Tasks == null ? RingTaskType
-            : !defs.TryGetValue(req.Id, out var def) ? 102
-            : Active(session, req.Id) ? 101
-            : IsDelivered(session, req.Id) ? 103
-            : def.Accept is not (2 or 3) ? 103
-            : !def.Pre.All(p => IsDelivered(session, p)) ? 104
-            : !Ready(session, def) ? 105
+        int r = session.Tasks == null ? ErrorCodes.Unknown
+            : !defs.TryGetValue(req.Id, out var def) ? ErrorCodes.TaskNoConfig
+            : Active(session, req.Id) ? ErrorCodes.TaskExists
+            : IsDelivered(session, req.Id) ? ErrorCodes.TaskStatus
+            : def.Accept is not (2 or 3) ? ErrorCodes.TaskStatus
+            : !def.Pre.All(p => IsDelivered(session, p)) ? ErrorCodes.TaskPrerequisite
+            : !Ready(session, def) ? ErrorCodes.TaskRequirements
             : def.Accept != 2 ? 0
             : ValidateNpc(session, def.AcceptArgs, req.NpcId);
         bool ok = r == 0;
@@ -281,26 +281,26 @@ public sealed partial class TaskService
         var resp = new TaskDeliveryResp();
         foreach (var one in req.Req)
         {
-            int e;
-            if (session.Tasks == null) e = RingTaskType;
-            else if (!session.Tasks.Infos.TryGetValue(one.Id, out var info)) e = 100;
-            else if (!Defs().TryGetValue(one.Id, out var def)) e = 102;
+            int error;
+            if (session.Tasks == null) error = ErrorCodes.Unknown;
+            else if (!session.Tasks.Infos.TryGetValue(one.Id, out var info)) error = ErrorCodes.TaskMissing;
+            else if (!Defs().TryGetValue(one.Id, out var def)) error = ErrorCodes.TaskNoConfig;
             else if (info.Status != TaskState.Finish
-                || (def.Deliver != 2 && def.Deliver != 3 && !ActivityClaim(session, def))) e = 103;
-            else if (ChapterLocked(info)) e = 105;
-            else if (!Complete(session, def, info)) e = 105;
-            else e = def.Deliver != 2 ? 0 : ValidateNpc(session, def.DeliverArgs, one.NpcId);
+                || (def.Deliver != 2 && def.Deliver != 3 && !ActivityClaim(session, def))) error = ErrorCodes.TaskStatus;
+            else if (ChapterLocked(info)) error = ErrorCodes.TaskRequirements;
+            else if (!Complete(session, def, info)) error = ErrorCodes.TaskRequirements;
+            else error = def.Deliver != 2 ? 0 : ValidateNpc(session, def.DeliverArgs, one.NpcId);
             // Validation errors and settlement errors are both reported per task through ApiError;
             // the batch response lists only the successes.
-            if (e == 0)
-                e = await DeliverCoreAsync(session, RequireTaskOwner(session), one.Id);
-            if (e == 0)
+            if (error == 0)
+                error = await DeliverCoreAsync(session, RequireTaskOwner(session), one.Id);
+            if (error == 0)
                 resp.Data.Add(new TaskDeliverySingleResp { Id = one.Id, NpcId = one.NpcId });
             else
             {
                 await session.SendGameAsync(ApiError, new APIErrorMsg
                 {
-                    ErrorCode = e, OriginMsgId = TaskDelivery,
+                    ErrorCode = error, OriginMsgId = TaskDelivery,
                     ErrorParams = { new ErrorParam { ParamType = ErrorParamType.ErrorParamTask, ParamValue = { one.Id.ToString(System.Globalization.CultureInfo.InvariantCulture) } } }
                 });
             }
@@ -314,9 +314,9 @@ public sealed partial class TaskService
         using var gate = await LockTasksAsync(session);
         if (BeforeProgress is { } before) await before(session);
         int r;
-        if (session.Tasks == null) r = RingTaskType;
-        else if (!session.Tasks.Infos.ContainsKey(req.Id)) r = 100;
-        else { var def = _data.Row("TaskConfig", req.Id); r = def == null ? 102 : !Active(session, req.Id) ? 103 : GameData.Int(def.Value, "_iIfGiveUp") != 1 ? GainIntimacyAction : 0; }
+        if (session.Tasks == null) r = ErrorCodes.Unknown;
+        else if (!session.Tasks.Infos.ContainsKey(req.Id)) r = ErrorCodes.TaskMissing;
+        else { var def = _data.Row("TaskConfig", req.Id); r = def == null ? ErrorCodes.TaskNoConfig : !Active(session, req.Id) ? ErrorCodes.TaskStatus : GameData.Int(def.Value, "_iIfGiveUp") != 1 ? ErrorCodes.TaskNoGiveUp : 0; }
         bool ok = r == 0;
         if (ok) session.Tasks!.Infos.Remove(req.Id);
         await session.SendGameAsync(TaskGiveUp, new TaskGiveUpResp { Result = r, Id = req.Id });
@@ -488,7 +488,7 @@ public sealed partial class TaskService
                     int result = await DeliverCoreAsync(session, context, def.Id);
                     if (result == 0)
                         moved = true;
-                    else if (result == RingTaskType)
+                    else if (result == ErrorCodes.Unknown)
                     {
                         debtIncomplete = true;
                         storageFailed = true;

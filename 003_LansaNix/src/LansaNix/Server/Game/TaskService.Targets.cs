@@ -158,7 +158,7 @@ public sealed partial class TaskService
         TaskDef def;
         // A task is trackable only when it has at least one target and every target passes. Type
         // 106010 is further limited to guild event tasks or tasks of type 9.
-        return Defs().TryGetValue(taskId, out def) && def.Targets.Length != 0 && def.Targets.All((long[] t) => Supported(t) && Required(null, t) > 0 && (t[0] != TBarroomActTime || GuildEventTask(def.Id) || def.Type == 9));
+        return Defs().TryGetValue(taskId, out def) && def.Targets.Length != 0 && def.Targets.All((long[] t) => Supported(t) && Required(null, t) > 0 && (t[0] != TBarroomActTime || GuildEventTask(def.Id) || def.Type == BarRoomTaskType));
     }
 
     private bool ItemExists(long id)

@@ -292,12 +292,12 @@ public sealed partial class TaskService
         if (action.Length == 0 || action[0] == "") return 0;
         // A first field that is not an integer gets no config lookup and falls through to -1, the
         // same as an id missing from ActionConfig.
-        JsonElement? cfg = int.TryParse(action[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out var id) ? _data.Row("ActionConfig", id) : null;
-        if (cfg is not JsonElement row) return -1;
-        var e = GameData.Int(row, "_iEXECHost");
+        JsonElement? config = int.TryParse(action[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out var id) ? _data.Row("ActionConfig", id) : null;
+        if (config is not JsonElement row) return -1;
+        var host = GameData.Int(row, "_iEXECHost");
         // Only actions whose _iEXECHost is 1 or 2 need server handling and return their own id.
         // Any other host value returns 0 and is left to the client.
-        return e is 1 or 2 ? id : 0;
+        return host is 1 or 2 ? id : 0;
     }
 
     /// <summary>
@@ -326,8 +326,8 @@ public sealed partial class TaskService
                 // positive amount. Anything else holds the delivery rather than charging a partial
                 // or zero cost.
                 case 20:
-                    if (action.Length == 3 && int.TryParse(action[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out var cid) &&
-                        int.TryParse(action[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out var need) && need > 0 && ItemExists(cid)) costs.Add((cid, need));
+                    if (action.Length == 3 && int.TryParse(action[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out var itemId) &&
+                        int.TryParse(action[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out var need) && need > 0 && ItemExists(itemId)) costs.Add((itemId, need));
                     else goto case -1;
                     break;
                 case 412: // QuestAzsTransform
@@ -379,14 +379,13 @@ public sealed partial class TaskService
         }
         // Only dialogue targets with exactly four fields are scanned. Field 3 is the value matched
         // against a dialogue's "17" action.
-        foreach (var talent in def.Targets.Where(t => t is { Length: 4 } && t[0] == TDialog))
+        foreach (var dialogueTarget in def.Targets.Where(t => t is { Length: 4 } && t[0] == TDialog))
         {
-            var growth = new List<(int Item, int Quantity)>();
             // The match compares the target's invariant-culture text with the action's second
             // field exactly, so "017" would not match 17.
-            foreach (var r in DialogueRows().Where(r => r.Actions.Any(a => a is ["17", var z] && z == talent[3].ToString(CultureInfo.InvariantCulture))))
-                foreach (var w in r.Actions.Where(a => ServerOpcode(a) == GrowthClassType && a.Length == 3))
-                    if (int.TryParse(w[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out var item) && int.TryParse(w[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out var need) && need > 0 && ItemExists(item) && _character.CountOf(session, item) >= need)
+            foreach (var dialogue in DialogueRows().Where(r => r.Actions.Any(a => a is ["17", var z] && z == dialogueTarget[3].ToString(CultureInfo.InvariantCulture))))
+                foreach (var cost in dialogue.Actions.Where(a => ServerOpcode(a) == 20 && a.Length == 3))
+                    if (int.TryParse(cost[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out var item) && int.TryParse(cost[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out var need) && need > 0 && ItemExists(item) && _character.CountOf(session, item) >= need)
                         costs.Add((item, need));
         }
         return true;
@@ -445,18 +444,18 @@ public sealed partial class TaskService
     {
         // The args are read as [_, npc id, scene entry, map point id, ...] and need at least five
         // fields. Every rejection returns 105; success returns 0.
-        if (args.Length < 5 || session.SceneEntry != args[2] || session.SceneLoading) return 105;
+        if (args.Length < 5 || session.SceneEntry != args[2] || session.SceneLoading) return ErrorCodes.TaskRequirements;
         float x, z;
         // An NPC placed in the world is checked against its own position. Otherwise the named
         // point on the given map is used.
         if (_worldData.Npc(uid) is not { } npc)
         {
             var point = default(MapPoint);
-            if (!(_worldData.Map(args[2])?.Points.TryGetValue(args[3], out point) ?? false)) return 105;
+            if (!(_worldData.Map(args[2])?.Points.TryGetValue(args[3], out point) ?? false)) return ErrorCodes.TaskRequirements;
             x = point.X; z = point.Z;
         }
-        else { if (npc.NpcId != args[1] || npc.SceneEntry != args[2]) return 105; x = npc.X; z = npc.Z; }
-        if (!NearPoint(session, x, z)) return 105;
+        else { if (npc.NpcId != args[1] || npc.SceneEntry != args[2]) return ErrorCodes.TaskRequirements; x = npc.X; z = npc.Z; }
+        if (!NearPoint(session, x, z)) return ErrorCodes.TaskRequirements;
         return 0;
     }
 
