@@ -18,14 +18,14 @@ public sealed partial class DungeonService
         {
             // Only the first sub-condition whose data starts with 3034 counts; index 1 is the boss
             // id and optional index 2 the day count, which defaults to 0.
-            if (sub.TryGetProperty("m_kData", out var d) && d.ValueKind == JsonValueKind.Array
-                && d.GetArrayLength() >= 2
-                && Data.GameData.Number(d[0]) is 3034)
+            if (sub.TryGetProperty("m_kData", out var data) && data.ValueKind == JsonValueKind.Array
+                && data.GetArrayLength() >= 2
+                && Data.GameData.Number(data[0]) is 3034)
             {
                 // A missing or non-numeric boss id becomes 0, which will not match a hall-of-fame
                 // entry.
-                var dungeonId = Data.GameData.Number(d[1]).GetValueOrDefault();
-                return ((int)dungeonId, d.GetArrayLength() > 2 ? (long)Data.GameData.Number(d[2]).GetValueOrDefault() : 0);
+                var dungeonId = Data.GameData.Number(data[1]).GetValueOrDefault();
+                return ((int)dungeonId, data.GetArrayLength() > 2 ? (long)Data.GameData.Number(data[2]).GetValueOrDefault() : 0);
             }
         }
         return null;
@@ -148,7 +148,7 @@ public sealed partial class DungeonService
             {
                 // Any value of 1 or more, earned (1) or claimed (2), is never re-evaluated or
                 // downgraded.
-                if (honors.GetValueOrDefault(honorId) >= 1) continue;
+                if (honors.GetValueOrDefault(honorId) >= HonorFinished) continue;
                 if (_data.Row("TenGameplayFinalTrialConfig", honorId) is not { } honor) continue;
                 if (_data.Row("LC_ConditionList", Data.GameData.Int(honor, "_kAchieveConditions")) is not { } achieve) continue;
                 // A condition row with an empty sub-condition list never completes. All() on an
@@ -156,7 +156,7 @@ public sealed partial class DungeonService
                 if (achieve.TryGetProperty("m_kSubConditionList", out var subs)
                     && subs.ValueKind == JsonValueKind.Array && subs.GetArrayLength() != 0
                     && subs.EnumerateArray().All(sub => HonorConditionMet(sub, honors, revivesLeft, enrageLeft)))
-                    honors[honorId] = 1;
+                    honors[honorId] = HonorFinished;
             }
         }
     }
@@ -169,7 +169,7 @@ public sealed partial class DungeonService
         Romsg.DBMultiDungeonHonor? honor = null;
         foreach (var (key, boss) in after.Honors)
             foreach (var (id, value) in boss)
-                if (value == 1 && before.Honors.GetValueOrDefault(key)?.GetValueOrDefault(id) is null or 0)
+                if (value == HonorFinished && before.Honors.GetValueOrDefault(key)?.GetValueOrDefault(id) is null or 0)
                     (honor ??= new()).HonorInfo[id] = Romsg.DBMultiDungeonHonorState.Finish;
         return honor;
     }
@@ -199,8 +199,8 @@ public sealed partial class DungeonService
         // 2062 means some requested trial is not in the earned-but-unclaimed state (1).
         var error = s.Role == null || s.Dungeons == null || wanted.Length == 0
             || wanted.Any(id => !ids.Contains(id)) ? 82
-            : wanted.Any(id => CurrentState(s.Dungeons).Honors.GetValueOrDefault(key)?.GetValueOrDefault(id) != 1)
-            ? 2062 : 0;
+            : wanted.Any(id => CurrentState(s.Dungeons).Honors.GetValueOrDefault(key)?.GetValueOrDefault(id) != HonorFinished)
+            ? ErrorCodes.RewardClaimed : 0;
         var claim = error == 0 ? wanted : [];
         foreach (var id in claim)
         {
@@ -215,14 +215,14 @@ public sealed partial class DungeonService
             }
             // A rejected award or a plan without grants stops the loop with 2061. Trials already
             // paid earlier in this loop stay claimed.
-            if (plan is null || plan.Grants.Count == 0) { error = 2061; break; }
+            if (plan is null || plan.Grants.Count == 0) { error = ErrorCodes.RewardMissing; break; }
             // State is re-read each iteration, so each claim builds on the state committed by the
             // previous one.
             var next = CurrentState(s.Dungeons);
             if (!next.Honors.TryGetValue(key, out var claimed)) next.Honors[key] = claimed = [];
             // The value 2 marks the trial as claimed; it is written into the same transaction as
             // the award.
-            claimed[id] = 2;
+            claimed[id] = HonorReceived;
             var state = JsonSerializer.SerializeToUtf8Bytes(next);
             if (!await _character.ApplyAwardAsync(s, plan, 0, null, null, null, 1, null, null, null, tx =>
             {
@@ -236,7 +236,7 @@ public sealed partial class DungeonService
                         $"dungeon/honor-award/{s.Role!.Id}/{key}/{id}/{next.SeasonStart}",
                         [], plan.Grants, (req.MultiDungeonId, req.MarkId, id, awardId)));
             }, false, () => s.Dungeons = next, null, null, false, null))
-            { error = 24; break; }
+            { error = ErrorCodes.Unknown; break; }
         }
         // Sync runs even after a partial failure, so the client sees whatever claims were
         // committed.
@@ -251,7 +251,7 @@ public sealed partial class DungeonService
         // is still sent, just without button 1.
         if (!StartBattleScenes.Contains(a.Plan.SceneEntry) || a.Plan.Multi is null || !a.Started) return null;
         var vars = new Romsg.DungeonVar { VarId = FunctionButtonVar };
-        if (a.Preparing) vars.Vi64.Add(1);
+        if (a.Preparing) vars.Vi64.Add(StartBattleButton);
         return vars;
     }
 
@@ -268,13 +268,13 @@ public sealed partial class DungeonService
     public async Task ModuleButtonAsync(GameSession s, Romsg.DungeonModuleButtonReq req)
     {
         var a = s.DungeonAttempt;
-        var bad = a is null || !ReferenceEquals(Active(s), a) || FunctionButtons(a) is not { } vars
+        var error = a is null || !ReferenceEquals(Active(s), a) || FunctionButtons(a) is not { } vars
             || !vars.Vi64.Contains(req.ButtonId) ? 82
-            : s.Role.Id != a.Leader ? 1204 : 0;
+            : s.Role.Id != a.Leader ? ErrorCodes.NoPermission : 0;
         // The response is sent before the fight begins, and only the leader's button 1 ends
         // preparation.
-        await s.SendGameAsync(ModuleButton, new Romsg.DungeonModuleButtonResp { Result = bad });
-        if (bad == 0 && req.ButtonId == 1) await EndPreparationAsync(a!);
+        await s.SendGameAsync(ModuleButton, new Romsg.DungeonModuleButtonResp { Result = error });
+        if (error == 0 && req.ButtonId == StartBattleButton) await EndPreparationAsync(a!);
     }
 
     /// <summary>测试辅助：为某 Boss 写一条 daysAgo 天前的名人堂首通，或以 clear 清除。</summary>
@@ -319,16 +319,16 @@ public sealed partial class DungeonService
             || !long.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out var sceneEntry)) return false;
         // The fourth field is an optional task id; 0 or an unparsable value means no task check is
         // made.
-        var question = parts.Length >= 4 && long.TryParse(
+        var taskId = parts.Length >= 4 && long.TryParse(
             parts[3], NumberStyles.Integer,
-            CultureInfo.InvariantCulture, out var q) ? q : 0L;
-        if (question != 0 && (s.Tasks?.Infos.TryGetValue(question, out var task) != true
+            CultureInfo.InvariantCulture, out var parsedTaskId) ? parsedTaskId : 0L;
+        if (taskId != 0 && (s.Tasks?.Infos.TryGetValue(taskId, out var task) != true
             || task.Status is not (Romsg.TaskState.Running or Romsg.TaskState.Finish))) return false;
         if (_data.Row("DungeonConfig", sceneEntry) is { } dungeon
             && !_functions.ConditionMet(s, new Data.Config.DungeonConfig(dungeon).DungeonConditionConfig))
             return false;
         _log.LogInformation("{Name} enters region {Region}: dungeon {Scene} for task {Task}",
-            s.Role?.Name, region.Id, sceneEntry, question);
+            s.Role?.Name, region.Id, sceneEntry, taskId);
         var team = s.Role is null ? (TeamId: 0L, Leader: 0L) : _teams.TeamOf(s.Role.Id);
         // A leader, or a player outside any team, enters solo; other team members enter as a team.
         var teamDungeon = team.TeamId != 0 && team.Leader != s.Role!.Id;

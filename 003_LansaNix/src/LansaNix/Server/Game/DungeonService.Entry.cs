@@ -141,7 +141,7 @@ public sealed partial class DungeonService
         if (season == null || season.SeasonId != _seasons.SeasonId || season.PlayBookId != _seasons.PlayBook)
             return DungeonGate;
         if (s.SceneLoading)
-            return 284;
+            return ErrorCodes.SwitchingScenes;
         if (s.Dead)
             return DungeonGate;
         // A player already in an instance is turned away. The one exception is a continuation from
@@ -187,9 +187,9 @@ public sealed partial class DungeonService
         DungeonCatalog.Plan? plan = _catalog.Resolve(req);
         // An entry request the catalog cannot resolve fails with 3720. The checks below test error
         // first, so plan is never dereferenced while it is null.
-        int error = plan != null ? Admission(s, plan, true) : 3720;
+        int error = plan != null ? Admission(s, plan, true) : ErrorCodes.DungeonDataMissing;
         if (error == 0 && Preparing(s))
-            error = 1253;
+            error = ErrorCodes.DungeonPreparing;
         (long teamId, long leaderId) membership = s.Role != null ? _teams.TeamOf(s.Role.Id) : (0L, 0L);
         // A limit of one, or an explicit solo entry, narrows the roster to the requester even when
         // she is in a team.
@@ -201,26 +201,26 @@ public sealed partial class DungeonService
         // gap into error 1224.
         GameSession[] members = roster.Where(online.ContainsKey).Select(id => online[id]).ToArray();
         if (error == 0 && roster.Length > 1 && membership.leaderId != s.Role!.Id)
-            error = 1204;
+            error = ErrorCodes.NoPermission;
         // A multi-player entrance needs its minimum roster; a player set to
         // match alone may enter a multi-player entrance by herself.
         if (error == 0 && roster.Length < plan!.MinPlayers &&
             (roster.Length != 1 || !s.DungeonSoloMatch || plan.Multi == null))
         {
-            error = 3507;
+            error = ErrorCodes.DungeonTeamSize;
         }
         if (error == 0 && roster.Length > plan!.MaxPlayers)
-            error = 1209;
+            error = ErrorCodes.PartyFull;
         if (error == 0)
         {
             if (members.Length != roster.Length)
-                error = 1224;
+                error = ErrorCodes.PlayerOffline;
         }
         if (error == 0)
         {
             foreach (GameSession m in members)
             {
-                error = Preparing(m) ? 1253 : Admission(m, plan!, true);
+                error = Preparing(m) ? ErrorCodes.DungeonPreparing : Admission(m, plan!, true);
                 if (error != 0)
                     break;
                 // A member may already be inside the leader's current instance, which continues
@@ -276,7 +276,7 @@ public sealed partial class DungeonService
     {
         await DeliverPendingAsync(s);
         int error = Admission(s, plan);
-        return error == 0 && Preparing(s) ? 1253 : error;
+        return error == 0 && Preparing(s) ? ErrorCodes.DungeonPreparing : error;
     }
 
     internal Task BeginValhallaAsync(GameSession s, DungeonCatalog.Plan plan)
@@ -331,7 +331,7 @@ public sealed partial class DungeonService
             if (teamId != p.TeamId || leaderId != p.Leader.Role.Id ||
                 !_teams.MembersOf(p.Leader.Role.Id).Order().SequenceEqual(p.Members.Select(m => m.Role?.Id ?? 0).Order()))
             {
-                error = 1213;
+                error = ErrorCodes.MemberLeft;
             }
         }
         await s.SendGameAsync(Confirm, new ConfirmTeamDungeonRsp
@@ -344,7 +344,7 @@ public sealed partial class DungeonService
         // attributed to this member.
         if (error != 0 || !req.IsAgree)
         {
-            await CancelAsync(p, error != 0 ? error : 1250, s.Role!.Id);
+            await CancelAsync(p, error != 0 ? error : ErrorCodes.DungeonDeclined, s.Role!.Id);
             return;
         }
         p.Ready.Add(s);
@@ -355,7 +355,7 @@ public sealed partial class DungeonService
         // died, logged out, or moved during the wait.
         foreach (GameSession m in p.Members)
         {
-            error = _sessions.Contains(m) ? Admission(m, p.Plan, true) : 1224;
+            error = _sessions.Contains(m) ? Admission(m, p.Plan, true) : ErrorCodes.PlayerOffline;
             if (error != 0)
             {
                 await CancelAsync(p, error, m.Role?.Id ?? 0);
@@ -380,7 +380,7 @@ public sealed partial class DungeonService
         // who has not yet confirmed. The ids in the request must match.
         int code = p is { Closed: false } && ReferenceEquals(p.Leader, s) &&
             target != null && !p.Ready.Contains(target) && req.PlayerId == s.Role?.Id && req.RemindersGuid != s.Role?.Id
-                ? 0 : 1204;
+                ? 0 : ErrorCodes.NoPermission;
         await s.SendGameAsync(ConfirmReminder, new TeamConfirmRemindersResp { Result = code });
         if (code == 0)
             await SendQuietAsync(target!, ConfirmReminderNotify, new TeamConfirmRemindersNotify { MemberGuid = s.Role!.Id });
@@ -403,7 +403,7 @@ public sealed partial class DungeonService
         {
             Room = room, Plan = plan, Leader = leader, TeamId = team,
             PlayBook = _seasons.PlayBook, SeasonId = _seasons.SeasonId, Matched = matched,
-            Blessing = plan.Boss is { } boss ? Blessing(boss)?.Item2 : null
+            Blessing = plan.Boss is { } boss ? Blessing(boss)?.Detail : null
         };
         foreach (GameSession m in members)
         {

@@ -59,7 +59,7 @@ public sealed partial class DungeonService
             return 7107;
 
         DungeonCatalog.Plan? plan = _catalog.Resolve(new EnterDungeonReq { SceneEntry = prior.Plan.SceneEntry });
-        if (plan is null || plan.Waves.Count == 0) return 3720;
+        if (plan is null || plan.Waves.Count == 0) return ErrorCodes.DungeonDataMissing;
 
         if (session.Dead) await _combat.ReviveAsync(session, new EntityReliveReq());
         int refused = Admission(session, plan, true);
@@ -76,7 +76,7 @@ public sealed partial class DungeonService
     {
         int refused = Admission(s, plan, false);
         if (refused != 0) return refused;
-        return Preparing(s) ? 1253 : 0;
+        return Preparing(s) ? ErrorCodes.DungeonPreparing : 0;
     }
 
     public async Task<int> BeginMatchedAsync(DungeonCatalog.Plan plan, GameSession[] members, long teamId)
@@ -85,11 +85,11 @@ public sealed partial class DungeonService
         // checks run.
         if (members.Length == 0 || members.Distinct().Count() != members.Length
             || members.Any(s => s.Role is null || !_sessions.Contains(s)))
-            return 1224;
+            return ErrorCodes.PlayerOffline;
         // Below the minimum player count, only a single member flagged for a solo match may start.
         if (members.Length < plan.MinPlayers && (members.Length != 1 || !members[0].DungeonSoloMatch))
-            return 3507;
-        if (members.Length > plan.MaxPlayers) return 1209;
+            return ErrorCodes.DungeonTeamSize;
+        if (members.Length > plan.MaxPlayers) return ErrorCodes.PartyFull;
 
         foreach (GameSession member in members)
         {
@@ -101,9 +101,9 @@ public sealed partial class DungeonService
         // lists.
         if (members.Length > 1
             && (teamId == 0
-                || _teams.TeamOf(members[0].Role!.Id).Item1 != teamId
+                || _teams.TeamOf(members[0].Role!.Id).TeamId != teamId
                 || !_teams.MembersOf(members[0].Role!.Id).Order().SequenceEqual(members.Select(s => s.Role!.Id).Order())))
-            return 1213;
+            return ErrorCodes.MemberLeft;
 
         await BeginAsync(plan, members, members[0].Role!.Id, teamId, true);
         return 0;
@@ -161,10 +161,9 @@ public sealed partial class DungeonService
         // would be attached to a different kill than the one that was precounted.
         if (source == null || !ReferenceEquals(a.TerminalMonster, monster) || source != monster.RewardSource?.Key)
             throw new InvalidOperationException("Frozen dungeon terminal source changed before kill.");
-        MonsterUnit killed = monster;
         // The settlement is reused if one exists. Presentation is deferred so rewards are shown
         // only after the commit.
-        RewardSettlement settlement = killed.RewardSettlement ??= new RewardSettlement(source, "monster-kill", true) { DeferPresentation = true };
+        RewardSettlement settlement = monster.RewardSettlement ??= new RewardSettlement(source, "monster-kill", true) { DeferPresentation = true };
         if (settlement.SourceKey != source || settlement.CommandKind != "monster-kill")
             throw new InvalidOperationException("Dungeon activation has a different kill source.");
         // Returns early when the settlement is already staged, so the Enlist and Applied wrappers
@@ -292,10 +291,10 @@ public sealed partial class DungeonService
                 foreach (var (group, kills) in bosses)
                     if (before.Honors.GetValueOrDefault(league)?.GetValueOrDefault(group) != kills)
                     {
-                        if (!next.Honors.TryGetValue(league, out Dictionary<long, int>? group0)) next.Honors[league] = group0 = [];
+                        if (!next.Honors.TryGetValue(league, out Dictionary<long, int>? liveHonors)) next.Honors[league] = liveHonors = [];
                         // Kill counts only move upward, so replaying the same row twice cannot
                         // lower a live count.
-                        group0[group] = Math.Max(group0.GetValueOrDefault(group), kills);
+                        liveHonors[group] = Math.Max(liveHonors.GetValueOrDefault(group), kills);
                     }
             foreach (var (kind, allowance) in prior.Allowances)
             {

@@ -312,8 +312,8 @@ public sealed partial class DungeonService
 					await _instances.RemovePropAsync(a.Room, o.Unit);
 					if (run.Trial.Rule == ReconstructedDungeons.TrialRule.Collect)
 					{
-						if (run.Trial.Success is { Buff: > 0 } head)
-							await _buffs.AddAsync(p, head.Buff, (int)PacedMs(head.BuffMs), run.Boss.Uid);
+						if (run.Trial.Success is { Buff: > 0 } success)
+							await _buffs.AddAsync(p, success.Buff, (int)PacedMs(success.BuffMs), run.Boss.Uid);
 						// Pickups never count toward finishing a collect trial.
 						if (run.Objects.All(x => x.Gone || x.Pickup))
 						{
@@ -344,7 +344,7 @@ public sealed partial class DungeonService
 		var known = unit.Pickup && !unit.Gone && unit.Unit is SceneActorUnit { NpcId: var npc } && _catalog.Interactions(npc).Contains(req.InteractionId);
 		// 806 when the object or interaction is not known, 804 when out of reach, 0 on success;
 		// the reply goes out in every case.
-		var code = !known ? 806 : MonsterService.Distance(s.Position.X, s.Position.Z, unit.Unit.X, unit.Unit.Z) <= SceneActorReach ? 0 : 804;
+		var code = !known ? ErrorCodes.NpcParameter : MonsterService.Distance(s.Position.X, s.Position.Z, unit.Unit.X, unit.Unit.Z) <= SceneActorReach ? 0 : ErrorCodes.NpcTooFar;
 		await s.SendGameAsync(32700, new NpcInteractionRsp { Result = code, Req = req });
 		// True means the click belonged to a trial object, even when it was refused.
 		if (code != 0)
@@ -353,10 +353,10 @@ public sealed partial class DungeonService
 			await SetColorAsync(s, run.Trial, unit.Color, (int)Math.Max(1000, run.EndsAtMs - MonsterService.NowMs + 2000), run.Boss.Uid);
 		else if (unit.Spec.Use == ReconstructedDungeons.TrialUse.Warp)
 		{
-			var rooms = run.Objects.Where(x => ReferenceEquals(x.Spec, unit.Spec) && !x.Gone).ToList();
+			var warps = run.Objects.Where(x => ReferenceEquals(x.Spec, unit.Spec) && !x.Gone).ToList();
 			// Warps cycle through the remaining objects of the same spec; the last one leads back
 			// to the first.
-			var at = rooms[(rooms.IndexOf(unit) + 1) % rooms.Count].Unit;
+			var at = warps[(warps.IndexOf(unit) + 1) % warps.Count].Unit;
 			if (!ReferenceEquals(at, unit.Unit))
 				await _scenes.TeleportInMapAsync(s, new MapPoint(at.X + 1, at.Y, at.Z, s.Face));
 		}

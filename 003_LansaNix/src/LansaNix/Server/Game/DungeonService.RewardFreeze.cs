@@ -195,21 +195,21 @@ public sealed partial class DungeonService
         var state = s.Dungeons is null ? null : CurrentState(s.Dungeons);
         // 82 for no role, state or boss; 2062 when nothing is due.
         var error = s.Role is null || state is null || boss is null ? 82
-            : FirstPassAwardState(state, key, boss.Value, state.Records.GetValueOrDefault(key)) != 1 ? 2062 : 0;
+            : FirstPassAwardState(state, key, boss.Value, state.Records.GetValueOrDefault(key)) != FirstAwardComplete ? ErrorCodes.RewardClaimed : 0;
         if (error == 0)
         {
             var awardId = MultiverseAward(new TenGameplayBossConfig(boss!.Value).PartAward);
             AwardPlan? plan = null;
             try { if (awardId > 0) plan = _awards.ResolveDirect(s, awardId); }
             catch (AwardResolutionException) { LogFirstPassAwardRejected(_log, awardId); }
-            if (plan is null || plan.Grants.Count == 0) error = 2061;
+            if (plan is null || plan.Grants.Count == 0) error = ErrorCodes.RewardMissing;
             else
             {
                 state!.FirstPassPaid.Add(key);
                 var bytes = JsonSerializer.SerializeToUtf8Bytes(state);
                 if (!await _character.ApplyAwardAsync(s, plan, 0, null, null, null, 1, null, null, null,
                     tx => tx.RoleBlob(s.Role!.Id, "dungeons", bytes), false, () => s.Dungeons = state, null, null, false, null))
-                    error = 24;
+                    error = ErrorCodes.Unknown;
                 else await SyncAsync(s);
             }
         }
@@ -230,7 +230,7 @@ public sealed partial class DungeonService
     /// </summary>
     private bool HonorConditionMet(JsonElement sub, Dictionary<long, int> honors, long revivesLeft, long enrageLeft)
     {
-        var inverse = sub.TryGetProperty("m_bInverse", out var flag) && flag.ValueKind == JsonValueKind.True;
+        var inverse = sub.TryGetProperty("m_bInverse", out var inverseField) && inverseField.ValueKind == JsonValueKind.True;
         var met = sub.TryGetProperty("m_kData", out var data) && data.ValueKind == JsonValueKind.Array && data.GetArrayLength() > 0
             && (long)(GameData.Number(data[0]) ?? 0) is var id && _data.Row("TenGameplayFinalTrialConfig", id) is not null
             && honors.GetValueOrDefault(id) >= 1;

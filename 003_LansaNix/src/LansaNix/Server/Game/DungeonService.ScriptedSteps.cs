@@ -26,19 +26,19 @@ public sealed partial class DungeonService
         // Removal goes out before the update, then one AOI change carries both sides; nothing is
         // sent when the set is already right.
         if (removed.Length > 0)
-            await _world.ToUnitViewersAsync(unit, 31105u, new BuffRemoveNotify
+            await _world.ToUnitViewersAsync(unit, BuffService.BuffRemove, new BuffRemoveNotify
             {
                 UnitId = unit.Uid,
                 BuffGuids = { removed.Select(b => b.BuffGuid) }
             });
         if (added.Length > 0)
-            await _world.ToUnitViewersAsync(unit, 31104u, new BuffUpdateNotify
+            await _world.ToUnitViewersAsync(unit, BuffService.BuffUpdate, new BuffUpdateNotify
             {
                 UnitId = unit.Uid,
                 Buffs = { added.Select(b => b.Clone()) }
             });
         if (removed.Length > 0 || added.Length > 0)
-            await _world.ToUnitViewersAsync(unit, 31048u, new AOIAttrChange
+            await _world.ToUnitViewersAsync(unit, CombatService.AoiAttrChange, new AOIAttrChange
             {
                 EntityUuid = (ulong)unit.Uid,
                 BuffInfo = new AoIBuffInfo
@@ -68,18 +68,18 @@ public sealed partial class DungeonService
     {
         if (args.Length == 1 && args[0].Equals("use", StringComparison.OrdinalIgnoreCase))
         {
-            var used = Active(s);
-            if (used is null || Step(used) is not { } solo || used.StepDone)
+            var attempt = Active(s);
+            if (attempt is null || Step(attempt) is not { } waiting || attempt.StepDone)
                 throw new ArgumentException("not in a scripted scene step that is waiting (a fight-only step ends on its kills)");
             // The first trigger names the step in the log and the reply, even when an all-of step
             // is completed with all of them.
-            var t = solo.Complete[0];
+            var t = waiting.Complete[0];
             _log.LogWarning("GM test aid: {Role} completes scripted scene {Scene} step {Step} with {Kind} {Id}",
-                s.Role?.Id, used.Plan.SceneEntry, used.Wave + 1, t.Kind, t.Id);
-            await StepEventAsync(used, s, solo.All
-                ? solo.Complete.Select(c => (c.Kind, c.Id)).ToList()
+                s.Role?.Id, attempt.Plan.SceneEntry, attempt.Wave + 1, t.Kind, t.Id);
+            await StepEventAsync(attempt, s, waiting.All
+                ? waiting.Complete.Select(c => (c.Kind, c.Id)).ToList()
                 : [(t.Kind, t.Id)]);
-            await GmCommands.ReplyAsync(s, $"TEST AID: step {used.Wave + 1} '{solo.Stage}' completed with {t.Kind} {t.Id}.");
+            await GmCommands.ReplyAsync(s, $"TEST AID: step {attempt.Wave + 1} '{waiting.Stage}' completed with {t.Kind} {t.Id}.");
             return;
         }
         if (args.Length == 3 && args[0].Equals("walk", StringComparison.OrdinalIgnoreCase))
@@ -128,24 +128,24 @@ public sealed partial class DungeonService
     {
         // Trial touches and driving are handled even when no region step is waiting.
         if (Active(s) is { } a && a.Raid?.Active is { } trial) await TrialTouchesAsync(a, trial);
-        if (Active(s) is { } using_ && using_.Driving is not null) await DroveAsync(using_, s);
+        if (Active(s) is { } driving && driving.Driving is not null) await DroveAsync(driving, s);
         // Region and point triggers are checked only in a real attempt, on a waiting step with no
         // seek.
-        if (s.DungeonAttempt is null || Active(s) is not { } regions || Step(regions) is not { } step || regions.StepDone) return;
+        if (s.DungeonAttempt is null || Active(s) is not { } attempt || Step(attempt) is not { } step || attempt.StepDone) return;
         if (step.Seek is not null) return;
         foreach (var t in step.Complete)
         {
             bool inside = t.Kind switch
             {
-                ReconstructedDungeons.TriggerKind.Region => _catalog.SceneRegion(regions.Plan.SceneEntry, t.Id) is { } reg
+                ReconstructedDungeons.TriggerKind.Region => _catalog.SceneRegion(attempt.Plan.SceneEntry, t.Id) is { } reg
                     && Reached(s, reg.Contains),
-                ReconstructedDungeons.TriggerKind.Point => _catalog.ScenePoint(regions.Plan.SceneEntry, t.Id) is { } p
+                ReconstructedDungeons.TriggerKind.Point => _catalog.ScenePoint(attempt.Plan.SceneEntry, t.Id) is { } p
                                     && MonsterService.Distance(s.Position.X, s.Position.Z, p.X, p.Z) <= t.Radius,
                 _ => false
             };
             // Only the first trigger reached is sent per update. Another trigger of an all-of step
             // reached in the same move waits for a later update.
-            if (inside) await StepEventAsync(regions, s, [(t.Kind, t.Id)]);
+            if (inside) await StepEventAsync(attempt, s, [(t.Kind, t.Id)]);
             if (inside) return;
         }
     }
@@ -230,7 +230,7 @@ public sealed partial class DungeonService
         var boss = ShelterBoss(a, shelter);
         // With no living boss nothing is rescheduled, so the cycle ends for good.
         if (boss is null) return;
-        await BroadcastAsync(a, (uint)SystemBroadcast, new SystemBoardCastMsgNtf
+        await BroadcastAsync(a, SystemBroadcast, new SystemBoardCastMsgNtf
         {
             Source = MsgSource.System,
             ChatId = shelter.Tip
@@ -281,9 +281,9 @@ public sealed partial class DungeonService
         // below away from zero.
         if (range < 0.5f) return false;
         dx /= range; dz /= range;
-        var x2 = x - bossX;
-        var z2 = z - bossZ;
-        float along = x2 * dx + z2 * dz, across = MathF.Abs(x2 * dz - z2 * dx);
+        var offsetX = x - bossX;
+        var offsetZ = z - bossZ;
+        float along = offsetX * dx + offsetZ * dz, across = MathF.Abs(offsetX * dz - offsetZ * dx);
         // The band starts at the cover's own distance, so a player level with the cover counts as
         // behind it.
         return along >= range && along <= range + depth && across <= width;
@@ -357,7 +357,7 @@ public sealed partial class DungeonService
         // The leg is checked about every metre. A 3.4 m leg gives 4 steps, testing the 1/4, 2/4
         // and 3/4 points. The end was tested above and the start is the previous position. A
         // zero-length leg tests nothing.
-        int steps = Math.Min(100, (int)MathF.Ceiling(MathF.Sqrt(dx * dx + dz * dz)));
+        int steps = Math.Min(SlideLegSamples, (int)MathF.Ceiling(MathF.Sqrt(dx * dx + dz * dz)));
         for (int i = 1; i < steps; i++)
             if (inside(from.X + dx * i / steps, from.Z + dz * i / steps)) return true;
         return false;

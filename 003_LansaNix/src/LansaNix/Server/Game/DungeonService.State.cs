@@ -20,7 +20,7 @@ public sealed partial class DungeonService
         /// </summary>
         public override EntityBase Entity()
         {
-            var vc = new EntityBase
+            var entity = new EntityBase
             {
                 Uuid = (ulong)Uid,
                 EntityTemplateID = (ulong)NpcId,
@@ -38,29 +38,29 @@ public sealed partial class DungeonService
                     MoveType = MovementType.MoveTypeNone,
                 },
             };
-            if (Template is { } tpl)
+            if (Template is { } template)
             {
                 // Each template stat is written to two index pairs (101 and 2000 from MaxHp, 102
                 // and 2001 from MaxSp), and Data and BaseData both start equal, so the actor
                 // spawns at full health and SP with no modifiers.
                 foreach (var (idx, data) in (ReadOnlySpan<(long Idx, long Data)>)
-                         [(101, tpl.MaxHp), (2000, tpl.MaxHp), (2002, (long)tpl.Level),
-                          (113, (long)tpl.SpeedCm), (102, tpl.MaxSp), (2001, tpl.MaxSp)])
-                    vc.Property.Add(new AoIProperty { Idx = idx, Data = data, BaseData = data });
+                         [(101, template.MaxHp), (2000, template.MaxHp), (2002, (long)template.Level),
+                          (113, (long)template.SpeedCm), (102, template.MaxSp), (2001, template.MaxSp)])
+                    entity.Property.Add(new AoIProperty { Idx = idx, Data = data, BaseData = data });
             }
             // This goes after the template entries, so a positive carry speed adds a second index
             // 113 entry that comes later than the template's speed. Zero or negative leaves only
             // the template value.
             if (CarrySpeed > 0)
-                vc.Property.Add(new AoIProperty
+                entity.Property.Add(new AoIProperty
                     { Idx = 113, Data = CarrySpeed, BaseData = CarrySpeed });
             // With no buffs, BuffData stays unset and no buff block is sent.
             if (Buffs.Count > 0)
-                vc.BuffData = new AoIBuffInfo
+                entity.BuffData = new AoIBuffInfo
                 {
                     AddBuffs = { Buffs.Select(b => b.Clone()) }
                 };
-            return vc;
+            return entity;
         }
 
         public List<BuffInfo> Buffs { get; } = [];

@@ -54,12 +54,12 @@ public sealed partial class DungeonService
                 if (_catalog.Boss(multi, mark) is not {} boss || !Meets(s, boss)) break;
                 var allowance = GetAllowance(state, multi, mark);
                 var record = state.Records.GetValueOrDefault($"{id}:{mark}");
-                int total = _catalog.Refresh(multi) is {} rt ? (int)LansaNix.Server.Data.GameData.Int(rt, "_iRewardMaxNum") : 0;
+                int total = _catalog.Refresh(multi) is {} refresh ? (int)LansaNix.Server.Data.GameData.Int(refresh, "_iRewardMaxNum") : 0;
                 var award = new DBMultiDungeonAwardInfo {
                     TotalNumber = total, UseNumber = _testing.UnlimitedRewards ? 0 : total - allowance.Remaining,
-                    IsFirst = FirstPassAwardState(state, $"{id}:{mark}", boss, record), FirstPassState = (MultiDungeonFirstPassState)(record?.Passed == true ? 2 : 0), FastRecord = record?.FastestMs ?? 0 };
+                    IsFirst = FirstPassAwardState(state, $"{id}:{mark}", boss, record), FirstPassState = record?.Passed == true ? MultiDungeonFirstPassState.PassLongTime : MultiDungeonFirstPassState.NotPass, FastRecord = record?.FastestMs ?? 0 };
                 if (Blessing(boss) is var sacred && sacred.HasValue)
-                { award.SacredBlessings = sacred.Value.Item1; award.SacredBlessings.IsNeedTip = sacred.Value.Item1.UnlockSacredBlessingID != 0 && !state.BlessingsSeen.GetValueOrDefault(LansaNix.Server.Data.GameData.Int(boss, "_iBoss")).Equals(sacred.Value.Item1.UnlockSacredBlessingID); }
+                { award.SacredBlessings = sacred.Value.Blessing; award.SacredBlessings.IsNeedTip = sacred.Value.Blessing.UnlockSacredBlessingID != 0 && !state.BlessingsSeen.GetValueOrDefault(LansaNix.Server.Data.GameData.Int(boss, "_iBoss")).Equals(sacred.Value.Blessing.UnlockSacredBlessingID); }
                 var honor = HonorView(state, $"{id}:{mark}", boss);
                 if (honor != null) award.Honor = honor;
                 group.AwardInfo.Add(award);
@@ -128,9 +128,9 @@ public sealed partial class DungeonService
         if (group == 0) return new List<(int, int, int)>();
         // MultiverseGroupConfig maps the server play book to AwardConfig; a
         // missing chain fails the transition before partial rewards.
-        if (_data.Row("MultiverseGroupConfig", group) is not {} g) return null;
+        if (_data.Row("MultiverseGroupConfig", group) is not {} groupRow) return null;
         // A play-book-specific award id of 0 falls back to the default column.
-        long award = LansaNix.Server.Data.GameData.Int(g, $"_iValue_{_seasons.PlayBook}"); if (award == 0) award = LansaNix.Server.Data.GameData.Int(g, "_iValue_default");
+        long award = LansaNix.Server.Data.GameData.Int(groupRow, $"_iValue_{_seasons.PlayBook}"); if (award == 0) award = LansaNix.Server.Data.GameData.Int(groupRow, "_iValue_default");
         if (_data.Row("AwardConfig", award) is not {} eventual) return null;
         // An AwardConfig row may be an array, in which case only its first element is used.
         var terminal = eventual.ValueKind == JsonValueKind.Array && eventual.GetArrayLength() > 0 ? eventual[0] : eventual;

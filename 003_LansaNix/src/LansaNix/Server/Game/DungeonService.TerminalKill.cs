@@ -129,7 +129,7 @@ public sealed partial class DungeonService
         var autoAt = a?.AutoReviveAt.GetValueOrDefault(roleId) ?? 0;
         // Check order decides the code: not dead is 551, no attempt or role is 28, any non-default
         // request field is 82, and a pending auto-revive time blocks until it passes.
-        var result = !s.Dead ? 551
+        var result = !s.Dead ? ErrorCodes.TargetAlive
             : a is null || s.Role is null ? 28
             : req.ReviveParam != 0 || req.Type != default || req.ReqType != default ? 82
             : a.Reviving.Contains(s) ? 28
@@ -138,10 +138,10 @@ public sealed partial class DungeonService
                 : !ImmediateRevive(a) && a.RevivesUsed.GetValueOrDefault(roleId) >= ReviveLimit(a) ? 28 : 0;
         // A lost claim reports 28 if the session is still dead, otherwise 551 because someone else
         // already revived it.
-        if (result == 0 && !_combat.TryClaimRevive(s)) result = s.Dead ? 28 : 551;
+        if (result == 0 && !_combat.TryClaimRevive(s)) result = s.Dead ? 28 : ErrorCodes.TargetAlive;
         if (result != 0)
         {
-            await s.SendGameAsync(31013, new Romsg.EntityReliveAck
+            await s.SendGameAsync(CombatService.Relive, new Romsg.EntityReliveAck
             { Result = result, EntityID = (ulong)(s.Role?.Id ?? 0) });
             return;
         }

@@ -135,7 +135,7 @@ public sealed partial class DungeonService
             o.Gone = true;
             // Trial monsters leave the lookup before the kill so later hits no longer resolve to
             // the trial.
-            if (o.Unit is MonsterUnit map) { _trialMonsters.TryRemove(map.Uid, out _); await _monsters.KillAsync(map); }
+            if (o.Unit is MonsterUnit monster) { _trialMonsters.TryRemove(monster.Uid, out _); await _monsters.KillAsync(monster); }
             else await _instances.RemovePropAsync(a.Room, o.Unit);
         }
         if (!run.Over && run.Trial.Rule == ReconstructedDungeons.TrialRule.Kill && KillSolved(run))
@@ -184,7 +184,7 @@ public sealed partial class DungeonService
             boss.BusyUntilMs = MonsterService.NowMs;
         foreach (TrialUnit o in run.Objects)
         {
-            if (o.Unit is MonsterUnit map) _trialMonsters.TryRemove(map.Uid, out _);
+            if (o.Unit is MonsterUnit monster) _trialMonsters.TryRemove(monster.Uid, out _);
             // Props already broken were removed when they broke; trial monsters are passed to
             // removal again in any case.
             if (!o.Gone || o.Unit is MonsterUnit) await _instances.RemovePropAsync(a.Room, o.Unit);

@@ -100,13 +100,13 @@ public sealed partial class DungeonService
         // interaction the catalog does not list for this NPC 806, out of reach 804, then any
         // Dracula veto; a SceneConfigId of 0 skips the scene check.
         int result = npc == null
-            ? 801
+            ? ErrorCodes.NpcMissing
             : req.SceneConfigId != 0 && req.SceneConfigId != s.SceneEntry
-                ? 806
+                ? ErrorCodes.NpcParameter
                 : !_catalog.Interactions(npc.NpcId).Contains(req.InteractionId)
-                    ? 806
+                    ? ErrorCodes.NpcParameter
                     : MonsterService.Distance(s.Position.X, s.Position.Z, npc.X, npc.Z) > SceneActorReach
-                        ? 804
+                        ? ErrorCodes.NpcTooFar
                         : a!.Dracula?.Owner.InteractionError(a, s, npc.NpcId) ?? 0;
         _log.LogInformation(
             "{Name} interacts {Interaction} with scene actor {Npc} {Uid} (scene {Scene}, config scene {ConfigScene}, distance {Distance:0.0} m): {Result}",

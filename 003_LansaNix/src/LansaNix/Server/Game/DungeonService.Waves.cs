@@ -52,7 +52,7 @@ public sealed partial class DungeonService
             var dying = a.GoalFullWave == a.Wave;
             value.Vi64.Add(step.All
                 ? ([a.StepSeen.Count, step.Complete.Count])
-                : ([dying ? step.Goal.Item2 : step.Goal.Item1, step.Goal.Item2]));
+                : ([dying ? step.Goal.Target : step.Goal.Progress, step.Goal.Target]));
             return value;
         }
         // Killed is cumulative across waves and WaveBase is the spawn total when this wave began,
@@ -98,7 +98,7 @@ public sealed partial class DungeonService
         // so a position never changes once given.
         if (a.Slots.Count == 0)
         {
-            if (a.TeamId != 0 && _teams.TeamOf(a.Leader).Item1 == a.TeamId)
+            if (a.TeamId != 0 && _teams.TeamOf(a.Leader).TeamId == a.TeamId)
                 a.Slots.AddRange(_teams.MembersOf(a.Leader));
             else
                 a.Slots.Add(a.Leader);
@@ -162,7 +162,7 @@ public sealed partial class DungeonService
         if (quests is not null) notify.Vars.Add(quests);
         var goal = GoalParams(a);
         if (goal is not null) notify.Vars.Add(goal);
-        if (a.GuildChallenge is { } gcState) notify.Vars.Add(gcState.Vars());
+        if (a.GuildChallenge is { } challenge) notify.Vars.Add(challenge.Vars());
         await BroadcastAsync(a, Event, notify);
         if (a.Wave > 0 && quests is not null)
             await BroadcastAsync(a, BaseInfo, Snapshot(a));
@@ -338,7 +338,7 @@ public sealed partial class DungeonService
         // not paid twice.
         if (Active(s) is not { } a || s.Role is null || a.Reviving.Contains(s)) return 28;
         if (PartyRevives(a))
-            return PartyRevivesLeft(a) > 0 ? 0 : 570;
+            return PartyRevivesLeft(a) > 0 ? 0 : ErrorCodes.PartyRevivesUsedUp;
         return ReviveIsFree(a, s.Role.Id) || a.RevivesUsed.GetValueOrDefault(s.Role.Id) < ReviveLimit(a) ? 0 : 28;
     }
     /// <summary>Records a revive paid outside the attempt flow against the attempt's accounting.</summary>
@@ -398,9 +398,9 @@ public sealed partial class DungeonService
     /// <summary>Always acknowledged; the leader may give up a running attempt or reset a settled one.</summary>
     public async Task ClientEventAsync(GameSession s, Romsg.ClientDungeonEvent req)
     {
-        if (s.DungeonAttempt is { GuildChallenge: { } gcAttempt })
+        if (s.DungeonAttempt is { GuildChallenge: { } challenge })
         {
-            await gcAttempt.Owner.ClientEventAsync(s, req);
+            await challenge.Owner.ClientEventAsync(s, req);
             await s.SendGameAsync(ClientEvent, new Romsg.NullArg());
             return;
         }
@@ -525,8 +525,8 @@ public sealed partial class DungeonService
     {
         // Returns 2 once already paid or when the boss gives no partial award, 1 when a partial
         // award is still due after a pass, 0 before any pass.
-        if (state.FirstPassPaid.Contains(key)) return 2;
-        if (record?.Passed != true) return 0;
-        return new TenGameplayBossConfig(boss).PartAward == 0 ? 2 : 1;
+        if (state.FirstPassPaid.Contains(key)) return FirstAwardFinish;
+        if (record?.Passed != true) return FirstAwardNone;
+        return new TenGameplayBossConfig(boss).PartAward == 0 ? FirstAwardFinish : FirstAwardComplete;
     }
 }
