@@ -29,8 +29,8 @@ public static partial class EconomyLedgerReader
         // that exact frozen blob.
         if (!outcome.AsSpan().SequenceEqual(stateHash))
             throw new InvalidDataException("Earned outcome differs from frozen obligation state.");
-        using var idoc = System.Text.Json.JsonDocument.Parse(intentPayload);
-        var proof = idoc.RootElement;
+        using var intentDocument = System.Text.Json.JsonDocument.Parse(intentPayload);
+        var proof = intentDocument.RootElement;
         // Convert.ToHexString yields uppercase hex, so a proof carrying lowercase hex fails here
         // even when the bytes match. Both proof fields must name the same frozen state hash.
         if (proof.GetProperty("FrozenStateHash").GetString() != Convert.ToHexString(stateHash)
@@ -45,18 +45,18 @@ public static partial class EconomyLedgerReader
         {
             if (string.IsNullOrWhiteSpace(frozen.KillSourceKey))
                 throw new InvalidDataException("Activated dungeon entitlement has no terminal kill source.");
-            using var kc = Command(db, tx, """
+            using var killCount = Command(db, tx, """
                 SELECT COUNT(*) FROM operation_receipt
                 WHERE command_kind='monster-kill' AND source_key=$source
                   AND commit_seq>$earned AND commit_seq<=$through
                 """);
-            kc.Parameters.AddWithValue("$source", frozen.KillSourceKey);
-            kc.Parameters.AddWithValue("$earned", earnedSequence);
-            kc.Parameters.AddWithValue("$through", throughInclusive);
+            killCount.Parameters.AddWithValue("$source", frozen.KillSourceKey);
+            killCount.Parameters.AddWithValue("$earned", earnedSequence);
+            killCount.Parameters.AddWithValue("$through", throughInclusive);
             // Exactly one committed kill receipt for the kill source must fall after the earned
             // receipt, up to and including throughInclusive. Zero kills or a duplicate kill both
             // reject the reward.
-            if ((long)kc.ExecuteScalar()! != 1)
+            if ((long)killCount.ExecuteScalar()! != 1)
                 throw new InvalidDataException("Earned dungeon entitlement has no committed terminal kill.");
         }
         // Multiple base (entry 100) or job (entry 101) EXP goods are summed before they are

@@ -52,12 +52,12 @@ public static partial class EconomySnapshotReader
                             // both are set, the player owner takes precedence.
                             var owner=Long(root,"Owner");var system=Long(root,"SystemId");if(owner<=0&&system<=0) throw new FormatException("Stall has no owner identity.");
                             var stallOwner=owner>0?Role(owner,key):new EconomyOwner(EconomyOwnerKind.System,Id(system));
-                            if(!Try(root,"Stock",out var stock)) throw new JsonException("Stall stock missing.");int si=0;
+                            if(!Try(root,"Stock",out var stock)) throw new JsonException("Stall stock missing.");int stockIndex=0;
                             // System stalls may hold zero-stack entries, but player stalls may
                             // not. An ended player stall with stock is flagged once for each stock
                             // entry, not once per stall. When a stock entry has no Id, a running
                             // index is passed to Long as the fallback.
-                            foreach(var item in Elements(stock)){Fields(item,"Id Item Price Currency SystemConfig Bought");if(!Try(item,"Item",out var si2))throw new JsonException("Stall stock item missing.");var sqty=Long(si2,"Stack");if(sqty<0 || (sqty==0&&owner>0))throw new FormatException("Invalid player or negative stall stock.");var stockKey=$"{key}/{Long(item,"Id",si++)}";if(sqty>0)Item(si2,stallOwner,EconomyCompartment.Stall,stockKey,"");if(owner>0&&Bool(root,"Ended",false))Issue(EconomyIssueKind.Corruption,key,"Ended player stall retains stock.");}
+                            foreach(var item in Elements(stock)){Fields(item,"Id Item Price Currency SystemConfig Bought");if(!Try(item,"Item",out var stockItem))throw new JsonException("Stall stock item missing.");var sqty=Long(stockItem,"Stack");if(sqty<0 || (sqty==0&&owner>0))throw new FormatException("Invalid player or negative stall stock.");var stockKey=$"{key}/{Long(item,"Id",stockIndex++)}";if(sqty>0)Item(stockItem,stallOwner,EconomyCompartment.Stall,stockKey,"");if(owner>0&&Bool(root,"Ended",false))Issue(EconomyIssueKind.Corruption,key,"Ended player stall retains stock.");}
                             break;
                         case "mail":
                             // Claimed mail no longer holds anything, so it is skipped before the
@@ -67,11 +67,11 @@ public static partial class EconomySnapshotReader
                             // When the JSON Id is missing or empty, the row id is used instead;
                             // this key is also used for the migration check below.
                             var msgId=String(root,"Id","");if(msgId.Length==0)msgId=id;
-                            var owner2=Role(recipient,key);if(Try(root,"Items",out var items)){int mi=0;foreach(var item in Elements(items))Item(item,owner2,EconomyCompartment.LegacyMail,$"{key}/item-{mi++}","");}
+                            var recipientOwner=Role(recipient,key);if(Try(root,"Items",out var items)){int mailItemIndex=0;foreach(var item in Elements(items))Item(item,recipientOwner,EconomyCompartment.LegacyMail,$"{key}/item-{mailItemIndex++}","");}
                             // Currency property names must be integer currency ids. long.Parse
                             // throws on anything else, and Guard records that as a failure of the
                             // whole row.
-                            if(Try(root,"Currency",out var currencies))foreach(var c in Properties(currencies))Currency(long.Parse(c.Name,CultureInfo.InvariantCulture),c.Value.GetInt64(),owner2,EconomyCompartment.LegacyMail,$"{key}/currency-{c.Name}","");
+                            if(Try(root,"Currency",out var currencies))foreach(var c in Properties(currencies))Currency(long.Parse(c.Name,CultureInfo.InvariantCulture),c.Value.GetInt64(),recipientOwner,EconomyCompartment.LegacyMail,$"{key}/currency-{c.Name}","");
                             // If the same recipient/message pair is already in the canonical
                             // mailbox, its contents would be counted twice, so it is flagged.
                             if(_mailDeliveryKeys.Contains($"{recipient}/{msgId}"))Issue(EconomyIssueKind.Corruption,key,"Legacy row appears already migrated to canonical mailbox.");
