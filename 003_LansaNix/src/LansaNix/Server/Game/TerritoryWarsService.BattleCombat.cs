@@ -37,11 +37,11 @@ public sealed partial class TerritoryWarsService : IGameTicker
     }
     private Romsg.DungeonBaseInfoNotify BaseInfo(Battle b) {
         BattleState st = b.State; var map = MapData(ZoneType(st.Zone) == 1 ? new() { ZoneIds = { st.Zone } } : new() { StateIds = { ZoneType(st.Zone) == 3 ? Parent(st.Zone) : st.Zone } });
-        var init = new Romsg.TerritoryWarsInitData { MapData = map, EndTime = st.End * FollowDistanceCm }; foreach (long g in st.Guilds) { init.GuildIds[g] = g; if (_guildStore.Get(g) is { } guild) init.GuildInfos[g] = _guilds.Snapshot(guild, 0); } init.PointWarZoneIdGuild[st.Zone] = st.Points[0].Owner;
+        var init = new Romsg.TerritoryWarsInitData { MapData = map, EndTime = st.End * MsPerSecond }; foreach (long g in st.Guilds) { init.GuildIds[g] = g; if (_guildStore.Get(g) is { } guild) init.GuildInfos[g] = _guilds.Snapshot(guild, 0); } init.PointWarZoneIdGuild[st.Zone] = st.Points[0].Owner;
         // The stage is 1 before the start, 2 while running and 3 once settled. Settlement takes
         // priority even before the end time.
         int stage = st.Settled ? 3 : _clock.Now < st.Start ? 1 : 2;
-        return new Romsg.DungeonBaseInfoNotify { DungeonEntry = st.Scene, DungeonId = b.Room.Id, Stage = stage, Level = 99, InitData = new Romsg.DungeonInitData { TerritoryWarInitData = init, PlaybookId = _clock.PlayBook }, StageModuleData = new Romsg.DungeonStageModuleData { MapState = stage, Stage = stage, StageStartTime = st.Start * FollowDistanceCm, StageEndTime = st.End * FollowDistanceCm, MapStateStartTime = st.Start * FollowDistanceCm, MapStateEndTime = st.End * FollowDistanceCm }, ChangeType = Romsg.DungeonBaseInfoNotify.Types.eChangeType.All };
+        return new Romsg.DungeonBaseInfoNotify { DungeonEntry = st.Scene, DungeonId = b.Room.Id, Stage = stage, Level = 99, InitData = new Romsg.DungeonInitData { TerritoryWarInitData = init, PlaybookId = _clock.PlayBook }, StageModuleData = new Romsg.DungeonStageModuleData { MapState = stage, Stage = stage, StageStartTime = st.Start * MsPerSecond, StageEndTime = st.End * MsPerSecond, MapStateStartTime = st.Start * MsPerSecond, MapStateEndTime = st.End * MsPerSecond }, ChangeType = Romsg.DungeonBaseInfoNotify.Types.eChangeType.All };
     }
     public async Task DisconnectAsync(GameSession s) { await CancelQueueAsync(s, Romsg.TerritoryWarQueueExitReason.Disconnect); await OnLeaveSceneAsync(s); await SiegeLeavingAsync(s); }
     public async Task<bool> LeaveAsync(GameSession s) {
@@ -59,7 +59,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             // StatisticsId 7 and point 3 give 7*16+3 = 115. This stays unique only while point ids
             // are below 16.
             LansaNix.Server.Maps.MonsterUnit? m = b.Actors.GetValueOrDefault(p.Id); long id = m?.Uid ?? b.State.StatisticsId * 16 + p.Id;
-            msg.GlobalDatas[id] = new Romsg.GlobalObjectData { GlobalObjId = id, ConfigId = p.Npc, Pos = new() { X = p.X, Y = p.Y, Z = p.Z }, BelongGuild = p.Owner, Hp = m?.Hp ?? p.Progress, MaxHp = m?.Template.MaxHp ?? Gvg("GVGFieldOccupyAmount", 30), DungeonPointId = p.EditorPoint, PointData = new Romsg.GlobalPointData { GvgWarzoneId = b.State.Zone, LockTime = p.GuardUntil * FollowDistanceCm, IsLock = _clock.Now < p.GuardUntil, GetCount = p.Captures } };
+            msg.GlobalDatas[id] = new Romsg.GlobalObjectData { GlobalObjId = id, ConfigId = p.Npc, Pos = new() { X = p.X, Y = p.Y, Z = p.Z }, BelongGuild = p.Owner, Hp = m?.Hp ?? p.Progress, MaxHp = m?.Template.MaxHp ?? Gvg("GVGFieldOccupyAmount", 30), DungeonPointId = p.EditorPoint, PointData = new Romsg.GlobalPointData { GvgWarzoneId = b.State.Zone, LockTime = p.GuardUntil * MsPerSecond, IsLock = _clock.Now < p.GuardUntil, GetCount = p.Captures } };
         }
         return Send(s, GlobalObjectNotify, msg);
     }

@@ -128,7 +128,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             SceneEntry = unit.SceneEntry, InstanceId = unit.InstanceId,
             X = start.X, Y = start.Y, Z = start.Z, Face = unit.Face, NpcId = (int)npcId,
             Shooter = s.Role.Id, Camp = unit.Camp, Velocity = velocity, Gravity = (float)gravity,
-            LaunchMs = MonsterService.NowMs, FlightMs = (int)(flight * 1000),
+            LaunchMs = MonsterService.NowMs, FlightMs = (int)(flight * MsPerSecond),
             // The flight object shows under its NPC's type.
             EntityType = (int)npc.NPCType,
         };
@@ -195,7 +195,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             CustomParam = new CustomParam
             {
                 Tp = CustomParam.Types.ParamType.ListLong,
-                ListLongParam = { bullet.Uid, FollowDistanceCm, 0, 0 },
+                ListLongParam = { bullet.Uid, 1000, 0, 0 },
             },
         });
         return Send(s, 31018, change);

@@ -125,7 +125,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             // owns, and it lasts until the battle's End; Math.Min keeps the duration inside int
             // range.
             if (owned > 0) await _buffs.SetPileCountAsync(s, buff,
-                (int)Math.Min(int.MaxValue, (b.State.End - _clock.Now) * FollowDistanceCm), s.Role!.Id, owned);
+                (int)Math.Min(int.MaxValue, (b.State.End - _clock.Now) * MsPerSecond), s.Role!.Id, owned);
         });
     }
     private async Task RemoveBuffAsync(GameSession s, int id)
@@ -141,10 +141,10 @@ public sealed partial class TerritoryWarsService : IGameTicker
             IsSeniorQualification = Own(s) is { } secondary && state.Owners.Any(x => x.Value == secondary.Id && ZoneType(x.Key) <= 2),
             FatigueInfo = new TerritoryFatigueInfo { FatigueBuffPile = s.TerritoryWars.Fatigue,
                 FatigueKillPlayerCount = s.TerritoryWars.FatigueKills,
-                FatigueEnterTime = s.TerritoryBattle == null ? 0 : s.TerritoryWars.LastFatigue * FollowDistanceCm,
-                FatigueLeaveTime = s.TerritoryBattle == null ? s.TerritoryWars.LastFatigue * FollowDistanceCm : 0,
-                LastAddBuffPileTime = s.TerritoryWars.LastFatigue * FollowDistanceCm,
-                LastDelBuffPileTime = s.TerritoryWars.LastFatigue * FollowDistanceCm }
+                FatigueEnterTime = s.TerritoryBattle == null ? 0 : s.TerritoryWars.LastFatigue * MsPerSecond,
+                FatigueLeaveTime = s.TerritoryBattle == null ? s.TerritoryWars.LastFatigue * MsPerSecond : 0,
+                LastAddBuffPileTime = s.TerritoryWars.LastFatigue * MsPerSecond,
+                LastDelBuffPileTime = s.TerritoryWars.LastFatigue * MsPerSecond }
         };
         if (Own(s) is { } ownGuild) info.GuildValorPoints[ownGuild.Id] = s.TerritoryWars.Valor;
         return CharacterService.SyncAsync(s, 5020, info);
@@ -154,7 +154,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
         var role = LoadRole(s.Role!.Id);
         // A role already at the cap is sent home at once without changing its fatigue.
         if (role.Fatigue >= CallMaxPlayers) { await FatigueReturnAsync(s); return; }
-        var step = Math.Max(1, Param("TerritoryFatigueBuffPileAddTime", 60_000_000) / FollowDistanceCm);
+        var step = Math.Max(1, Param("TerritoryFatigueBuffPileAddTime", 60_000_000) / MsPerSecond);
         var buffId = (int)Param("TerritoryFatigueBuffId", 4920001);
         var changed = false;
         if (_clock.Now >= role.LastFatigue + step)
@@ -193,7 +193,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             var role = LoadRole(s.Role!.Id);
             // Decay waits at least one interval since the last change; the Math.Max stops a small
             // parameter from giving a zero interval.
-            if (role.Fatigue == 0 || _clock.Now < role.LastFatigue + Math.Max(1, Param("TerritoryFatigueBuffPileDelTime", 1000L) / FollowDistanceCm)) return;
+            if (role.Fatigue == 0 || _clock.Now < role.LastFatigue + Math.Max(1, Param("TerritoryFatigueBuffPileDelTime", 1000L) / MsPerSecond)) return;
             // Each decay removes up to TerritoryFatigueBuffPileDelStacks stacks and never goes
             // below zero.
             role.Fatigue = Math.Max(0, role.Fatigue - (int)Param("TerritoryFatigueBuffPileDelStacks", 20));
@@ -228,7 +228,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             {
                 // Leaving the 5-unit radius starts a 5-second grace timer once, and the client is
                 // shown that expiry in milliseconds.
-                if (e.AwaySince == 0) { e.AwaySince = _clock.Now; await Send(s, QueueArea, new TerritoryWarQueueAreaStatusNotify { Status = 1, ExpireTime = (_clock.Now + 5) * 1000 }); }
+                if (e.AwaySince == 0) { e.AwaySince = _clock.Now; await Send(s, QueueArea, new TerritoryWarQueueAreaStatusNotify { Status = 1, ExpireTime = (_clock.Now + 5) * MsPerSecond }); }
                 if (_clock.Now >= e.AwaySince + 5) await CancelQueueAsync(s, TerritoryWarQueueExitReason.LeaveArea);
                 continue;
             }
@@ -239,7 +239,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             // Admission happens on a later tick at least 3 seconds after a slot is found; the
             // entry is removed before admitting so the player is never queued and admitted
             // together.
-            if (e.EnterAt == 0) { e.EnterAt = _clock.Now + 3; await Send(s, QueueEnter, new TerritoryWarQueueEnterNotify { EnterTime = e.EnterAt * FollowDistanceCm }); }
+            if (e.EnterAt == 0) { e.EnterAt = _clock.Now + 3; await Send(s, QueueEnter, new TerritoryWarQueueEnterNotify { EnterTime = e.EnterAt * MsPerSecond }); }
             else if (_clock.Now >= e.EnterAt) { await CancelQueueAsync(s, TerritoryWarQueueExitReason.EnterMatch); await AdmitBattleAsync(s, e.Zone, false); }
         }
     }

@@ -81,7 +81,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
     private Dictionary<int, int>? _platformVehicleNpcs;
     private BattleGloryRules? _gloryRules;
     /// <summary>Milliseconds per second: the wire carries times in milliseconds, the war clock seconds.</summary>
-    private const long FollowDistanceCm = 1000;
+    private const long MsPerSecond = 1000;
 
     // Message ids (MSG_Type), by the message each one carries.
     const uint MapNotify = 83002, GuildNotify = 83003, Camp = 83007, LegacyBid = 83010, LegacyQuery = 83011,

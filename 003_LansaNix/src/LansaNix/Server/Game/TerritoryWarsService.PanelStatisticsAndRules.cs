@@ -164,7 +164,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             StatisticsId = r.StatisticsId,
             DungeonId = (int)r.Scene,
             // Client reads ms; a settled battle reports its end.
-            StatisticsTime = (r.Settled ? r.End : _clock.Now) * FollowDistanceCm,
+            StatisticsTime = (r.Settled ? r.End : _clock.Now) * MsPerSecond,
             SceneStatistics = { [r.StatisticsId] = Statistics(r) },
         };
 

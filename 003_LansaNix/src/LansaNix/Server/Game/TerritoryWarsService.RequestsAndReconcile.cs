@@ -115,7 +115,7 @@ public sealed partial class TerritoryWarsService : IGameTicker {
    /// Guild id 0 matches no occupied zone. FinalEnd is scaled by 1000 for the client, so 1700
    /// becomes 1700000.
    /// </summary>
-   private TerritoryWarsGuildData GuildData(long guildId) { var d = new TerritoryWarsGuildData(); foreach (var (wd, gd) in state.Owners.Where(x => x.Value == guildId && guildId > 0)) d.OccupyWarzone[wd] = true; var a = Round(); if (a is not null) { var mine = a.Zones.Values.FirstOrDefault(z => z.Entries.Any(e => e.GuildId == guildId)); if (mine is not null) { d.ZoneId = RootOf(mine.Id); d.AuctionStateId = mine.Id; d.AuctionFinishTime = a.FinalEnd * 1000; } d.GuildScore = state.Battles.Values.Where(b => b.Round == a.Round).Sum(b => b.Scores.GetValueOrDefault(guildId)); } return d; }
+   private TerritoryWarsGuildData GuildData(long guildId) { var d = new TerritoryWarsGuildData(); foreach (var (wd, gd) in state.Owners.Where(x => x.Value == guildId && guildId > 0)) d.OccupyWarzone[wd] = true; var a = Round(); if (a is not null) { var mine = a.Zones.Values.FirstOrDefault(z => z.Entries.Any(e => e.GuildId == guildId)); if (mine is not null) { d.ZoneId = RootOf(mine.Id); d.AuctionStateId = mine.Id; d.AuctionFinishTime = a.FinalEnd * MsPerSecond; } d.GuildScore = state.Battles.Values.Where(b => b.Round == a.Round).Sum(b => b.Scores.GetValueOrDefault(guildId)); } return d; }
    private Task SyncActivityAsync(GameSession s) => _activities.ReconcileAsync(s);
 
    /// <summary>
@@ -159,7 +159,7 @@ public sealed partial class TerritoryWarsService : IGameTicker {
    /// For example, with a CD of 30, Now 1000 and LastCombatMs 985000, remain = 30 - 15 = 15. The
    /// reply always carries the stored camp, even on error.
    /// </summary>
-   private async Task SetCampAsync(GameSession s, PvpSetRoleCampReq req) { var r = LoadRole(s.Role!.Id); var remain = Math.Max(0, Param("TerritoryAttackClearCD", 30) - ((_clock.Now - s.LastCombatMs / 1000))); var err = (int)req.Type is < 1 or > 3 ? 82 : s.TerritoryBattle is not null ? 6011 : req.Type == EPvpRoleCampNum.Guild && Own(s) is null ? 6008 : _clock.Now < r.LastCampChange + Param("TerritoryChangeCampCD", 60) ? 6009 : remain > 0 ? 6012 : 0; if (err is 0) { r.Camp = (int)req.Type; r.LastCampChange = _clock.Now; await SaveRoleAsync(s.Role.Id, r); s.TerritoryWars = r; } await Send(s, Camp, new PvpSetRoleCampResp { Result = err, Type = (EPvpRoleCampNum)r.Camp, PeaceTimeInterval = remain }); if (err is 0) foreach (var changed in CampChanged) changed(s); }
+   private async Task SetCampAsync(GameSession s, PvpSetRoleCampReq req) { var r = LoadRole(s.Role!.Id); var remain = Math.Max(0, Param("TerritoryAttackClearCD", 30) - ((_clock.Now - s.LastCombatMs / MsPerSecond))); var err = (int)req.Type is < 1 or > 3 ? 82 : s.TerritoryBattle is not null ? 6011 : req.Type == EPvpRoleCampNum.Guild && Own(s) is null ? 6008 : _clock.Now < r.LastCampChange + Param("TerritoryChangeCampCD", 60) ? 6009 : remain > 0 ? 6012 : 0; if (err is 0) { r.Camp = (int)req.Type; r.LastCampChange = _clock.Now; await SaveRoleAsync(s.Role.Id, r); s.TerritoryWars = r; } await Send(s, Camp, new PvpSetRoleCampResp { Result = err, Type = (EPvpRoleCampNum)r.Camp, PeaceTimeInterval = remain }); if (err is 0) foreach (var changed in CampChanged) changed(s); }
    /// <summary>
    /// An empty StateId list returns every stored state.
    /// </summary>

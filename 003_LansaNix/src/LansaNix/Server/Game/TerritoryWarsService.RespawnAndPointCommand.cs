@@ -104,8 +104,8 @@ public sealed partial class TerritoryWarsService : IGameTicker {
                         args[3].Equals("self", StringComparison.OrdinalIgnoreCase) ? Own(s)?.Id ?? 0 :
                         long.Parse(args[3], CultureInfo.InvariantCulture);
                     // A positive seconds value becomes an absolute time from now, scaled by
-                    // FollowDistanceCm; otherwise 0.
-                    long readyTime = readySeconds > 0 ? (_clock.Now + readySeconds) * FollowDistanceCm : 0;
+                    // MsPerSecond; otherwise 0.
+                    long readyTime = readySeconds > 0 ? (_clock.Now + readySeconds) * MsPerSecond : 0;
                     await SetScenePointAsync(battle, pointId, state, readyTime, owner);
                     return
                         $"Point {pointId}: {state}, readyTime {readyTime}, owner {owner}.";

@@ -170,7 +170,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             Guild = battle.Guild,
             Radius = Math.Max(1, ability.DistanceMax) / 100f,
             BornMs = now,
-            EndMs = now + RepairSeconds(item) * FollowDistanceCm,
+            EndMs = now + RepairSeconds(item) * MsPerSecond,
         };
         if (!await _instances.AddPropAsync(battle.Room, zone))
             return false;
@@ -191,7 +191,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
 
     private void ScheduleRepair(InstanceService.Room room, RepairZoneUnit zone)
     {
-        _loop.ScheduleLegacy(TimeSpan.FromMilliseconds(FollowDistanceCm), () => RepairTickAsync(room, zone), nameof(ScheduleRepair));
+        _loop.ScheduleLegacy(TimeSpan.FromMilliseconds(MsPerSecond), () => RepairTickAsync(room, zone), nameof(ScheduleRepair));
     }
 
     private async Task RepairTickAsync(InstanceService.Room room, RepairZoneUnit zone)

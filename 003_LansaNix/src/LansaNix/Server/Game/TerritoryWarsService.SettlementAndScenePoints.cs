@@ -43,8 +43,8 @@ public sealed partial class TerritoryWarsService : IGameTicker
             WinEntityId = winner,
             StatisticsId = r.StatisticsId,
             DungeonId = (int)r.Scene,
-            StatisticsTime = r.End * FollowDistanceCm,
-            DungeonStartTimestamp = r.Start * FollowDistanceCm
+            StatisticsTime = r.End * MsPerSecond,
+            DungeonStartTimestamp = r.Start * MsPerSecond
         };
         result.SceneStatistics[r.StatisticsId] = Statistics(r);
         r.Result = result.ToByteArray();

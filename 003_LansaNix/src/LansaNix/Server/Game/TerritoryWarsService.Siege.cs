@@ -367,8 +367,8 @@ public sealed partial class TerritoryWarsService
             StageModuleData = new Romsg.DungeonStageModuleData
             {
                 MapState = run.Settled ? 3 : 2, Stage = run.Stage,
-                StageStartTime = SiegeStageStart(run) * FollowDistanceCm, StageEndTime = SiegeStageEnd(run) * FollowDistanceCm,
-                MapStateStartTime = run.Start * FollowDistanceCm, MapStateEndTime = run.End * FollowDistanceCm,
+                StageStartTime = SiegeStageStart(run) * MsPerSecond, StageEndTime = SiegeStageEnd(run) * MsPerSecond,
+                MapStateStartTime = run.Start * MsPerSecond, MapStateEndTime = run.End * MsPerSecond,
             },
             ChangeType = Romsg.DungeonBaseInfoNotify.Types.eChangeType.All,
         };

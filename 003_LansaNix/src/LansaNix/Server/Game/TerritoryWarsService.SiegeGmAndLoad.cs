@@ -68,7 +68,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
                             .OrderBy(o => o.Key).Select(o =>
                             $"{o.Key}={o.Value.Template.NpcId}#{o.Value.Uid} {(o.Value.Dead ? "dead" : $"{o.Value.Hp}/{o.Value.Template.MaxHp}")}{(o.Value.March is { } m ? m.Arrived ? " arrived" : m.Halted ? " held" : " marching" : "")}")) +
                             (b.State.Refresh.Count > 0 ? "; back: " + string.Join(", ", b.State.Refresh.Select(p =>
-                                $"{p.Key} in {Math.Max(0, p.Value[1] - _clock.Now * FollowDistanceCm) / FollowDistanceCm}s")) : "")));
+                                $"{p.Key} in {Math.Max(0, p.Value[1] - _clock.Now * MsPerSecond) / MsPerSecond}s")) : "")));
                 case "seed":
                     var city = int.Parse(args[1], CultureInfo.InvariantCulture);
                     var zone = SiegeZone(city);

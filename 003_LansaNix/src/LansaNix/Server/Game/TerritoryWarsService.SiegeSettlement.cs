@@ -145,8 +145,8 @@ public sealed partial class TerritoryWarsService
         var zone = SiegeZone(run.City);
         AssignTerritoryOwner(next, zone, winner);
         var result = new DungeonResultInfo { FirstResultType = 1, SecondResultType = 1, Result = 1, WinEntityId = winner,
-            StatisticsId = run.StatisticsId, DungeonId = (int)SiegeScene, StatisticsTime = _clock.Now * 1000L,
-            DungeonStartTimestamp = run.Start * 1000L };
+            StatisticsId = run.StatisticsId, DungeonId = (int)SiegeScene, StatisticsTime = _clock.Now * MsPerSecond,
+            DungeonStartTimestamp = run.Start * MsPerSecond };
         result.SceneStatistics[run.StatisticsId] = SiegeStatistics(run).SceneStatistics[run.StatisticsId];
         run.Result = result.ToByteArray();
         var win = winner == run.Attack;
@@ -302,7 +302,7 @@ public sealed partial class TerritoryWarsService
         }
         // A settled run keeps its settlement time, so repeated requests return a stable timestamp.
         return new DungeonStatisticsInfoWithDungeon { StatisticsId = run.StatisticsId, DungeonId = (int)SiegeScene,
-            StatisticsTime = (run.Settled ? run.SettledAt : _clock.Now) * 1000L,
+            StatisticsTime = (run.Settled ? run.SettledAt : _clock.Now) * MsPerSecond,
             SceneStatistics = { [run.StatisticsId] = scene } };
     }
 

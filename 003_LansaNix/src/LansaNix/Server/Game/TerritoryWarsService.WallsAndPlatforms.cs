@@ -184,16 +184,16 @@ public sealed partial class TerritoryWarsService : IGameTicker
                     {
                         b.PlatformVehicles.Remove(point.Id);
                         // Ready time is stored in the same scaled units that the default branch
-                        // compares against, the clock times FollowDistanceCm.
+                        // compares against, the clock times MsPerSecond.
                         await SetScenePointAsync(b, point.Id, EnumGlobalScenePoint.UnReady,
-                            (_clock.Now + PlatformRechargeSeconds) * FollowDistanceCm, 0);
+                            (_clock.Now + PlatformRechargeSeconds) * MsPerSecond, 0);
                     }
                     break;
                 default:
                     await RemoveRingAsync(b, point.Id);
                     // A ready time of 0 means no recharge is pending, so the platform stays closed
                     // until one is set.
-                    if (point.ReadyTime > 0 && _clock.Now * FollowDistanceCm >= point.ReadyTime)
+                    if (point.ReadyTime > 0 && _clock.Now * MsPerSecond >= point.ReadyTime)
                     {
                         await SetScenePointAsync(b, point.Id, EnumGlobalScenePoint.Ready, 0, 0);
                         await PlatformChatAsync(b, PlatformChats.GetValueOrDefault(point.Id).Opened);

@@ -107,7 +107,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             if(!unit.Dead||_world.Map(unit.WorldScene).Contains(unit)||_data.Row("GVGLandActivityConfig",id) is not {} row)continue;
             // Each respawn waits at least one second, even when the configured cooldown divides
             // down to zero.
-            long respawn=Math.Max(1,GameData.Int(row,"_iRespawnCD")/FollowDistanceCm);
+            long respawn=Math.Max(1,GameData.Int(row,"_iRespawnCD")/MsPerSecond);
             long generationOrdinal=_worldActivityOrdinals.GetValueOrDefault(id);
             // If the stored occurrence count has moved past the ordinal this unit was spawned
             // with, its death was already recorded. Only the respawn is rescheduled from the

@@ -71,7 +71,7 @@ public sealed partial class TerritoryWarsService
                 WorldState next = Copy(state);
                 // _iRespawnCD is in milliseconds and is turned into whole seconds with at least 1.
                 // For example, 90500 becomes 90 and 400 becomes 1.
-                long respawn = Math.Max(1, GameData.Int(activity, "_iRespawnCD") / 1000);
+                long respawn = Math.Max(1, GameData.Int(activity, "_iRespawnCD") / MsPerSecond);
                 next.WorldActivityRespawns[pair.Key] = _clock.Now + respawn;
                 // Advancing the occurrence marks this spawn as consumed. Checked arithmetic throws
                 // on overflow instead of wrapping back to an earlier value.

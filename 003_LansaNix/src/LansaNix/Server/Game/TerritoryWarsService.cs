@@ -30,7 +30,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
         if (error == 0)
         {
             await AuctionChangedAsync(changed);
-            var notice = new TerritoryWarsAuctionFinishTimeNotify { GuildId = g.Id, StateId = req.StateId, FinishTime = Round().FinalEnd * FollowDistanceCm };
+            var notice = new TerritoryWarsAuctionFinishTimeNotify { GuildId = g.Id, StateId = req.StateId, FinishTime = Round().FinalEnd * MsPerSecond };
             // Only sessions of the bidding guild's members get the new finish time.
             await RoleFanout.EachAsync(_sessions.All().Where(x => x.Role != null && g.Members.ContainsKey(x.Role.Id)), member => Send(member, AuctionTimeNotify, notice));
         }
@@ -45,7 +45,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             if (g == null) continue;
             // Stored bid values are divided by the manual bid unit and rounded up, so the client
             // never sees less than was bid.
-            var info = new TerritoryWarsAuctionGuildInfo { GuildId = g.Id, GuildInfo = _guilds.Snapshot(g, 0), AuctionPrice = (long)Math.Ceiling(BidValue(e) / BidUnit(true)), AuctionTime = e.Time * FollowDistanceCm };
+            var info = new TerritoryWarsAuctionGuildInfo { GuildId = g.Id, GuildInfo = _guilds.Snapshot(g, 0), AuctionPrice = (long)Math.Ceiling(BidValue(e) / BidUnit(true)), AuctionTime = e.Time * MsPerSecond };
             foreach (var point in state.Owners.Where(p => p.Value == g.Id && ZoneType(p.Key) == 3))
                 info.OccupyPointId[point.Key] = 1;
             a.GuildInfos[g.Id] = info;
@@ -124,7 +124,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
     /// </summary>
     private long Minimum(AuctionZone zone, long guildId, bool legacy)
     {
-        long least = Param("TerritoryAuctionMinBidCost", FollowDistanceCm);
+        long least = Param("TerritoryAuctionMinBidCost", 1000);
         var seated = Ranked(zone).Where(e => e.GuildId != guildId).Take(zone.Seats).ToArray();
         return seated.Length == 0 || seated.Length < zone.Seats ? least
             : Math.Max(least, (long)Math.Floor(BidValue(seated[^1]) / BidUnit(legacy)) + 1);
@@ -189,13 +189,13 @@ public sealed partial class TerritoryWarsService : IGameTicker
             Phase = round is null ? TerritoryAuctionPhase.TerritoryPhaseUnknown : round.Settled ? TerritoryAuctionPhase.TerritoryPhaseSettling
                 : type is 16 or 17 or 18 ? TerritoryAuctionPhase.TerritoryPhaseFinalAuction : Bidding(type) ? TerritoryAuctionPhase.TerritoryPhaseFreeAuction
                 : TerritoryAuctionPhase.TerritoryPhasePreparation,
-            FinishTime = (round?.FinalEnd ?? 0) * FollowDistanceCm,
+            FinishTime = (round?.FinalEnd ?? 0) * MsPerSecond,
         };
         foreach (var zone in round?.Zones.Values.ToArray() ?? [])
         {
             var ranked = new TerritoryAuctionZoneRank { ZoneId = zone.Id, Seats = zone.Seats };
             ranked.Bids.AddRange(Ranked(zone).Select(e => new TerritoryAuctionBidInfo
-                { GuildId = e.GuildId, BidAmount = e.Amount, BidTime = e.Time * FollowDistanceCm, Occupier = e.Occupier }));
+                { GuildId = e.GuildId, BidAmount = e.Amount, BidTime = e.Time * MsPerSecond, Occupier = e.Occupier }));
             ranks.Zones.Add(ranked);
         }
         return ranks;
@@ -219,7 +219,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
     {
         var g = Own(s);
         var error = BidEligibility(s, g, Round(), req.ZoneId, false, true);
-        if (error == 0 && req.InitialBid < Param("TerritoryAuctionMinBidCost", FollowDistanceCm)) error = 6125;
+        if (error == 0 && req.InitialBid < Param("TerritoryAuctionMinBidCost", 1000)) error = 6125;
         // Decimal keeps the product from overflowing long; the maximum must be at least the
         // initial bid times the multiplier divided by 10000, so a multiplier of 15000 on an
         // initial bid of 100 needs a maximum of 150 or more.
