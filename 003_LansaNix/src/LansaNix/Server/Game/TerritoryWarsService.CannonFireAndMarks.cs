@@ -298,7 +298,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
         var side = CommandSideOf(s);
         if (side is null) response.Result = ErrorCode.TerritoryPlayerNotInTerritory;
         else if (req.Pos is null || (type != DungeonMarkType.DungeonMarkCommander && type != DungeonMarkType.DungeonMarkTeamLeader)
-            || (req.BDel ? req.Pos.Id > CallMaxPlayers : req.Pos.Pos is null))
+            || (req.BDel ? req.Pos.Id > 2 * MarkSlots : req.Pos.Pos is null))
             response.Result = ErrorCode.RoleArgument;
         else if (MarkSlotsFor(s, side.Value, type) is not { } shared)
             response.Result = ErrorCode.TerritoryNoAuthority;
@@ -329,7 +329,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             GatherGuid = req.GatherGuid,
         };
         var side = CommandSideOf(s);
-        var (type, slot) = req.Pos is { Id: > 0 and <= CallMaxPlayers } p ? FromGlobalMarkId(p.Id) : (DungeonMarkType.DungeonMarkNone, -1);
+        var (type, slot) = req.Pos is { Id: > 0 and <= 2 * MarkSlots } p ? FromGlobalMarkId(p.Id) : (DungeonMarkType.DungeonMarkNone, -1);
         if (side is null) response.Result = ErrorCode.TerritoryPlayerNotInTerritory;
         else if (req.GatherType != DungeonGatherType.DungeonGatherMark || slot < 0) response.Result = ErrorCode.RoleArgument;
         else if (MarkSlotsFor(s, side.Value, type) is not { } slots) response.Result = ErrorCode.TerritoryNoAuthority;

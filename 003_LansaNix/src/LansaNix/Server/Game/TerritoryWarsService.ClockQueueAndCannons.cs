@@ -153,15 +153,15 @@ public sealed partial class TerritoryWarsService : IGameTicker
     {
         var role = LoadRole(s.Role!.Id);
         // A role already at the cap is sent home at once without changing its fatigue.
-        if (role.Fatigue >= CallMaxPlayers) { await FatigueReturnAsync(s); return; }
+        if (role.Fatigue >= 20) { await FatigueReturnAsync(s); return; }
         var step = Math.Max(1, Param("TerritoryFatigueBuffPileAddTime", 60_000_000) / MsPerSecond);
         var buffId = (int)Param("TerritoryFatigueBuffId", 4920001);
         var changed = false;
         if (_clock.Now >= role.LastFatigue + step)
         {
             // Several missed steps are added together: with a 60-step interval and 150 units since
-            // LastFatigue, 2 stacks are added, capped at CallMaxPlayers.
-            role.Fatigue = (int)Math.Min(CallMaxPlayers, role.Fatigue + (_clock.Now - role.LastFatigue) / step);
+            // LastFatigue, 2 stacks are added, capped at 20.
+            role.Fatigue = (int)Math.Min(20, role.Fatigue + (_clock.Now - role.LastFatigue) / step);
             role.LastFatigue = _clock.Now; await SaveRoleAsync(s.Role.Id, role); s.TerritoryWars = role; changed = true;
         }
         // The buff is rebuilt when fatigue changed or when the live pile count disagrees with the
@@ -174,7 +174,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
                 role.Fatigue);
         }
         // Checked again because the increase above may have just reached the cap.
-        if (role.Fatigue >= CallMaxPlayers) await FatigueReturnAsync(s);
+        if (role.Fatigue >= 20) await FatigueReturnAsync(s);
     }
     private async Task FatigueReturnAsync(GameSession s)
     {

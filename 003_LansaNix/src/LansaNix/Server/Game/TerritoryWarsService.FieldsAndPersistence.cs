@@ -97,8 +97,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
     const uint GlorySync = 5001;
     /// <summary>Mail ids, currency, chat lines and the siege's daily activity.</summary>
     const int GlorySeasonMail = 10502, GloryCurrency = 137, GatherChat = 4111011, SiegeActivity = 3401;
-    /// <summary>An emergency call takes at most this many players and lasts CallMs; the same cap
-    /// bounds fatigue, kept results and marks (two rows of MarkSlots).</summary>
+    /// <summary>An emergency call takes at most this many players and lasts CallMs.</summary>
     const int CallMaxPlayers = 20, MarkSlots = 10, EmergencyCall = 4909301, BattlefieldCommandRight = GuildHuntingService.CommanderRight;
     const long CallMs = 15000, CommandCommonCdMs = 10000;
     // Interaction condition kinds (LCConditionList data[0]).

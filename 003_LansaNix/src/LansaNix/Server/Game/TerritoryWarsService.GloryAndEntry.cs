@@ -265,7 +265,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
     private static int BattleKey(int round, int zone) => round * 100 + zone;
 
     private TerritoryWarsClock.Stage WarStage(int round) =>
-        _clock.RoundStage(round, [round == 2 ? MarkSlots
+        _clock.RoundStage(round, [round == 2 ? 10
             : round == 1 ? 6 : 14]);
 
     /// <summary>

@@ -50,9 +50,9 @@ public sealed partial class TerritoryWarsService : IGameTicker
         r.Result = result.ToByteArray();
         if (!next.Results.TryGetValue(r.Zone, out var zoneResults)) next.Results[r.Zone] = zoneResults = [];
         zoneResults.Add(r.Result);
-        // Only the newest CallMaxPlayers results per zone are kept; the oldest are dropped from
+        // Only the newest 20 results per zone are kept; the oldest are dropped from
         // the front.
-        if (zoneResults.Count > CallMaxPlayers) zoneResults.RemoveRange(0, zoneResults.Count - CallMaxPlayers);
+        if (zoneResults.Count > 20) zoneResults.RemoveRange(0, zoneResults.Count - 20);
         var roleChanges = new Dictionary<long, RoleState>();
         int rank = 0;
         // Rank is 1-based over loaded players only, by score, then damage, then the lower id;
@@ -172,7 +172,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             var resp = new DungeonStatisticsInfoWithDungeonResp();
             // Result 1204 covers too many ids, duplicate or unknown ids, and battles the caller
             // did not take part in.
-            if (req.StaisticsIds.Count > CallMaxPlayers || targets.Length != req.StaisticsIds.Distinct().Count() ||
+            if (req.StaisticsIds.Count > 20 || targets.Length != req.StaisticsIds.Distinct().Count() ||
                 targets.Any(r => !r.Players.ContainsKey(s.Role.Id))) resp.Result = 1204;
             else resp.DungeonStatistics.AddRange(targets.Select(StatisticsReport));
             await Send(s, id, resp);

@@ -161,10 +161,10 @@ public sealed partial class TerritoryWarsService
         history.SiegeWinInfo[run.City] = 1;
         if (!next.SiegeHistory.TryGetValue(run.City, out var siegeHistory)) next.SiegeHistory[run.City] = siegeHistory = [];
         siegeHistory.Add(history.ToByteArray());
-        // Only the newest CallMaxPlayers history entries per city are kept; the oldest are dropped
+        // Only the newest 20 history entries per city are kept; the oldest are dropped
         // first.
-        if (siegeHistory.Count > CallMaxPlayers)
-            siegeHistory.RemoveRange(0, siegeHistory.Count - CallMaxPlayers);
+        if (siegeHistory.Count > 20)
+            siegeHistory.RemoveRange(0, siegeHistory.Count - 20);
         var rolesChanged = new Dictionary<long, RoleState>();
         // Only participants marked Loaded get honor, valor and mail.
         foreach (var participant in run.Players.Values.Where(p => p.Loaded))
@@ -320,7 +320,7 @@ public sealed partial class TerritoryWarsService
             var resp = new DungeonStatisticsInfoWithDungeonResp();
             // The whole request is rejected with 1204 if there are too many ids, any id is unknown
             // or repeated, or the requester did not take part in every run asked for.
-            if (req.StaisticsIds.Count > CallMaxPlayers || saved.Length != req.StaisticsIds.Distinct().Count() || saved.Any(r => !r.Players.ContainsKey(s.Role.Id))) resp.Result = 1204;
+            if (req.StaisticsIds.Count > 20 || saved.Length != req.StaisticsIds.Distinct().Count() || saved.Any(r => !r.Players.ContainsKey(s.Role.Id))) resp.Result = 1204;
             else resp.DungeonStatistics.AddRange(saved.Select(SiegeStatistics));
             await Send(s, id, resp);
             return true;

@@ -168,9 +168,9 @@ public sealed partial class TerritoryWarsService : IGameTicker
     }
     /// <summary>
     /// When the parameter is missing or not a number, the carry limit falls back to
-    /// CommandCommonCdMs.
+    /// 10000.
     /// </summary>
-    long WorldCarryLimit()=>_data.Table("PublicParamConfig").TryGetValue("TerritoryWorldDropItemCarryLimit",out var table)&&table.ValueKind==JsonValueKind.Object&&table.TryGetProperty("133",out var v)?(long)(GameData.Number(v)??CommandCommonCdMs):CommandCommonCdMs;
+    long WorldCarryLimit()=>_data.Table("PublicParamConfig").TryGetValue("TerritoryWorldDropItemCarryLimit",out var table)&&table.ValueKind==JsonValueKind.Object&&table.TryGetProperty("133",out var v)?(long)(GameData.Number(v)??10000):10000;
     public async Task WorldDiedAsync(GameSession victim)
     {
         if(victim.Role==null||victim.Progress==null||victim.InstanceId!=0||victim.LineNumber!=1||!IsWorldTerritory(victim.SceneEntry))return;

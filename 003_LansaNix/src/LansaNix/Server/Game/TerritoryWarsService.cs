@@ -223,7 +223,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
         // Decimal keeps the product from overflowing long; the maximum must be at least the
         // initial bid times the multiplier divided by 10000, so a multiplier of 15000 on an
         // initial bid of 100 needs a maximum of 150 or more.
-        if (error == 0 && (req.MaxBid <= 0 || (decimal)req.MaxBid * 10000m < (decimal)req.InitialBid * Param("TerritoryAuctionMaxBidMinMultiplier", CallMs)))
+        if (error == 0 && (req.MaxBid <= 0 || (decimal)req.MaxBid * 10000m < (decimal)req.InitialBid * Param("TerritoryAuctionMaxBidMinMultiplier", 15000)))
             error = 6130;
         if (error == 0 && ((int)req.Style < 1 || (int)req.Style > 3)) error = 82;
         if (error != 0)
