@@ -60,7 +60,7 @@ public sealed partial class TerritoryWarsService : IGameTicker {
         public override EntityBase Entity() {
             EntityBase value = new() {
                 Uuid = (ulong)Uid,
-                EntityTemplateID = 4905010,
+                EntityTemplateID = ScenePointNpc,
                 EntityType = 1,
                 Face = Face,
                 State = EntityState.Alive,

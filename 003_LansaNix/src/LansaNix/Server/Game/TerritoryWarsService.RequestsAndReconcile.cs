@@ -33,27 +33,27 @@ public sealed partial class TerritoryWarsService : IGameTicker {
             case 83001: await Send(s, id, new TerritoryWarsGetMapDataResp { Data = MapData(TerritoryWarsGetMapDataReq.Parser.ParseFrom(body.Span)) }); break;
             case 83008: await Send(s, id, new TerritoryWarsGetGuildDataResp { GuildData = GuildData(Own(s)?.Id ?? 0) }); break;
             case 83012: await Send(s, id, StageData()); break;
-            case 83007: await SetCampAsync(s, PvpSetRoleCampReq.Parser.ParseFrom(body.Span)); break;
-            case 83010: await LegacyBidAsync(s, TerritoryWarsAuctionReq.Parser.ParseFrom(body.Span)); break;
-            case 83011: await LegacyQueryAsync(s, GetTerritoryWarsAuctionInfoReq.Parser.ParseFrom(body.Span)); break;
-            case 83014: await HistoryAsync(s, GetTerritoryWarsHistoryStatisticsReq.Parser.ParseFrom(body.Span)); break;
+            case Camp: await SetCampAsync(s, PvpSetRoleCampReq.Parser.ParseFrom(body.Span)); break;
+            case LegacyBid: await LegacyBidAsync(s, TerritoryWarsAuctionReq.Parser.ParseFrom(body.Span)); break;
+            case LegacyQuery: await LegacyQueryAsync(s, GetTerritoryWarsAuctionInfoReq.Parser.ParseFrom(body.Span)); break;
+            case History: await HistoryAsync(s, GetTerritoryWarsHistoryStatisticsReq.Parser.ParseFrom(body.Span)); break;
             case 83018: s.TerritoryMinimapOpen = TerritoryWarsMapOpenMinimapStatus.Parser.ParseFrom(body.Span).IsOpen; if (s.TerritoryMinimapOpen) await SendMarkersAsync(s); break;
             case 83022: await CancelQueueAsync(s, TerritoryWarQueueExitReason.Cancel); await Send(s, id, new TerritoryWarQueueCancelRes()); break;
-            case 83024: await DonateMaterialsAsync(s); break;
-            case 44402: await SiegeBaseAsync(s, GetSiegeBaseInfoReq.Parser.ParseFrom(body.Span)); break;
-            case 44403: await SiegeHistoryAsync(s, SiegeCityHistoryInfoReq.Parser.ParseFrom(body.Span)); break;
+            case SubmitDrop: await DonateMaterialsAsync(s); break;
+            case SiegeBaseQuery: await SiegeBaseAsync(s, GetSiegeBaseInfoReq.Parser.ParseFrom(body.Span)); break;
+            case SiegeHistoryQuery: await SiegeHistoryAsync(s, SiegeCityHistoryInfoReq.Parser.ParseFrom(body.Span)); break;
             case 32275: await Send(s, id, new GuildWartimeStoreItemAddResp { Result = 28 }); break;
-            case 30407: await SetMarkAsync(s, DungeonSetMarkPosReq.Parser.ParseFrom(body.Span)); break;
-            case 30431: await GatherAsync(s, DungeonGatherMarkPosReq.Parser.ParseFrom(body.Span)); break;
-            case 30436: await CommandMarkAsync(s, GvgWarUpdateCommandMarkReq.Parser.ParseFrom(body.Span)); break;
-            case 30119: await TeleportResponseAsync(s, DungeonTeleportResponseReq.Parser.ParseFrom(body.Span)); break;
-            case 83400: await GloryRewardAsync(s, BattleGloryRankRewardReq.Parser.ParseFrom(body.Span)); break;
+            case SetMark: await SetMarkAsync(s, DungeonSetMarkPosReq.Parser.ParseFrom(body.Span)); break;
+            case GatherMark: await GatherAsync(s, DungeonGatherMarkPosReq.Parser.ParseFrom(body.Span)); break;
+            case CommandMark: await CommandMarkAsync(s, GvgWarUpdateCommandMarkReq.Parser.ParseFrom(body.Span)); break;
+            case TeleportResponse: await TeleportResponseAsync(s, DungeonTeleportResponseReq.Parser.ParseFrom(body.Span)); break;
+            case GloryRankReward: await GloryRewardAsync(s, BattleGloryRankRewardReq.Parser.ParseFrom(body.Span)); break;
             case 84031: await BidAsync(s, TerritoryAuctionBidReq.Parser.ParseFrom(body.Span)); break;
             case 84032: await SendRanksAsync(s); break;
-            case 84033: await AutoSetAsync(s, TerritoryAutoBidSetReq.Parser.ParseFrom(body.Span)); break;
-            case 84034: await AutoCancelAsync(s, TerritoryAutoBidCancelReq.Parser.ParseFrom(body.Span)); break;
+            case AutoSet: await AutoSetAsync(s, TerritoryAutoBidSetReq.Parser.ParseFrom(body.Span)); break;
+            case AutoCancel: await AutoCancelAsync(s, TerritoryAutoBidCancelReq.Parser.ParseFrom(body.Span)); break;
             case 84035: await SendAutoAsync(s); break;
-            case 84081: await WarHallAsync(s); break;
+            case WarHall: await WarHallAsync(s); break;
          }
       }
       finally {

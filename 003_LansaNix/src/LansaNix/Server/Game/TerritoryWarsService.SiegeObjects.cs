@@ -41,7 +41,7 @@ public sealed partial class TerritoryWarsService
     /// stage, point 268 from stage 2 on, any other point once its refresh window has ended.</summary>
     private bool SiegePointStands(SiegeRunState r, int point)
     {
-        if (point == 214)
+        if (point == SiegeCampGatePoint)
         {
             return r.Stage == 0;
         }
