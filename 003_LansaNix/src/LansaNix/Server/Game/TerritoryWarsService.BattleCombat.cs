@@ -13,10 +13,10 @@ public sealed partial class TerritoryWarsService : IGameTicker
     }
     public bool Hostile(GameSession a, GameSession b) {
         if (SiegeHostile(a, b)) return true;
-        { Battle? ba = a.TerritoryBattle; return ba is not null && ReferenceEquals(b.TerritoryBattle, ba) && Active(ba) && Member(a, ba) && Member(b, ba) && OwnId(a) != OwnId(b); }
+        { Battle? battle = a.TerritoryBattle; return battle is not null && ReferenceEquals(b.TerritoryBattle, battle) && Active(battle) && Member(a, battle) && Member(b, battle) && OwnId(a) != OwnId(b); }
     }
     public bool CanHitObjective(GameSession s, LansaNix.Server.Maps.MonsterUnit m) {
-        { SiegeRun? sr = s.SiegeBattle; if (sr is not null && m.InstanceId == sr.Room.Id) return SiegeCanHit(s, m, sr); }
+        { SiegeRun? siege = s.SiegeBattle; if (siege is not null && m.InstanceId == siege.Room.Id) return SiegeCanHit(s, m, siege); }
         { Battle? b = s.TerritoryBattle; if (b is null || m.InstanceId != b.Room.Id) return true;
         if (!Active(b) || !Member(s, b)) return false;
         if (MachineGuild(m) is { } owner) return owner != b.State.Players[s.Role!.Id].Guild;
@@ -66,22 +66,22 @@ public sealed partial class TerritoryWarsService : IGameTicker
     private async Task DamageRecordedAsync(GameSession s, LansaNix.Server.Maps.MonsterUnit m, long amount) {
         Battle? b = s.TerritoryBattle;
         if (b is null || !Active(b) || m.InstanceId != b.Room.Id || s.Role is null) return;
-        using var _j = await EnterGateAsync("territory/battle damage", s, null); using var _s = StageState(); try {
+        using var reservation = await EnterGateAsync("territory/battle damage", s, null); using var staged = StageState(); try {
         // Every condition is checked again after the gate is entered, because the session may have
         // left the battle or the battle may have ended while this call was waiting.
         if (!ReferenceEquals(s.TerritoryBattle, b) || !Active(b) || m.InstanceId != b.Room.Id || s.Role is null) return;
         if (b.State.Players.TryGetValue(s.Role.Id, out Participant? p)) p.Damage += Math.Max(0, amount);
         foreach ((int id, LansaNix.Server.Maps.MonsterUnit item) in b.Actors) if (ReferenceEquals(item, m)) b.State.Points[id].Hp = item.Hp;
-        await SaveAsync(state); } finally { _s.Dispose(); _gate.Release(); _j?.Dispose(); } }
+        await SaveAsync(state); } finally { staged.Dispose(); _gate.Release(); reservation?.Dispose(); } }
     private async Task BattleHealRecordedAsync(GameSession s, long amount) {
         Battle? b = s.TerritoryBattle;
         if (amount <= 0 || b is null || s.Role is null) return;
-        using var _j = await EnterGateAsync("territory/battle heal", s, null); using var _s = StageState(); try {
-        if (ReferenceEquals(s.TerritoryBattle, b) && s.Role is not null && b.State.Players.TryGetValue(s.Role.Id, out Participant? p)) { p.Healed += amount; await SaveAsync(state); } } finally { _s.Dispose(); _gate.Release(); _j?.Dispose(); } }
+        using var reservation = await EnterGateAsync("territory/battle heal", s, null); using var staged = StageState(); try {
+        if (ReferenceEquals(s.TerritoryBattle, b) && s.Role is not null && b.State.Players.TryGetValue(s.Role.Id, out Participant? p)) { p.Healed += amount; await SaveAsync(state); } } finally { staged.Dispose(); _gate.Release(); reservation?.Dispose(); } }
     private async Task PvpRecordedAsync(GameSession s, GameSession victim, long amount, bool lethal) {
         Battle? b = s.TerritoryBattle;
         if (b is null || !Hostile(s, victim)) return;
-        using var _j = await EnterGateAsync("territory/battle pvp", s, null); using var _st = StageState(); try {
+        using var reservation = await EnterGateAsync("territory/battle pvp", s, null); using var staged = StageState(); try {
         if (!ReferenceEquals(s.TerritoryBattle, b) || !Hostile(s, victim)) return;
         RoleState? next = null; Participant attacker = b.State.Players[s.Role!.Id], target = b.State.Players[victim.Role!.Id]; attacker.Damage += Math.Max(0, amount); target.Taken += Math.Max(0, amount);
         // Fatigue rises only when the kill count falls inside a configured [min, max] row, and it
@@ -93,21 +93,21 @@ public sealed partial class TerritoryWarsService : IGameTicker
         RoleItemPlanBuilder plan = _roles.NewTransaction(); Save(state, plan); if (next is not null) SaveRole(s.Role.Id, next, plan); await _roles.CommitAsync(plan, "territory/battle-pvp");
         // The session's fatigue state is replaced only after the commit succeeds, so a failed
         // commit leaves the in-memory role unchanged.
-        PublishCommitted(state); if (next is not null) s.TerritoryWars = next; } finally { _st.Dispose(); _gate.Release(); _j?.Dispose(); } }
+        PublishCommitted(state); if (next is not null) s.TerritoryWars = next; } finally { staged.Dispose(); _gate.Release(); reservation?.Dispose(); } }
     private async Task KilledAsync(GameSession s, LansaNix.Server.Maps.MonsterUnit m) {
         Battle? b = s.TerritoryBattle; if (b is null || !Active(b) || !Member(s, b) || m.InstanceId != b.Room.Id) return;
-        LansaNix.Server.Accounts.Role? owning = s.Role; var att = s.Attachment;
-        using var _j = await EnterGateAsync("territory/battle actor kill", s, null); using var _stk = StageState(); try {
+        LansaNix.Server.Accounts.Role? owning = s.Role; var attachment = s.Attachment;
+        using var reservation = await EnterGateAsync("territory/battle actor kill", s, null); using var staged = StageState(); try {
         // Comparing the role and attachment with the values captured before the wait drops the
         // kill if the session switched role or attachment while queued on the gate.
-        if (!ReferenceEquals(s.Role, owning) || !ReferenceEquals(s.Attachment, att) || !Active(b) || !Member(s, b)) return;
-        var cp = b.Actors.FirstOrDefault(x => ReferenceEquals(x.Value, m));
+        if (!ReferenceEquals(s.Role, owning) || !ReferenceEquals(s.Attachment, attachment) || !Active(b) || !Member(s, b)) return;
+        var actor = b.Actors.FirstOrDefault(x => ReferenceEquals(x.Value, m));
         /* Non-capture creature death — award the configured participant score. */
-        if (cp.Value is null) { await ScoreKillAsync(b, owning!.Id, m); return; }
+        if (actor.Value is null) { await ScoreKillAsync(b, owning!.Id, m); return; }
         // CapturedActors.Add fails for a uid already recorded, so a second kill report for the
         // same actor never triggers a second capture or score award.
-        if (!b.State.Points.TryGetValue(cp.Key, out CapturePoint? p) || !b.CapturedActors.Add(m.Uid)) return;
-        long guild = Own(s).Id; await CaptureAsync(b, p, guild, async () => { (p.Hp, p.RespawnAt) = (0, _clock.Now + Gvg("GVGEmperiumReviveTime", 30)); b.State.Players[owning!.Id].Score += LansaNix.Server.Data.Config.WarzoneTaskConfig.ScoreOf(_data, 1, m.Template.NpcId); await SaveAsync(state); }); } finally { _stk.Dispose(); _gate.Release(); _j?.Dispose(); } }
+        if (!b.State.Points.TryGetValue(actor.Key, out CapturePoint? p) || !b.CapturedActors.Add(m.Uid)) return;
+        long guild = Own(s).Id; await CaptureAsync(b, p, guild, async () => { (p.Hp, p.RespawnAt) = (0, _clock.Now + Gvg("GVGEmperiumReviveTime", 30)); b.State.Players[owning!.Id].Score += LansaNix.Server.Data.Config.WarzoneTaskConfig.ScoreOf(_data, 1, m.Template.NpcId); await SaveAsync(state); }); } finally { staged.Dispose(); _gate.Release(); reservation?.Dispose(); } }
     private async Task ScoreKillAsync(Battle b, long role, LansaNix.Server.Maps.MonsterUnit m) { long add = LansaNix.Server.Data.Config.WarzoneTaskConfig.ScoreOf(_data, 2, m.Template.NpcId); if (add > 0 && b.State.Players.TryGetValue(role, out Participant? p)) { p.Score += add; await SaveAsync(state); } }
     private async Task CaptureAsync(Battle b, CapturePoint p, long guild, Func<Task>? afterCapture = null) {
         bool changed = p.Owner != guild;
@@ -124,13 +124,13 @@ public sealed partial class TerritoryWarsService : IGameTicker
         await UpdateFieldBuffsAsync(b);
     }
     private async Task DiedAsync(GameSession s) {
-        LansaNix.Server.Accounts.Role? owning = s.Role; var att = s.Attachment;
+        LansaNix.Server.Accounts.Role? owning = s.Role; var attachment = s.Attachment;
         await CancelQueueAsync(s, Romsg.TerritoryWarQueueExitReason.Dead); Battle? b = s.TerritoryBattle;
         if (b is null || owning is null) return;
         Participant p;
-        { using var _joined = await EnterGateAsync("territory/battle death", s, null); using var _stk = StageState(); try {
-            if (!ReferenceEquals(s.Role, owning) || !ReferenceEquals(s.Attachment, att) || !b.State.Players.TryGetValue(owning.Id, out Participant? pp)) return;
-            pp.Deaths++; pp.DeadUntil = _clock.Now + Gvg("GVGReviveCountDown", 15); await SaveAsync(state); } finally { _stk.Dispose(); _gate.Release(); _joined?.Dispose(); } }
+        { using var reservation = await EnterGateAsync("territory/battle death", s, null); using var staged = StageState(); try {
+            if (!ReferenceEquals(s.Role, owning) || !ReferenceEquals(s.Attachment, attachment) || !b.State.Players.TryGetValue(owning.Id, out Participant? entry)) return;
+            entry.Deaths++; entry.DeadUntil = _clock.Now + Gvg("GVGReviveCountDown", 15); await SaveAsync(state); } finally { staged.Dispose(); _gate.Release(); reservation?.Dispose(); } }
         // The lookup is done after the gate is released, so it depends on the participant entry
         // still being present.
         p = b.State.Players[owning.Id];

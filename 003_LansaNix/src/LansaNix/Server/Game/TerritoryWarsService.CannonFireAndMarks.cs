@@ -148,8 +148,8 @@ public sealed partial class TerritoryWarsService : IGameTicker
     /// turned along the aim.</summary>
     static Vec3 Muzzle(CannonUnit unit, GVGCannonConfig cfg, Vec3 dir)
     {
-        var o = cfg.FireOffset;
-        double side = o.Length > 0 ? o[0] / 100.0 : 0, height = o.Length > 1 ? o[1] / 100.0 : 0, fwd = o.Length > 2 ? o[2] / 100.0 : 0;
+        var offset = cfg.FireOffset;
+        double side = offset.Length > 0 ? offset[0] / 100.0 : 0, height = offset.Length > 1 ? offset[1] / 100.0 : 0, fwd = offset.Length > 2 ? offset[2] / 100.0 : 0;
         double h = Math.Sqrt(dir.X * dir.X + dir.Z * dir.Z);
         // With a vertical aim the horizontal heading is undefined, so the offset falls back to
         // facing +Z.

@@ -420,14 +420,14 @@ public sealed partial class TerritoryWarsService : IGameTicker
         if (round >= 2)
             for (int i = 0; i < 4; i++)
             {
-                var object_ = FieldPosition(map, center, i);
+                var spot = FieldPosition(map, center, i);
                 battle.Points[i + 1] = new CapturePoint
                 {
                     Id = i + 1,
                     EditorPoint = 100 + i,
-                    X = object_.X,
-                    Y = object_.Y,
-                    Z = object_.Z
+                    X = spot.X,
+                    Y = spot.Y,
+                    Z = spot.Z
                 };
             }
         // Every qualified guild starts with zero score and zero resources, so later lookups find

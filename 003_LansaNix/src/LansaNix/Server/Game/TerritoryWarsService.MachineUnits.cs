@@ -59,7 +59,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
                 {
                     (101L, template.MaxHp),
                     (2000L, template.MaxHp),
-                    (2002L, (long)template.Level),
+                    (2002L, template.Level),
                 })
                 {
                     observed.Property.Add(new AoIProperty { Idx = idx, Data = value, BaseData = value });

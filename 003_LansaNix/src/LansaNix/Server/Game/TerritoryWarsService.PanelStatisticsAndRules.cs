@@ -169,7 +169,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
         };
 
     JsonElement? ResultRule(int id)
-        => (JsonElement?)_data.Table("TerritoryWarResultRuleConfig").Values.Where(r => Data.GameData.Int(r, "_iRuleID") == id).Select(r => (JsonElement?)r).FirstOrDefault();
+        => _data.Table("TerritoryWarResultRuleConfig").Values.Where(r => Data.GameData.Int(r, "_iRuleID") == id).Select(r => (JsonElement?)r).FirstOrDefault();
 
     private IReadOnlyCollection<Accounts.GuildStore.State> ApplyAuctionResultRule(WorldState next, AuctionRound round)
     {

@@ -60,13 +60,13 @@ public sealed partial class TerritoryWarsService : IGameTicker
         foreach (var p in r.Players.Values.Where(p => p.Loaded).OrderByDescending(p => p.Score).ThenByDescending(p => p.Damage).ThenBy(p => p.Id))
         {
             rank++;
-            var sr = LoadRole(p.Id);
+            var role = LoadRole(p.Id);
             // One reward per role per epoch, round and zone: a key already paid or pending skips
             // the role, and it still takes up its rank.
             string roleKey = $"{_clock.Epoch}:{r.Round}:{r.Zone}";
-            if (sr.Paid.Contains(roleKey) || sr.Pending.ContainsKey(roleKey)) continue;
-            sr.Honor += p.Score;
-            sr.Valor += p.Kills;
+            if (role.Paid.Contains(roleKey) || role.Pending.ContainsKey(roleKey)) continue;
+            role.Honor += p.Score;
+            role.Valor += p.Kills;
             // An offline role gets a detached session so its award tables can still be resolved
             // from stored role and progress data.
             var s = _sessions.All().FirstOrDefault(s => s.Role?.Id == p.Id) ?? new GameSession(null, null) { Role = _roles.Get(p.Id), Progress = _roles.LoadProgress(p.Id) };
@@ -79,12 +79,12 @@ public sealed partial class TerritoryWarsService : IGameTicker
             }
             // Grants with the same entry and bind flag are merged into one, with their counts
             // summed.
-            sr.Pending[roleKey] = grants.GroupBy(x => (x.Entry, x.Bind)).Select(g => new Grant(g.Key.Entry, g.Sum(x => x.Count), g.Key.Bind)).ToList();
-            roleChanges[p.Id] = sr;
+            role.Pending[roleKey] = grants.GroupBy(x => (x.Entry, x.Bind)).Select(g => new Grant(g.Key.Entry, g.Sum(x => x.Count), g.Key.Bind)).ToList();
+            roleChanges[p.Id] = role;
         }
         var rolePlan = _accounts.NewTransaction();
         Save(next, rolePlan);
-        foreach (var (id, sr) in roleChanges) SaveRole(id, sr, rolePlan);
+        foreach (var (id, role) in roleChanges) SaveRole(id, role, rolePlan);
         // This must match roleKey above; every role in roleChanges got a Pending entry under this
         // key, so the lookup below cannot miss.
         string settlementKey = $"{_clock.Epoch}:{r.Round}:{r.Zone}";
@@ -158,7 +158,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             foreach (var entry in entries.EnumerateArray())
                 if (entry.ValueKind == System.Text.Json.JsonValueKind.Array && entry.GetArrayLength() >= 2 && (GameData.Number(entry[1]) ?? 0) > 0)
                     grants.Add(new Grant((int)(GameData.Number(entry[0]) ?? 0), (int)(GameData.Number(entry[1]) ?? 0), entry.GetArrayLength() > 2 ? (int)(GameData.Number(entry[2]) ?? 0) : 0));
-        grants.AddRange(_rewards.RollAwardBound(id, s).Select(g => new Grant(g.Item1, g.Item2, g.Item3)));
+        grants.AddRange(_rewards.RollAwardBound(id, s).Select(g => new Grant(g.Item, g.Count, g.Bind)));
     }
     public async Task<bool> SharedAsync(GameSession s, uint id, ReadOnlyMemory<byte> body)
     {
@@ -219,10 +219,10 @@ public sealed partial class TerritoryWarsService : IGameTicker
             var group = new TerritoryWarsWarHallDonateRankGroup();
             foreach (var m in guild.Members.Values)
             {
-                var sr = LoadRole(m.RoleId);
+                var role = LoadRole(m.RoleId);
                 // Donations are keyed by time, so each period sums only entries at or after its
                 // start.
-                long donated = sr.Donations.Where(x => x.Key >= start).Sum(x => x.Value);
+                long donated = role.Donations.Where(x => x.Key >= start).Sum(x => x.Value);
                 if (donated > 0) group.Entries.Add(new TerritoryWarsWarHallDonateRankEntry { PlayerId = m.RoleId, GuildPosition = m.Official, DonateCount = donated });
             }
             // ORDER BY donatecount DESC, roleid: an equal total is a tie, and

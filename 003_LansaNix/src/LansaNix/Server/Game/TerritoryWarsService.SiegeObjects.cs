@@ -549,8 +549,8 @@ public sealed partial class TerritoryWarsService
         {
             return;
         }
-        var period = NPCConfig.Get(_data, 4900002)?.Ai is { } bin
-            && AIConfig.Get(_data, bin) is { AttackTickTime: > 0 } ai ? ai.AttackTickTime : 100;
+        var period = NPCConfig.Get(_data, 4900002)?.Ai is { } aiId
+            && AIConfig.Get(_data, aiId) is { AttackTickTime: > 0 } ai ? ai.AttackTickTime : 100;
         ram.NextSwingMs = now + period;
         var radius = ((NPCConfig.Get(_data, 4900002)?.PrefabRadius ?? 0)
             + (NPCConfig.Get(_data, gate.Template.NpcId)?.PrefabRadius ?? 0)) / 100f;

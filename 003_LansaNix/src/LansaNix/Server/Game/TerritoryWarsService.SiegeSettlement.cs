@@ -329,10 +329,10 @@ public sealed partial class TerritoryWarsService
         // 30106 is accepted with no reply while inside a siege, even from a non-member.
         if (id == 30106) return true;
         if (!SiegeMember(s, b)) return false;
-        var d = SiegeStatistics(b.State);
-        if (id == 30117) await Send(s, id, new GetDungeonStatisticsInDungeonResp { DungeonStatistics = d });
-        else if (id == 30116) { var r = new DungeonStatisticsModuleRsp { StatisticsId = d.StatisticsId, DungeonId = d.DungeonId, StatisticsTime = d.StatisticsTime };
-            r.SceneStatistics.Add(d.SceneStatistics); await Send(s, id, r); }
+        var report = SiegeStatistics(b.State);
+        if (id == 30117) await Send(s, id, new GetDungeonStatisticsInDungeonResp { DungeonStatistics = report });
+        else if (id == 30116) { var r = new DungeonStatisticsModuleRsp { StatisticsId = report.StatisticsId, DungeonId = report.DungeonId, StatisticsTime = report.StatisticsTime };
+            r.SceneStatistics.Add(report.SceneStatistics); await Send(s, id, r); }
         else if (id == 30110)
         {
             var r = new DungeonStatisticsRes(); var scene = new DungeonStatisticsInfo { DungeonMapId = SiegeScene };

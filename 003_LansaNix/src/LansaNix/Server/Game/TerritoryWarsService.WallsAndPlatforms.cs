@@ -49,10 +49,10 @@ public sealed partial class TerritoryWarsService : IGameTicker
             if (cells.Count == 0) continue;
             // The lane is treated as one bounding rectangle over all its cells, so any gap between
             // cells counts as bridged.
-            var minX = cells.Min(c => c.Item1);
-            var maxX = cells.Max(c => c.Item1);
-            var minZ = cells.Min(c => c.Item2);
-            var maxZ = cells.Max(c => c.Item2);
+            var minX = cells.Min(c => c.X);
+            var maxX = cells.Max(c => c.X);
+            var minZ = cells.Min(c => c.Z);
+            var maxZ = cells.Max(c => c.Z);
             // Cells are unit squares with the cell coordinate as their lower corner, so the upper
             // bound is exclusive at max + 1; cells 3..5 cover X from 3 up to but not including 6.
             bool In(Romsg.Vec3 p) => p.X >= minX && p.X < maxX + 1 && p.Z >= minZ && p.Z < maxZ + 1;
@@ -73,11 +73,11 @@ public sealed partial class TerritoryWarsService : IGameTicker
             // Points that already hold a unit or were destroyed are skipped, which makes repeated
             // calls spawn only the missing vehicles.
             if (battle.Objects.ContainsKey(point) || battle.State.Destroyed.Contains(point)
-                || !map.Points.TryGetValue(point, out var vp)
+                || !map.Points.TryGetValue(point, out var spot)
                 || NPCConfig.Get(_data, npc) is not { Camp: 1 or 2 } cfg) continue;
             // camp 1 vehicles belong to the attackers, camp 2 to the defenders.
             var owner = cfg.Camp == 1 ? battle.State.Attack : battle.State.Defense;
-            if (NewVehicle(npc, battle.Room, map.Grounded(vp), 0, cfg.Camp, owner) is not { } unit) continue;
+            if (NewVehicle(npc, battle.Room, map.Grounded(spot), 0, cfg.Camp, owner) is not { } unit) continue;
             // Stored hp carries damage over from a respawn; it only lowers the template hp, and a
             // stored 0 leaves full hp.
             if (battle.State.ObjectHp.TryGetValue(point, out var hp) && hp > 0) unit.Hp = Math.Min(unit.Hp, hp);

@@ -85,7 +85,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             await EjectCannonOperatorAsync(cannon);
             await _guilds.MachineGoneAsync(cannon.Builder, cannon.Uid);
             // The prop is removed only after the body stays visible for BodyRemainMs plus 200 ms.
-            RemoveWreck(standing.Item2, cannon);
+            RemoveWreck(standing.Room, cannon);
         }
         else if (m is VehicleUnit vehicle && _vehicles.TryRemove(vehicle.Uid, out var parked))
         {
@@ -94,7 +94,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
             foreach (var rider in vehicle.Seats.OfType<GameSession>().ToList()) await GetOffAsync(rider, true);
             await EndRepairAsync(vehicle);
             await _guilds.MachineGoneAsync(vehicle.Owner, vehicle.Uid);
-            RemoveWreck(parked.Item2, vehicle);
+            RemoveWreck(parked.Room, vehicle);
         }
     }
 
@@ -107,20 +107,20 @@ public sealed partial class TerritoryWarsService : IGameTicker
     /// </summary>
     private async Task EndWarMachinesAsync(InstanceService.Room room)
     {
-        foreach (var (uid, cannon) in _cannons.Where(p => p.Value.Item2 == room).ToList())
+        foreach (var (uid, cannon) in _cannons.Where(p => p.Value.Room == room).ToList())
             if (_cannons.TryRemove(uid, out _))
             {
-                await EjectCannonOperatorAsync(cannon.Item1);
-                await _instances.RemovePropAsync(room, cannon.Item1);
-                await _guilds.MachineGoneAsync(cannon.Item1.Builder, uid);
+                await EjectCannonOperatorAsync(cannon.Unit);
+                await _instances.RemovePropAsync(room, cannon.Unit);
+                await _guilds.MachineGoneAsync(cannon.Unit.Builder, uid);
             }
-        foreach (var (uid, vehicle) in _vehicles.Where(p => p.Value.Item2 == room).ToList())
+        foreach (var (uid, vehicle) in _vehicles.Where(p => p.Value.Room == room).ToList())
             if (_vehicles.TryRemove(uid, out _))
             {
-                foreach (var rider in vehicle.Item1.Seats.OfType<GameSession>().ToList()) await GetOffAsync(rider, true);
-                await EndRepairAsync(vehicle.Item1);
-                await _instances.RemovePropAsync(room, vehicle.Item1);
-                await _guilds.MachineGoneAsync(vehicle.Item1.Owner, uid);
+                foreach (var rider in vehicle.Unit.Seats.OfType<GameSession>().ToList()) await GetOffAsync(rider, true);
+                await EndRepairAsync(vehicle.Unit);
+                await _instances.RemovePropAsync(room, vehicle.Unit);
+                await _guilds.MachineGoneAsync(vehicle.Unit.Owner, uid);
             }
     }
 
@@ -133,20 +133,20 @@ public sealed partial class TerritoryWarsService : IGameTicker
         {
             // Only machines no longer alive are cleared when a result is settled; live machines
             // stay until the war ends.
-            foreach (var (uid, cannon) in _cannons.Where(p => p.Value.Item2 == battle.Room && !MachineAlive(p.Value.Item1)).ToList())
+            foreach (var (uid, cannon) in _cannons.Where(p => p.Value.Room == battle.Room && !MachineAlive(p.Value.Unit)).ToList())
                 if (_cannons.TryRemove(uid, out _))
                 {
-                    await EjectCannonOperatorAsync(cannon.Item1);
-                    await _instances.RemovePropAsync(battle.Room, cannon.Item1);
-                    await _guilds.MachineGoneAsync(cannon.Item1.Builder, uid);
+                    await EjectCannonOperatorAsync(cannon.Unit);
+                    await _instances.RemovePropAsync(battle.Room, cannon.Unit);
+                    await _guilds.MachineGoneAsync(cannon.Unit.Builder, uid);
                 }
-            foreach (var (uid, vehicle) in _vehicles.Where(p => p.Value.Item2 == battle.Room && !MachineAlive(p.Value.Item1)).ToList())
+            foreach (var (uid, vehicle) in _vehicles.Where(p => p.Value.Room == battle.Room && !MachineAlive(p.Value.Unit)).ToList())
                 if (_vehicles.TryRemove(uid, out _))
                 {
-                    foreach (var rider in vehicle.Item1.Seats.OfType<GameSession>().ToList()) await GetOffAsync(rider, true);
-                    await EndRepairAsync(vehicle.Item1);
-                    await _instances.RemovePropAsync(battle.Room, vehicle.Item1);
-                    await _guilds.MachineGoneAsync(vehicle.Item1.Owner, uid);
+                    foreach (var rider in vehicle.Unit.Seats.OfType<GameSession>().ToList()) await GetOffAsync(rider, true);
+                    await EndRepairAsync(vehicle.Unit);
+                    await _instances.RemovePropAsync(battle.Room, vehicle.Unit);
+                    await _guilds.MachineGoneAsync(vehicle.Unit.Owner, uid);
                 }
         }, nameof(SiegeMachinesSettled));
     }

@@ -18,10 +18,10 @@ public sealed partial class TerritoryWarsService : IGameTicker
         // whose map config lists at least one PvP mode. Otherwise they are never hostile.
         if(a.Role==null||b.Role==null||a.Role.Id==b.Role.Id||a.SceneLoading||b.SceneLoading||a.InstanceId!=0||b.InstanceId!=0||a.LineNumber!=1||b.LineNumber!=1||a.WorldScene!=b.WorldScene||!IsWorldTerritory(a.SceneEntry)||_data.Row("MapConfig",a.SceneEntry) is not {} config||!config.TryGetProperty("_kPVPMod",out var modes)||modes.ValueKind!=JsonValueKind.Array||modes.GetArrayLength()==0)return false;
         // Members of the same non-zero owner are never hostile to each other.
-        long ao=Own(a)?.Id??0,bo=Own(b)?.Id??0;if(ao!=0&&ao==bo)return false;
-        int aw=a.TerritoryWars?.Camp??LoadRole(a.Role.Id).Camp;
+        long ownerA=Own(a)?.Id??0,ownerB=Own(b)?.Id??0;if(ownerA!=0&&ownerA==ownerB)return false;
+        int campA=a.TerritoryWars?.Camp??LoadRole(a.Role.Id).Camp;
         // Camp 2 is hostile to anyone. Camp 3 is hostile only while it belongs to an owner.
-        return aw==2||(aw==3&&ao!=0);
+        return campA==2||(campA==3&&ownerA!=0);
     }
     public int WorldCampOf(GameSession s)=>s.TerritoryWars?.Camp??1;
     public bool WorldRivals(GameSession killer,GameSession victim)
@@ -29,9 +29,9 @@ public sealed partial class TerritoryWarsService : IGameTicker
         if(!WorldHostile(killer,victim))return false;
         // Rivals require both killer and victim to have a positive owner id, and the two ids must
         // differ.
-        long o=OwnId(killer);if(o<=0)return false;
+        long killerOwner=OwnId(killer);if(killerOwner<=0)return false;
         long owner=OwnId(victim);
-        return owner>0&&o!=owner;
+        return owner>0&&killerOwner!=owner;
     }
     bool WorldScene(GameSession s)=>s.Role!=null&&!s.SceneLoading&&s.InstanceId==0&&s.LineNumber==1&&IsWorldTerritory(s.SceneEntry);
     ReservationKey[] SceneKeys(GameSession s)=>WorldScene(s)||s.TerritoryBattle is {} b&&s.InstanceId==b.Room.Id||s.SiegeBattle is {} siege&&s.InstanceId==siege.Room.Id?MutationKeys(s):[];

@@ -325,7 +325,7 @@ public sealed partial class TerritoryWarsService
                         NPCConfig.Get(_data, o.Value.Template.NpcId) is { NoSelected: 0 })
             .Select(o => $"{o.Key}={o.Value.Template.NpcId}#{o.Value.Uid} " +
                          (o.Value.Dead ? "dead" : $"{o.Value.Hp}/{o.Value.Template.MaxHp}") +
-                         (o.Value.March is { } mm ? mm.Arrived ? " arrived" : mm.Halted ? " held" : " marching" : "")))
+                         (o.Value.March is { } march ? march.Arrived ? " arrived" : march.Halted ? " held" : " marching" : "")))
         + (b.State.Refresh.Count > 0 ? "; back: " + string.Join(", ",
             b.State.Refresh.Select(p => $"{p.Key} in {Math.Max(0, p.Value[1] - _clock.Now * 1000) / 1000}s")) : "");
 

@@ -24,9 +24,9 @@ public sealed partial class TerritoryWarsService : IGameTicker
             var old = Round().Zones[zone].Entries.FirstOrDefault(e => e.GuildId == g.Id)?.Amount ?? 0;
             (error, changed) = await PlaceBidAsync(g.Id, zone, req.AuctionPrice, old, true, s);
         }
-        var a = new TerritoryWarsAuctionResp { Result = error };
-        if (error == 0) a.Info = LegacyInfo(req.StateId, Round().Zones[zone]);
-        await Send(s, LegacyBid, a);
+        var reply = new TerritoryWarsAuctionResp { Result = error };
+        if (error == 0) reply.Info = LegacyInfo(req.StateId, Round().Zones[zone]);
+        await Send(s, LegacyBid, reply);
         if (error == 0)
         {
             await AuctionChangedAsync(changed);
@@ -38,7 +38,7 @@ public sealed partial class TerritoryWarsService : IGameTicker
 
     private TerritoryWarsAuctionStateInfo LegacyInfo(int id, AuctionZone z)
     {
-        var a = new TerritoryWarsAuctionStateInfo { StateId = id };
+        var stateInfo = new TerritoryWarsAuctionStateInfo { StateId = id };
         foreach (var e in Ranked(z))
         {
             var g = _guildStore.Get(e.GuildId);
@@ -48,14 +48,14 @@ public sealed partial class TerritoryWarsService : IGameTicker
             var info = new TerritoryWarsAuctionGuildInfo { GuildId = g.Id, GuildInfo = _guilds.Snapshot(g, 0), AuctionPrice = (long)Math.Ceiling(BidValue(e) / BidUnit(true)), AuctionTime = e.Time * MsPerSecond };
             foreach (var point in state.Owners.Where(p => p.Value == g.Id && ZoneType(p.Key) == 3))
                 info.OccupyPointId[point.Key] = 1;
-            a.GuildInfos[g.Id] = info;
+            stateInfo.GuildInfos[g.Id] = info;
         }
-        return a;
+        return stateInfo;
     }
 
     private Task LegacyQueryAsync(GameSession s, GetTerritoryWarsAuctionInfoReq req)
     {
-        var a = new GetTerritoryWarsAuctionInfoResp { Info = new TerritoryWarsAuctionInfo() };
+        var reply = new GetTerritoryWarsAuctionInfoResp { Info = new TerritoryWarsAuctionInfo() };
         // Before any round exists, a fresh round is built for the reply only and is never
         // committed.
         var round = Round() ?? NewRound(Math.Clamp(_clock.Current.Round, 1, 3));
@@ -64,8 +64,8 @@ public sealed partial class TerritoryWarsService : IGameTicker
         var ids = req.StateId.Count > 0 ? req.StateId.ToArray() : round.Zones.Keys.Where(z => req.ZoneId == 0 || RootOf(z) == req.ZoneId).ToArray();
         foreach (var id in ids)
             if (round.Zones.TryGetValue(LegacyZone(id), out var zone))
-                a.Info.StateInfos[id] = LegacyInfo(id, zone);
-        return Send(s, LegacyQuery, a);
+                reply.Info.StateInfos[id] = LegacyInfo(id, zone);
+        return Send(s, LegacyQuery, reply);
     }
 
     /// <summary>The auction record of the clock's round, null until that round's auction opens.</summary>
