@@ -201,29 +201,29 @@ public sealed partial class TerritoryEscortService : IGameTicker
         {
             case Selling: await SellingAsync(s,TerritoryWarsEscortSellingGoodsReq.Parser.ParseFrom(body.Span)); break;
             case History: await HistoryAsync(s); break;
-            case 83072: await BuyAsync(s,TerritoryWarsEscortGuildBuyReq.Parser.ParseFrom(body.Span)); break;
-            case 83073: await OrdersAsync(s,false); break;
-            case 83074: await SellAsync(s,TerritoryWarsEscortGuildSellReq.Parser.ParseFrom(body.Span)); break;
-            case 83075: await TakeDownAsync(s,TerritoryWarsEscortGuildTakeDownReq.Parser.ParseFrom(body.Span)); break;
-            case 83076: await OrdersAsync(s,true); break;
-            case 83077: await OperateAsync(s,TerritoryWarsEscortOperateApplyReq.Parser.ParseFrom(body.Span)); break;
-            case 83085: await SendStageAsync(s); break;
-            case 83088: await SendScoreAsync(s); break;
-            case 83100: await RankAsync(s); break;
-            case 83086: await TimesAsync(s); break;
-            case 83080: await GuildPlayAsync(s,TerritoryWarsEscortGuildPlayInfoReq.Parser.ParseFrom(body.Span)); break;
-            case 83081: await SendInfoAsync(s); break;
-            case 83084: await GuildsAsync(s,TerritoryWarsEscortGuildsReq.Parser.ParseFrom(body.Span)); break;
-            case 83079: await PlayTimeAsync(s,TerritoryWarsEscortPlayTimeReq.Parser.ParseFrom(body.Span)); break;
-            case 83082: await CartAsync(s,TerritoryWarsEscortCartReq.Parser.ParseFrom(body.Span)); break;
-            case 83092: await SubmitAsync(s,TerritoryWarsEscortSubmitReq.Parser.ParseFrom(body.Span)); break;
-            case 83093: await DropAsync(s); break;
-            case 83091: await ClaimAsync(s,TerritoryWarsEscortGuildPlayerGetScoreAwardReq.Parser.ParseFrom(body.Span)); break;
-            case 83055: await QueryOwnerAsync(s,EscortQueryGuildByOwnerReq.Parser.ParseFrom(body.Span)); break;
-            case 83095: await MarkAsync(s,EscortSetMarkPosReq.Parser.ParseFrom(body.Span)); break;
-            case 83097: await GatherAsync(s,EscortGatherReq.Parser.ParseFrom(body.Span)); break;
-            case 83099: await GroupTransferAsync(s,EscortGroupTransferReq.Parser.ParseFrom(body.Span)); break;
-            case 83050: await UseNpcSkillAsync(s,EscortUseNpcSkillReq.Parser.ParseFrom(body.Span)); break;
+            case Buy: await BuyAsync(s,TerritoryWarsEscortGuildBuyReq.Parser.ParseFrom(body.Span)); break;
+            case BuyOrders: await OrdersAsync(s,false); break;
+            case Sell: await SellAsync(s,TerritoryWarsEscortGuildSellReq.Parser.ParseFrom(body.Span)); break;
+            case TakeDown: await TakeDownAsync(s,TerritoryWarsEscortGuildTakeDownReq.Parser.ParseFrom(body.Span)); break;
+            case SellOrders: await OrdersAsync(s,true); break;
+            case Operate: await OperateAsync(s,TerritoryWarsEscortOperateApplyReq.Parser.ParseFrom(body.Span)); break;
+            case Stage: await SendStageAsync(s); break;
+            case Score: await SendScoreAsync(s); break;
+            case Rank: await RankAsync(s); break;
+            case Times: await TimesAsync(s); break;
+            case GuildPlay: await GuildPlayAsync(s,TerritoryWarsEscortGuildPlayInfoReq.Parser.ParseFrom(body.Span)); break;
+            case PlayersPlay: await SendInfoAsync(s); break;
+            case Guilds: await GuildsAsync(s,TerritoryWarsEscortGuildsReq.Parser.ParseFrom(body.Span)); break;
+            case PlayTime: await PlayTimeAsync(s,TerritoryWarsEscortPlayTimeReq.Parser.ParseFrom(body.Span)); break;
+            case Cart: await CartAsync(s,TerritoryWarsEscortCartReq.Parser.ParseFrom(body.Span)); break;
+            case Submit: await SubmitAsync(s,TerritoryWarsEscortSubmitReq.Parser.ParseFrom(body.Span)); break;
+            case DropSubmit: await DropAsync(s); break;
+            case Claim: await ClaimAsync(s,TerritoryWarsEscortGuildPlayerGetScoreAwardReq.Parser.ParseFrom(body.Span)); break;
+            case QueryOwner: await QueryOwnerAsync(s,EscortQueryGuildByOwnerReq.Parser.ParseFrom(body.Span)); break;
+            case Mark: await MarkAsync(s,EscortSetMarkPosReq.Parser.ParseFrom(body.Span)); break;
+            case Gather: await GatherAsync(s,EscortGatherReq.Parser.ParseFrom(body.Span)); break;
+            case GroupTransfer: await GroupTransferAsync(s,EscortGroupTransferReq.Parser.ParseFrom(body.Span)); break;
+            case UseNpcSkill: await UseNpcSkillAsync(s,EscortUseNpcSkillReq.Parser.ParseFrom(body.Span)); break;
             // An id that passes IsOwnerRequest but has no case here still returns false, leaving
             // it to other handlers.
             default: return false;
@@ -246,7 +246,7 @@ public sealed partial class TerritoryEscortService : IGameTicker
     private static void AddSimple(IDictionary<long,TerritoryWarsEscortGuildSimpleInfo> target,
         IEnumerable<Listing> listings,GuildStore store)
     { foreach(var id in listings.SelectMany(x => new[]{x.Seller,x.Buyer}.Concat(x.Applications.Keys)).Where(x=>x>0).Distinct())
-        if(store.Get(id) is {} gg) target[id]=Simple(gg); }
+        if(store.Get(id) is {} guild) target[id]=Simple(guild); }
     private async Task SellingAsync(GameSession s,TerritoryWarsEscortSellingGoodsReq req)
     {
         using var reservation=await EnterGateAsync("escort/request",s);
@@ -299,6 +299,6 @@ public sealed partial class TerritoryEscortService : IGameTicker
                 res=buy; }
         }
         finally { stagedEscortLedger.Dispose(); _gate.Release(); reservation?.Dispose(); }
-        await s.SendGameAsync(seller ? 83076u : 83073u,res);
+        await s.SendGameAsync(seller ? SellOrders : BuyOrders,res);
     }
 }

@@ -205,7 +205,7 @@ public sealed partial class TerritoryEscortService:IGameTicker
     ||!EscortLine(attacker)||Own(attacker)?.Id!=guild.Id||!Playing)return;
    // Bit 43 is cleared from the monster uid to get the ledger cart id; the same mask is used for
    // the client cart uuid.
-   if(!ledger.Carts.TryGetValue(monster.Uid&~(1L<<43),out var cart))return;
+   if(!ledger.Carts.TryGetValue(monster.Uid&~CartUidBase,out var cart))return;
    var transaction=_roles.NewTransaction();
    bool durable=false;
    RoleState scoredRole=null;
@@ -294,7 +294,7 @@ public sealed partial class TerritoryEscortService:IGameTicker
      if(landed&&hitHp==0)_pendingDestroyed[monster.Uid]=cart;
      // If the hit did not land, the monster hp is rolled back to the stored value and viewers are
      // told, so the client matches the ledger.
-     if(!landed&&monster.Hp>0&&ledger.Carts.TryGetValue(monster.Uid&~(1L<<43),out var kept))
+     if(!landed&&monster.Hp>0&&ledger.Carts.TryGetValue(monster.Uid&~CartUidBase,out var kept))
      {
       monster.Hp=kept.CurrentHp>0?kept.CurrentHp:monster.Template.MaxHp;
       _loop.PostRuntime(()=>_world.ToUnitViewersAsync(monster,31048,MonsterService.Hp(monster)),nameof(CartDamagedAsync));
@@ -313,7 +313,7 @@ public sealed partial class TerritoryEscortService:IGameTicker
   // Clients are notified only after the gate is released, and only when a cargo tier dropped.
   if(!changedTier)return;
   await RoleFanout.EachAsync(_sessions.All().Where(s=>s.WorldScene==monster.WorldScene&&!s.SceneLoading),
-   peer=>peer.SendGameAsync(CartVarNtf,new TerritoryWarsEscortCartInfoChange{Uuid=monster.Uid&~(1L<<43),
+   peer=>peer.SendGameAsync(CartVarNtf,new TerritoryWarsEscortCartInfoChange{Uuid=monster.Uid&~CartUidBase,
     CartVarinfo=new EscortCartVarInfo{CurNum=remaining,FollowPlayer=live.Role}}));
   await SendScoreAsync(attacker);
   await RefreshCargoActorsAsync();
@@ -371,6 +371,6 @@ public sealed partial class TerritoryEscortService:IGameTicker
    _gate.Release();
    reservation?.Dispose();
   }
-  await RoleFanout.EachAsync(scorers.Where(s=>s.TerritoryEscort!=null),new Func<GameSession,Task>(SendScoreAsync));
+  await RoleFanout.EachAsync(scorers.Where(s=>s.TerritoryEscort!=null),SendScoreAsync);
  }
 }

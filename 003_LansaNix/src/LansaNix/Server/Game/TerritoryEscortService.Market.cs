@@ -292,25 +292,25 @@ public sealed partial class TerritoryEscortService : IGameTicker
     // days and closes recorded as typed markers.
     string EscortReconcileSource(Ledger before, Ledger after)
     {
-        string b = TerritoryWarsClock.EpochOf(before.SeasonStart, before.PlayBook, before.Cycle);
-        string c = TerritoryWarsClock.EpochOf(after.SeasonStart, after.PlayBook, after.Cycle);
+        string oldEpoch = TerritoryWarsClock.EpochOf(before.SeasonStart, before.PlayBook, before.Cycle);
+        string newEpoch = TerritoryWarsClock.EpochOf(after.SeasonStart, after.PlayBook, after.Cycle);
         var parts = new List<string>();
         // A season move is recorded as the old epoch and the new epoch.
-        if (b != c) parts.Add("season:" + b + ">" + c);
+        if (oldEpoch != newEpoch) parts.Add("season:" + oldEpoch + ">" + newEpoch);
         foreach (var (guild, days) in after.StockRounds)
-            foreach (int day in days.Where(r => !before.StockRounds.TryGetValue(guild, out var o) || !o.Contains(r)))
-                parts.Add($"stock:{c}:{day}:{guild}");
+            foreach (int day in days.Where(r => !before.StockRounds.TryGetValue(guild, out var known) || !known.Contains(r)))
+                parts.Add($"stock:{newEpoch}:{day}:{guild}");
         // Only listings that were open before and are missing or no longer open after count as
         // closed, and they are keyed by the old epoch.
         foreach (var (i, l) in before.Listings.Where(p => p.Value.State == 0))
-            if (!after.Listings.TryGetValue(i, out var l2) || l2.State != 0)
-                parts.Add($"listing-close:{b}:{i}");
+            if (!after.Listings.TryGetValue(i, out var later) || later.State != 0)
+                parts.Add($"listing-close:{oldEpoch}:{i}");
         foreach (var car in before.Carts.Keys.Except(after.Carts.Keys))
-            parts.Add($"cart-close:{b}:{car}");
-        foreach (var (car, c2) in before.Cargo.Where(p => !p.Value.Picked))
-            if (!after.Cargo.TryGetValue(car, out var cc) || cc.Picked)
-                parts.Add($"cargo-expire:{b}:{car}");
-        if (parts.Count == 0) return "escort-reconcile-state:" + c;
+            parts.Add($"cart-close:{oldEpoch}:{car}");
+        foreach (var (car, _) in before.Cargo.Where(p => !p.Value.Picked))
+            if (!after.Cargo.TryGetValue(car, out var remaining) || remaining.Picked)
+                parts.Add($"cargo-expire:{oldEpoch}:{car}");
+        if (parts.Count == 0) return "escort-reconcile-state:" + newEpoch;
         // Parts are sorted ordinally before hashing so the same set of changes always gives the
         // same source, whatever the dictionary order. With no changes the source is just the state
         // marker for the current epoch.

@@ -125,8 +125,8 @@ public sealed partial class TerritoryEscortService : IGameTicker
 
     private async Task CartAsync(GameSession s,TerritoryWarsEscortCartReq req)
     {
-        var g=Own(s);var result=g==null?462:!Playing||s.Dead||!EscortLine(s)?28:0;var a=Array.IndexOf(StartPoints,req.PointId);
-        if(result==0&&(req.CartType<0||req.CartType>1||a<0||s.SceneEntry!=StartMaps[a]||s.SceneLoading||!NearPoint(s.Position,s.SceneEntry,req.PointId,6)))result=82;
+        var g=Own(s);var result=g==null?462:!Playing||s.Dead||!EscortLine(s)?28:0;var startIndex=Array.IndexOf(StartPoints,req.PointId);
+        if(result==0&&(req.CartType<0||req.CartType>1||startIndex<0||s.SceneEntry!=StartMaps[startIndex]||s.SceneLoading||!NearPoint(s.Position,s.SceneEntry,req.PointId,6)))result=82;
         if(result==0&&req.CartType==1&&!Right(g,RoleId(s),18))result=466;
         // The cart type caps the load. With a balance of 20000, a type 0 cart takes 12000 and
         // leaves 8000.
@@ -207,7 +207,7 @@ public sealed partial class TerritoryEscortService : IGameTicker
         if(!accepted)return;
         await RefreshCartActorsAsync();
         // An OriginCount of 0 falls back to the current count.
-        await s.SendGameAsync(SuccessNtf,new TerritoryWarsEscortSuccessNtf{CartType=cart!.Type,CartId=cart.Id,GuildId=cart.Guild,TeamId=_teams.TeamOf(RoleId(s)).Item1,OriginTransportNum=cart.OriginCount==0?cart.Count:cart.OriginCount,FinalTransportNum=cart.Count,PlayerId=RoleId(s)});
+        await s.SendGameAsync(SuccessNtf,new TerritoryWarsEscortSuccessNtf{CartType=cart!.Type,CartId=cart.Id,GuildId=cart.Guild,TeamId=_teams.TeamOf(RoleId(s)).TeamId,OriginTransportNum=cart.OriginCount==0?cart.Count:cart.OriginCount,FinalTransportNum=cart.Count,PlayerId=RoleId(s)});
         await RoleFanout.EachAsync(_sessions.All().Where(x=>x.WorldScene==s.WorldScene&&!x.SceneLoading),peer=>peer.SendGameAsync(CartNtf,new TerritoryWarsEscortCartNtf{CartInfo=CartWire(cart),Reason=TerritoryWarEscortCartChangeReason.Submit}));
         await SendScoreAsync(s);
     }

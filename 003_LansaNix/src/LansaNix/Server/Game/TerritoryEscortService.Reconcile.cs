@@ -14,16 +14,16 @@ public sealed partial class TerritoryEscortService : IGameTicker
         var old = EscortHoldings(before); var next = EscortHoldings(after);
         // Each delta is new minus old per key, and zero deltas are dropped. For example, old 5 and
         // new 3 give -2, which ends up as a cost of 2.
-        var b = old.Keys.Concat(next.Keys).Distinct().Select(key => (key, delta: checked(next.GetValueOrDefault(key) - old.GetValueOrDefault(key)))).Where(x => x.delta != 0).ToArray();
+        var changes = old.Keys.Concat(next.Keys).Distinct().Select(key => (key, delta: checked(next.GetValueOrDefault(key) - old.GetValueOrDefault(key)))).Where(x => x.delta != 0).ToArray();
         // Escort tender/stock is stored as per-owner ledger counters, not as ordinary EventEconomy positives. Emitting it directly bypasses the authority and can both duplicate assets elsewhere and make the source transition non-replayable. Every loss must be balanced by an item gain/win/buy/issue.
-        if (b.Length == 0 && (extraDeltas == null || extraDeltas.Count == 0)) return null;
-        var deltas = b.GroupBy(x => (x.key.Item1, x.key.Item2)).Select(g => new EventEconomyOwnerDelta(g.Key.Item1, g.Key.Item2, g.Aggregate(0L, (n, x) => checked(n + x.delta)))).Where(x => x.Delta != 0).Concat(extraDeltas ?? []).ToArray();
+        if (changes.Length == 0 && (extraDeltas == null || extraDeltas.Count == 0)) return null;
+        var deltas = changes.GroupBy(x => (x.key.Item1, x.key.Item2)).Select(g => new EventEconomyOwnerDelta(g.Key.Item1, g.Key.Item2, g.Aggregate(0L, (n, x) => checked(n + x.delta)))).Where(x => x.Delta != 0).Concat(extraDeltas ?? []).ToArray();
         // Costs and goods are net per asset across all owners, so a transfer between guilds of the
         // same asset nets to nothing here but still appears in the owner deltas.
-        var costs = b.GroupBy(x => x.key.Item2).Select(g => (asset: g.Key, delta: g.Aggregate(0L, (n, x) => checked(n + x.delta)))).Where(x => x.delta < 0).Select(x => new EconomyQuantity(x.asset, -x.delta)).Concat(extraCosts ?? []).ToArray();
-        var goods = b.GroupBy(x => x.key.Item2).Select(g => (asset: g.Key, delta: g.Aggregate(0L, (n, x) => checked(n + x.delta)))).Where(x => x.delta > 0).Select(x => new EconomyQuantity(x.asset, x.delta)).Concat(extraGoods ?? []).ToArray();
+        var costs = changes.GroupBy(x => x.key.Item2).Select(g => (asset: g.Key, delta: g.Aggregate(0L, (n, x) => checked(n + x.delta)))).Where(x => x.delta < 0).Select(x => new EconomyQuantity(x.asset, -x.delta)).Concat(extraCosts ?? []).ToArray();
+        var goods = changes.GroupBy(x => x.key.Item2).Select(g => (asset: g.Key, delta: g.Aggregate(0L, (n, x) => checked(n + x.delta)))).Where(x => x.delta > 0).Select(x => new EconomyQuantity(x.asset, x.delta)).Concat(extraGoods ?? []).ToArray();
         var catalog = EventEconomy.Catalog(_data); var txId = Guid.NewGuid().ToString("N"); var account = actor?.Account ?? "realm"; var role = actor?.Role?.Id ?? 0;
-        return new EventEconomyMutation(catalog, txId, account, role, "event/escort-" + kind, sourceKey, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), costs, goods, deltas, JsonSerializer.SerializeToUtf8Bytes(new { kind, sourceKey, ledger = b.Select(x => new { owner = x.key.Item1, asset = x.key.Item2, key = x.key.Item3, delta = x.delta }) }), EconomyReason.ActivityReward, EconomyReason.ItemUse, EconomyReason.MailDelivery);
+        return new EventEconomyMutation(catalog, txId, account, role, "event/escort-" + kind, sourceKey, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), costs, goods, deltas, JsonSerializer.SerializeToUtf8Bytes(new { kind, sourceKey, ledger = changes.Select(x => new { owner = x.key.Item1, asset = x.key.Item2, key = x.key.Item3, delta = x.delta }) }), EconomyReason.ActivityReward, EconomyReason.ItemUse, EconomyReason.MailDelivery);
     }
     private Romsg.TerritoryWarsEscortStageRes StageData() => new() { Stage = Trading ? Romsg.TerritoryWarsEscortStage.Trading : Playing ? Romsg.TerritoryWarsEscortStage.Playing : Romsg.TerritoryWarsEscortStage.None, StartTime = Trading || Playing ? _clock.Current.StartTime : 0, EndTime = Trading || Playing ? _clock.Current.EndTime : 0 };
     private Task SendStageAsync(GameSession s) => s.SendGameAsync(Stage, StageData());

@@ -56,7 +56,7 @@ public sealed partial class TerritoryEscortService(
    // Until FreeAfter only the looter guild may pick up; players without a guild are refused too.
    if (clock.Now < cargo.FreeAfter) { var guild = Own(session); if (guild?.Id != cargo.LooterGuild) return 466; }
    // The pickup must be within distance 5 of the cargo.
-   var f = new Vec3 { X = cargo.X, Y = cargo.Y, Z = cargo.Z }; if (!Near(session.Position, f, 5)) return 804;
+   var cargoPos = new Vec3 { X = cargo.X, Y = cargo.Y, Z = cargo.Z }; if (!Near(session.Position, cargoPos, 5)) return 804;
    // Picked is set before the exchange so the ledger serialized into the same write already shows
    // the cargo taken; it is cleared again when the grant returns null.
    cargo.Picked = true;
@@ -82,7 +82,7 @@ public sealed partial class TerritoryEscortService(
  /// Players count as hostile only while playing, both on the escort line in the same scene, neither
  /// leaving the escort, on a map listed in EscortPointAreaConfig, and each in a different guild.
  /// </summary>
- public bool Hostile(GameSession attacker, GameSession target) { if (!Playing || _leavingEscort.ContainsKey(attacker)||_leavingEscort.ContainsKey(target) || !EscortLine(attacker) || !EscortLine(target) || attacker.WorldScene != target.WorldScene || attacker.Role==null || target.Role==null || attacker.Role.Id==target.Role.Id || data.Table("EscortPointAreaConfig").Values.All(row=>GameData.Int(row,"_iMapId")!=attacker.SceneEntry)) return false; return Own(attacker) is { } g1 && Own(target) is { } g2 && g1.Id != g2.Id; }
+ public bool Hostile(GameSession attacker, GameSession target) { if (!Playing || _leavingEscort.ContainsKey(attacker)||_leavingEscort.ContainsKey(target) || !EscortLine(attacker) || !EscortLine(target) || attacker.WorldScene != target.WorldScene || attacker.Role==null || target.Role==null || attacker.Role.Id==target.Role.Id || data.Table("EscortPointAreaConfig").Values.All(row=>GameData.Int(row,"_iMapId")!=attacker.SceneEntry)) return false; return Own(attacker) is { } attackerGuild && Own(target) is { } targetGuild && attackerGuild.Id != targetGuild.Id; }
  Game.Ownership.ReservationKey[] SceneKeys(GameSession session) => session.Role == null || session.TerritoryEscort == null || !EscortLine(session)
   ? [] : MutationKeys(session, false);
 
@@ -150,9 +150,9 @@ public sealed partial class TerritoryEscortService(
    var owner=sessions.All().FirstOrDefault(s=>s.Role?.Id==cart.Owner && !s.SceneLoading && EscortLine(s)); if(owner==null)continue;
    long uid=CartUidBase|cart.Id; if(_cartRespawnAfter.TryGetValue(uid,out var nextAt)){ if(MonsterService.NowMs<nextAt)continue; _cartRespawnAfter.TryRemove(uid,out _); }
    if(!_liveCarts.TryGetValue(uid,out var entry)) { var unit=MakeCart(cart,owner);_liveCarts[uid]=(unit,cart.Guild,cart.Owner);await world.AddUnitAsync(unit); continue;}
-   var unit2=entry.Monster;
-   if(unit2.SceneEntry!=owner.SceneEntry){await world.RemoveUnitAsync(unit2);unit2.SceneEntry=owner.SceneEntry;unit2.X=owner.Position.X-3;unit2.Y=owner.Position.Y;unit2.Z=owner.Position.Z;await world.AddUnitAsync(unit2);}
-   else if(!Near(unit2.Pos,owner.Position,3.5f)){unit2.X=owner.Position.X-3;unit2.Y=owner.Position.Y;unit2.Z=owner.Position.Z;unit2.Face=owner.Face;await world.MoveUnitAsync(unit2,new MovementChangeNtf{Uid=unit2.Uid,TransType=MovementTransitionType.MoveTransNormal,MovementInfo=new MovementInfo{Pos=unit2.Pos,ServerTime=MonsterService.NowMs,Face=unit2.Face,MoveType=MovementType.MoveTypeNone}});}
+   var actor=entry.Monster;
+   if(actor.SceneEntry!=owner.SceneEntry){await world.RemoveUnitAsync(actor);actor.SceneEntry=owner.SceneEntry;actor.X=owner.Position.X-3;actor.Y=owner.Position.Y;actor.Z=owner.Position.Z;await world.AddUnitAsync(actor);}
+   else if(!Near(actor.Pos,owner.Position,3.5f)){actor.X=owner.Position.X-3;actor.Y=owner.Position.Y;actor.Z=owner.Position.Z;actor.Face=owner.Face;await world.MoveUnitAsync(actor,new MovementChangeNtf{Uid=actor.Uid,TransType=MovementTransitionType.MoveTransNormal,MovementInfo=new MovementInfo{Pos=actor.Pos,ServerTime=MonsterService.NowMs,Face=actor.Face,MoveType=MovementType.MoveTypeNone}});}
   }
   } finally { _actorGate.Release(); }
   // Broadcasts and score updates run after the actor gate is released, so network sends never
@@ -180,7 +180,7 @@ public sealed partial class TerritoryEscortService(
   try {
   var ids=wanted.Select(x=>CargoUidBase|x.Id).ToHashSet();
   foreach(var (uid,unit) in _liveCargo.ToArray().Where(x=>!ids.Contains(x.Key))) if(_liveCargo.TryRemove(uid,out _))await world.RemoveUnitAsync(unit);
-  foreach(var cargo in wanted){long uid=CargoUidBase|cargo.Id;if(!_liveCargo.ContainsKey(uid)){var a=new CargoUnit{Uid=uid,SceneEntry=cargo.Scene,X=cargo.X,Y=cargo.Y,Z=cargo.Z};_liveCargo[uid]=a;await world.AddUnitAsync(a);}}
+  foreach(var cargo in wanted){long uid=CargoUidBase|cargo.Id;if(!_liveCargo.ContainsKey(uid)){var actor=new CargoUnit{Uid=uid,SceneEntry=cargo.Scene,X=cargo.X,Y=cargo.Y,Z=cargo.Z};_liveCargo[uid]=actor;await world.AddUnitAsync(actor);}}
   } finally { _actorGate.Release(); }
  }
 
