@@ -264,9 +264,8 @@ public sealed partial class TerritoryWarsService
             throw new InvalidOperationException($"Siege reward {reward} is unavailable");
         // Award tuples shorter than two elements are skipped; a missing third element becomes 0,
         // and numbers that cannot be read become 0.
-        var output = awards.EnumerateArray().Where(a => a.ValueKind == JsonValueKind.Array && a.GetArrayLength() >= 2)
+        return awards.EnumerateArray().Where(a => a.ValueKind == JsonValueKind.Array && a.GetArrayLength() >= 2)
             .Select(a => new MailService.Attachment((int)GameData.Number(a[0]).GetValueOrDefault(), (int)GameData.Number(a[1]).GetValueOrDefault(), a.GetArrayLength() > 2 ? (int)GameData.Number(a[2]).GetValueOrDefault() : 0)).ToList();
-        return output;
     }
 
     static RoleStatisticsInfo SiegeRoleStatistics(Participant p) => new()
