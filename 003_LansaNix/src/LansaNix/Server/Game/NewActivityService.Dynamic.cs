@@ -108,12 +108,12 @@ public sealed partial class NewActivityService
    if(cursor.PendingMonsterUid!=dead.Uid||cursor.PendingMonsterAward<=0)return;
    var runtime=CloneRuntime(owner);runtime.AdventureTreasure=new(){GroupId=cursor.GroupId};
    var reward=TreasureMonsterReward(cursor.PendingMonsterAward);
-   bool elite=reward.HasValue&&new TreasureHuntMonsterRewardConfig(reward.Value).View==1;
+   bool boss=reward.HasValue&&new TreasureHuntMonsterRewardConfig(reward.Value).View==1;
    long award=cursor.PendingMonsterAward;
    // The owner's award comes from the pending award id; with a null runtime, the blob write and
    // in-memory swap inside the mail call are skipped, so a failed mail leaves the pending monster
    // state in place for another kill.
-   int result=await MailTreasureAwardAsync(owner,elite?TreasureBossKillMail:TreasureEliteKillMail,award,runtime);
+   int result=await MailTreasureAwardAsync(owner,boss?TreasureBossKillMail:TreasureEliteKillMail,award,runtime);
    if(result==0&&reward.HasValue)assist=new TreasureHuntMonsterRewardConfig(reward.Value).AssistAwardId;
   }finally{owner.ActivityGate.Release();}}
   // Helpers are rewarded after the owner's gate is released, so the loop below can take each
