@@ -711,6 +711,8 @@ public sealed partial class CasualBattleService : IGameTicker
         // Code 801 covers a player not in a live match and a supply already gone or taken.
         int code = claimed is null || !claimed.Arena.Supplies.TryGetValue(req.NpcUid, out var unit)
             ? 801 : PickupError(s, claimed, unit, req);
+        // The supply is marked taken before the response is awaited, so a second pickup meanwhile
+        // is refused.
         SupplyUnit? picked = code == 0 ? claimed!.Arena.Supplies[req.NpcUid] : null;
         if (picked is not null)
         {
@@ -751,8 +753,7 @@ public sealed partial class CasualBattleService : IGameTicker
     /// </summary>
     private async Task PickUpAsync(GameSession s, Match m, SupplyUnit unit)
     {
-        // The supply is marked taken first, so a second pickup during the awaits below is refused.
-        unit.Taken = true;
+        // The caller has already marked the supply taken, so a second pickup is refused.
         m.Arena.Supplies.Remove(unit.Uid);
         await _instances.RemovePropAsync(m.Room, unit);
         m.Arena.Refills.Add((Now - m.Open - PrepareSeconds + SupplyRespawn, unit.Group, unit.Point));

@@ -535,7 +535,6 @@ public sealed class World
     private async Task JoinCoreAsync(GameSession session, List<WorldUnit> entered)
     {
         List<(GameSession viewer, GameSession subject)> pairs = [];
-        List<(GameSession viewer, GameSession subject)> refills = [];
         List<GameSession> watchers;
         if (!_rebalancing)
         {
@@ -579,10 +578,11 @@ public sealed class World
             // pairs with itself.
             members.Add(session);
             Index(session);
+            // Old watchers refill their view after the neighbour pairs, each entered below.
             foreach (var watcher in watchers)
             {
                 foreach (var refill in RefillLocked(watcher))
-                    refills.Add((watcher, refill));
+                    pairs.Add((watcher, refill));
             }
         }
 
@@ -593,11 +593,6 @@ public sealed class World
         }
 
         foreach (var pair in pairs)
-        {
-            await EnterPlayerAsync(pair.viewer, pair.subject);
-        }
-
-        foreach (var pair in refills)
         {
             await EnterPlayerAsync(pair.viewer, pair.subject);
         }
