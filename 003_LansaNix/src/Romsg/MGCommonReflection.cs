@@ -39,7 +39,9 @@ namespace Romsg {
             "cm90b2IGcHJvdG8z"));
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
           new pbr::FileDescriptor[] { global::Romsg.CMD1Reflection.Descriptor, },
-          new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Romsg.MG), null}, null, null));
+          new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
+            new pbr::GeneratedClrTypeInfo(typeof(global::Romsg.MG), global::Romsg.MG.Parser, new[]{ "Dummy", "Service", "Prototype", "MGCMD1DAT" }, null, null, null, null)
+          }));
     }
     #endregion
   }
