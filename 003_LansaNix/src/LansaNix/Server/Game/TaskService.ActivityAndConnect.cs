@@ -85,7 +85,7 @@ public sealed partial class TaskService
     public int TypeOf(long taskId) => Defs().TryGetValue(taskId, out var d) ? d.Type : 0;
     /// <summary>Advances the water-the-sapling dailies by one watering.</summary>
     public Task OnSaplingWateredAsync(GameSession session) =>
-        ProgressAsync(session, TWaterSapling, t => t.Length == 2 && t[0] == TWaterSapling ? 1 : 0);
+        ProgressAsync(session, TWaterSapling, t => t.Length == 3 && t[0] == TWaterSapling ? 1 : 0);
     /// <summary>Starts an adventure chain: every stage replaces any earlier attempt and the first stage is accepted.</summary>
     internal async Task StartAdventureRitualAsync(GameSession session, IReadOnlyList<long> chain)
     {
