@@ -145,10 +145,10 @@ public sealed partial class TaskService
         => ProgressAsync(session, TPlot, t => t.Length >= 2 && t[1] == req.PlotId ? long.MaxValue : 0);
 
     /// <summary>
-    /// With no type filter, every objective of every running task receives one unit.
+    /// Every MVP objective (103011, 103022) of every running task receives one unit.
     /// </summary>
     public Task OnMvpParticipantAsync(GameSession session)
-        => ProgressAsync(session, null, _ => 1);
+        => ProgressAsync(session, null, t => t[0] is TMvp or TMvpOnce ? 1 : 0);
 
     /// A copy of the quest state with each supported caravan objective (104011)
     /// of a running task credited once, for the caller to commit.
