@@ -208,7 +208,7 @@ public sealed partial class TaskService
         .Where(id => id != role).Distinct().ToList() ?? [];
     public Task OnConnectBossClearedAsync(GameSession s, long boss, IReadOnlyCollection<GameSession> party) =>
         party.Any(p => p.Role is { } r && r.Id != s.Role.Id)
-            ? ProgressAsync(s, TConnectBoss, t => ConnectMvp(t, boss, true) ? 1 : 0) : Task.CompletedTask;
+            ? ProgressAsync(s, TConnectBoss, t => t is [TConnectBoss, _, var n] && n == boss ? 1 : 0) : Task.CompletedTask;
     private static bool ConnectMvp(long[] target, long npc, bool withParty) =>
         withParty && target is [TConnectMvp, _, var n] && n == npc;
     /// <summary>Whether any session in <paramref name="match"/> belongs to one of the player's party mates.</summary>
