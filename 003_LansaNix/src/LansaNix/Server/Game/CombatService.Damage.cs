@@ -44,13 +44,24 @@ public sealed partial class CombatService : IGameTicker
         await _world.ToUnitViewersAsync(pet, UseInSkill, use);
         if (!pet.Viewers.Contains(owner)) await owner.SendGameAsync(UseInSkill, use);
         // The hit fires after CompanionHitShare of the skill duration. When it fires, range is
-        // checked against the target's attack range plus 2, not the pet skill range.
+        // checked against the target's attack range plus 2, not the pet skill range. The monster
+        // takes the pet's damage the way it takes a companion's.
         ScheduleRuntime(pet.WorldScene, TimeSpan.FromMilliseconds(duration * CompanionHitShare), async () =>
         {
             if (pet.Dead || pet.Hp <= 0 || target.Dead || target.Hp <= 0 || target.WorldScene != pet.WorldScene
                 || pet.Owner.TowerAttempt is not { Loaded: true, Settled: false } live
                 || !live.Pets.Contains(pet) || MonsterService.Distance(target.X, target.Z, pet.X, pet.Z) > target.Template.AttackRange + 2f) return;
-            await DamageTowerPetAsync(target, pet, _data.Row("SkillConfig", skillId), skillId, castId, 1000002);
+            var stats = pet.CombatStats;
+            var (damage, result) = Damage(new Fighter(stats[AttributeId.Atk], stats[AttributeId.Matk], stats[AttributeId.Hit], stats[AttributeId.Cri], pet.Level, pet.Element), MonsterFighter(target), row, 0, 0, false);
+            foreach (var adjust in MonsterDamageAdjusters) damage = adjust(target, damage, false);
+            var before = target.Hp; target.Hp = Math.Max(0, target.Hp - damage); var lethal = target.Hp == 0;
+            await SettleMonsterHitAsync(owner, target, before, damage);
+            var hit = new SkillHitInfo { SrcID = pet.Uid, SkillId = skillId, ShowPoint = 1000002, SessionId = castId, SrcElement = pet.Element, Dsts = { new DamageInfo { DstID = target.Uid, Damage = damage, HitResult = result, DstElement = target.Template.Element, IsDead = target.Hp == 0 } } };
+            foreach (var watcher in target.Viewers.Append(owner).Distinct().ToArray()) await watcher.SendGameAsync(SkillHit, hit);
+            if (target.Hp == 0 && !target.DeathDurable) return;
+            await _world.ToUnitViewersAsync(target, AoiAttrChange, MonsterService.Hp(target));
+            if (target.Hp > 0) { _monsters.Engage(target, pet); await FightingAsync(target); }
+            else if (lethal) await CompanionKillAsync(owner, target, castId, () => ReferenceEquals(owner.Role, castingRole) && ReferenceEquals(owner.Attachment, castingAttachment) && !owner.SceneLoading && owner.SceneGeneration == castingSceneGeneration && owner.WorldScene == target.WorldScene);
         });
     }
     private async Task MonsterAttackPetAsync(MonsterUnit monster, TowerPetUnit pet)
