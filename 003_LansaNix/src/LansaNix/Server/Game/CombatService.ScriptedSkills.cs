@@ -217,10 +217,11 @@ public sealed partial class CombatService : IGameTicker
         // their own.
         if (SkillConfig.Get(_data, skill.Id + 10) is not { } landing) return;
         // The landing waits for the impact offset minus the time already elapsed since the cast
-        // started, with a floor of 1 ms.
+        // started, with a floor of 1 ms. It lands the landing skill where the caster is then; its
+        // cast-resolved step hands the monsters struck to HighEnergyLandingAsync.
         var delay = Math.Max(1, LandingOffset(skill, action) - (int)Math.Max(0, Now - action.StartMs));
         ScheduleRuntime(action.WorldScene, TimeSpan.FromMilliseconds(delay),
-            () => HighEnergyLandingAsync(s, landing, []));
+            () => ApplyEffectsAsync(s, WithRow(action, landing.Row), s.Position.Clone()));
     }
 
     private int LandingOffset(SkillConfig skill, ActiveSkillCast action)
