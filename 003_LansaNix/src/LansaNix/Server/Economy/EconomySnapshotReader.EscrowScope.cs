@@ -211,10 +211,10 @@ public static partial class EconomySnapshotReader
             if (scope.GuildMarket)
             {
                 using var market0 = Command("SELECT state FROM guild_market WHERE id=1");
-                // Guild market stock is held as guild resource 3. A stall without an Id is keyed
-                // by its position. Recovery stalls are always booked to Recovery, even when the
-                // guild still exists.
-                if (market0.ExecuteScalar() is byte[] marketData) { using var document = Json(marketData); var position = 0; foreach (var stall in Elements(Prop(document.RootElement, "Stalls"))) { var remaining = Long(stall, "RemainCount", 0); var id = String(stall, "Id", Id(position++)); if (remaining > 0) ScopedHold(new EconomyAsset(EconomyAssetKind.GuildResource, 3, ""), GuildOwner(Long(stall, "GuildId", 0)), EconomyCompartment.GuildMarket, "guild_market/1/" + id, remaining, "", ""); } if (Try(document.RootElement, "RecoveryStalls", out var recovery)) foreach (var stall in Elements(recovery)) { var remaining = Long(stall, "RemainCount", 0); if (remaining > 0) ScopedHold(new EconomyAsset(EconomyAssetKind.GuildResource, 3, ""), new EconomyOwner(EconomyOwnerKind.Recovery, "guild:" + Long(stall, "GuildId", 0)), EconomyCompartment.Recovery, "guild_market/1/recovery/" + String(stall, "Id", ""), remaining, "", ""); } }
+                // Guild market stock is held as guild resource 3. A stall without an Id, or with an
+                // empty one as a re-save writes it, is keyed by its position in its own list.
+                // Recovery stalls are always booked to Recovery, even when the guild still exists.
+                if (market0.ExecuteScalar() is byte[] marketData) { using var document = Json(marketData); var position = 0; foreach (var stall in Elements(Prop(document.RootElement, "Stalls"))) { var remaining = Long(stall, "RemainCount", 0); var id = String(stall, "Id", ""); if (id.Length == 0) id = Id(position); position++; if (remaining > 0) ScopedHold(new EconomyAsset(EconomyAssetKind.GuildResource, 3, ""), GuildOwner(Long(stall, "GuildId", 0)), EconomyCompartment.GuildMarket, "guild_market/1/" + id, remaining, "", ""); } if (Try(document.RootElement, "RecoveryStalls", out var recovery)) { position = 0; foreach (var stall in Elements(recovery)) { var remaining = Long(stall, "RemainCount", 0); var id = String(stall, "Id", ""); if (id.Length == 0) id = Id(position); position++; if (remaining > 0) ScopedHold(new EconomyAsset(EconomyAssetKind.GuildResource, 3, ""), new EconomyOwner(EconomyOwnerKind.Recovery, "guild:" + Long(stall, "GuildId", 0)), EconomyCompartment.Recovery, "guild_market/1/recovery/" + id, remaining, "", ""); } } }
             }
         }
         /// <summary>

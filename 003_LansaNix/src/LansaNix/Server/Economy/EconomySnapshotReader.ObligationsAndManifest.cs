@@ -241,7 +241,8 @@ public static partial class EconomySnapshotReader
             foreach (var stall in Elements(stalls))
             {
                 Fields(stall, "Id GuildId UnitPrice TotalCount RemainCount CreatedMs AvailableMs ExpiresMs");
-                var id = String(stall, "Id", Id(index++));
+                // An Id that is missing, or empty as a re-save writes it, becomes the stall's position.
+                var id = String(stall, "Id", ""); if (id.Length == 0) id = Id(index); index++;
                 var stallKey = key + "/" + id;
                 var guild = Long(stall, "GuildId", 0);
                 var total = Long(stall, "TotalCount", 0); var remain = Long(stall, "RemainCount", 0);
@@ -251,18 +252,20 @@ public static partial class EconomySnapshotReader
                 // Remaining guild resource is counted as market stock belonging to that guild.
                 if (remain > 0) Resource(EconomyAssetKind.GuildResource, 3, remain, Guild(guild, stallKey), EconomyCompartment.GuildMarket, stallKey);
             }
+            index = 0;
             if (Try(state, "RecoveryStalls", out var recovery)) foreach (var stall in Elements(recovery))
             {
                     Fields(stall, "Id GuildId UnitPrice TotalCount RemainCount CreatedMs AvailableMs ExpiresMs");
                     var guild = Long(stall, "GuildId", 0); var remain = Long(stall, "RemainCount", 0);
+                    var id = String(stall, "Id", ""); if (id.Length == 0) id = Id(index); index++;
                     // Recovery stalls do not check total against remaining; any positive remainder
                     // is owned by recovery and also reported as a debt.
                     if (guild <= 0 || remain < 0) throw new FormatException("Invalid recovery guild stall.");
                     if (remain > 0)
                     {
                         // Recovery keys use a fixed market prefix instead of the row key, and an
-                        // Id that is missing becomes an empty suffix.
-                        var stallKey = "guild_market/1/recovery/" + String(stall, "Id", "");
+                        // Id that is missing or empty becomes the stall's position among them.
+                        var stallKey = "guild_market/1/recovery/" + id;
                         Resource(EconomyAssetKind.GuildResource, 3, remain, new EconomyOwner(EconomyOwnerKind.Recovery, "guild:" + Id(guild)), EconomyCompartment.Recovery, stallKey);
                         Issue(EconomyIssueKind.RecoveryDebt, stallKey, "Orphaned guild-market stock needs return or retirement.");
                     }

@@ -1,4 +1,5 @@
 using System.Text.Json;
+using Microsoft.Data.Sqlite;
 using LansaNix.Tests.Server.Host;
 using static LansaNix.Tests.Server.ServerFixture;
 
@@ -116,5 +117,33 @@ public sealed class EconomyJobTests(ServerFixture server)
         string mail = Replies(frames, 83270).Last().GetProperty("content").GetString()!.Split(' ')[1];
         (_, frames) = await server.ClientAsync(ServerFixture.Gm, [.. Core.RoleJourneyTests.Enter(id), "31602", $$"""{"mailUid":["{{mail}}"]}"""]);
         Assert.Equal(159, Result(Replies(frames, 31602).Single()));
+    }
+
+    [Fact]
+    public async Task An_expired_black_market_stall_of_a_gone_guild_goes_to_recovery_beside_recovery_stalls_stored_without_an_id()
+    {
+        string id = await server.CreateRoleAsync("ecomarket", "Marketeer");
+        // The role's stall has expired and its guild 901 is gone; guild 902's two recovery stalls were stored without an id.
+        using (var db = new SqliteConnection($"Data Source={Path.Combine(server.DataDir, "lansanix.db")};Pooling=False"))
+        {
+            db.Open();
+            using var seed = db.CreateCommand();
+            seed.CommandText = "INSERT INTO guild_market(id,state) VALUES(1,$state) ON CONFLICT(id) DO UPDATE SET state=$state";
+            seed.Parameters.AddWithValue("$state", System.Text.Encoding.UTF8.GetBytes($$"""
+                {"Stalls":[{"Id":"stall-1","GuildId":901,"SellerRoleId":{{id}},"UnitPrice":10000,"TotalCount":10,"RemainCount":10,"ExpiresMs":1}],
+                 "RecoveryStalls":[{"GuildId":902,"UnitPrice":10000,"TotalCount":10,"RemainCount":4},{"GuildId":902,"UnitPrice":10000,"TotalCount":10,"RemainCount":6}]}
+                """));
+            seed.ExecuteNonQuery();
+        }
+        // Any black market request of the seller claims its expired stall first.
+        var (exit, _) = await server.ClientAsync("ecomarket", [.. Core.RoleJourneyTests.Enter(id), "83900", "\"\""]);
+        Assert.Equal(0, exit);
+        using var read = new SqliteConnection($"Data Source={Path.Combine(server.DataDir, "lansanix.db")};Mode=ReadOnly;Pooling=False");
+        read.Open();
+        using var query = read.CreateCommand();
+        query.CommandText = "SELECT state FROM guild_market WHERE id=1";
+        using var market = JsonDocument.Parse((byte[])query.ExecuteScalar()!);
+        Assert.Equal(0, market.RootElement.GetProperty("Stalls").GetArrayLength());
+        Assert.Equal([4L, 6L, 10L], market.RootElement.GetProperty("RecoveryStalls").EnumerateArray().Select(s => s.GetProperty("RemainCount").GetInt64()));
     }
 }
