@@ -241,8 +241,7 @@ public static partial class EconomySnapshotReader
             foreach (var stall in Elements(stalls))
             {
                 Fields(stall, "Id GuildId UnitPrice TotalCount RemainCount CreatedMs AvailableMs ExpiresMs");
-                // An Id that is missing, or empty as a re-save writes it, becomes the stall's position.
-                var id = String(stall, "Id", ""); if (id.Length == 0) id = Id(index); index++;
+                var id = StallId(stall, index++);
                 var stallKey = key + "/" + id;
                 var guild = Long(stall, "GuildId", 0);
                 var total = Long(stall, "TotalCount", 0); var remain = Long(stall, "RemainCount", 0);
@@ -257,7 +256,7 @@ public static partial class EconomySnapshotReader
             {
                     Fields(stall, "Id GuildId UnitPrice TotalCount RemainCount CreatedMs AvailableMs ExpiresMs");
                     var guild = Long(stall, "GuildId", 0); var remain = Long(stall, "RemainCount", 0);
-                    var id = String(stall, "Id", ""); if (id.Length == 0) id = Id(index); index++;
+                    var id = StallId(stall, index++);
                     // Recovery stalls do not check total against remaining; any positive remainder
                     // is owned by recovery and also reported as a debt.
                     if (guild <= 0 || remain < 0) throw new FormatException("Invalid recovery guild stall.");

@@ -207,6 +207,8 @@ public static partial class EconomySnapshotReader
         }
         private static long Long(JsonElement value, string name, long fallback = 0) => Try(value, name, out var e) ? e.GetInt64() : fallback;
         private static string String(JsonElement value, string name, string fallback = "") => Try(value, name, out var e) ? e.GetString() ?? fallback : fallback;
+        /// <summary>A market stall's Id; one that is missing, or empty as a re-save writes it, becomes its position in its list.</summary>
+        private static string StallId(JsonElement stall, int position) => String(stall, "Id") is { Length: > 0 } id ? id : Id(position);
         private static bool Bool(JsonElement value, string name, bool fallback = false) => Try(value, name, out var e) ? e.GetBoolean() : fallback;
         private static IEnumerable<JsonProperty> Properties(JsonElement value) => value.ValueKind == JsonValueKind.Object ? value.EnumerateObject() : throw new JsonException("Expected JSON object.");
         private static IEnumerable<JsonElement> Elements(JsonElement value) => value.ValueKind == JsonValueKind.Array ? value.EnumerateArray() : throw new JsonException("Expected JSON array.");
